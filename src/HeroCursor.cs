@@ -1,7 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using Spine.Unity;
-using DataType;
+using static DataType;
 
 public class HeroCursor : MonoBehaviour
 {

@@ -3,9 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using TORVITRO;
-using DataType;
-using Util;
+using static DataType;
+using static Util;
 
 /// <summary>
 /// Singleton that drives the stage map: chooses the start stage, moves the hero cursor, loads stage

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataType;
+using static DataType;
 
 /// <summary>
 /// Hero entry in the store, bought with fish rather than real money; once owned, a click selects

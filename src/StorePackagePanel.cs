@@ -2,7 +2,7 @@ using UnityEngine;
 using SA.IOSNative.StoreKit;
 using UnityEngine.UI;
 using System;
-using DataType;
+using static DataType;
 
 /// <summary>
 /// Panel for the two one-time real-money packages, covering price display, purchase, and restore of

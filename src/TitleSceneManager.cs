@@ -400,7 +400,7 @@ public class TitleSceneManager : CommonSceneManager
 							{
 								GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("SERVERDATA_LOAD"), () => {
 									Util.ES2SaveRow("save_data", detailBytes);
-									GameManager.instance.GoBackToIntro();
+									GameManager.instance.GoBackToIntro(null);
 								});
 								
 							}

@@ -1,0 +1,147 @@
+// The short host that plays Unity's part: chooses the data folder, loads the first scene ("Loading"), runs
+// frames and reads commands from standard input, one a line:
+//   run N            run N frames (60 a second)
+//   tilt X Y         set Input.acceleration (x, y; z stays -1)
+//   joystick X Y     set the joystick axes (Horizontal, Vertical)
+//   press NAME       press the active button on the object named NAME
+//   key NAME         press a key for one frame (e.g. Escape)
+//   show             print the scene and the texts and button names of the active UI
+//   quit             stop
+// With no input at all it runs 600 frames and stops. The data folder is the first argument, else the
+// UNITY_DATA_PATH environment variable, else ./data.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		if (args.Length > 0)
+		{
+			Application.persistentDataPath = System.IO.Path.GetFullPath(args[0]);
+		}
+		Console.WriteLine("[host] data folder " + Application.persistentDataPath);
+		if (Environment.GetEnvironmentVariable("HOST_LOG") != "0")
+		{
+			Engine.log = Console.Out;
+		}
+
+		Layout.Register();
+		Engine.LoadSceneNow("Loading");
+
+		bool anyInput = false;
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			anyInput = true;
+			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+			{
+				continue;
+			}
+			if (!Command(words))
+			{
+				break;
+			}
+			if (Application.quitRequested)
+			{
+				break;
+			}
+		}
+		if (!anyInput)
+		{
+			Run(600);
+		}
+		Console.WriteLine("[host] stopped after frame " + Time.frameCount);
+		return 0;
+	}
+
+	static void Run(int frames)
+	{
+		for (int i = 0; i < frames && !Application.quitRequested; i++)
+		{
+			Engine.Frame();
+		}
+	}
+
+	static float F(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
+	static bool Command(string[] w)
+	{
+		switch (w[0])
+		{
+			case "run":
+				Run(w.Length > 1 ? int.Parse(w[1]) : 1);
+				break;
+			case "tilt":
+				Input.acceleration = new Vector3(F(w[1]), F(w[2]), -1);
+				break;
+			case "joystick":
+				Input.SetAxis("Horizontal", F(w[1]));
+				Input.SetAxis("Vertical", F(w[2]));
+				break;
+			case "press":
+				Press(string.Join(" ", w.Skip(1)));
+				break;
+			case "key":
+				KeyCode key;
+				if (Enum.TryParse(w[1], out key))
+				{
+					Input.PressKey(key);
+					Engine.Frame();
+					Input.ReleaseKey(key);
+				}
+				break;
+			case "show":
+				Show();
+				break;
+			case "quit":
+				return false;
+			default:
+				Console.WriteLine("[host] unknown command: " + string.Join(" ", w));
+				break;
+		}
+		return true;
+	}
+
+	static void Press(string name)
+	{
+		Button button = Engine.AllSceneObjects.Where(g => g.name == name && g.activeInHierarchy)
+			.Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
+		if (button == null)
+		{
+			Console.WriteLine("[host] no active button named " + name);
+			return;
+		}
+		Console.WriteLine("[host] press " + name + (button.Press() ? "" : " (not interactable)"));
+	}
+
+	static void Show()
+	{
+		var sb = new StringBuilder();
+		sb.AppendLine("[show] scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", frame " + Time.frameCount);
+		foreach (GameObject go in Engine.AllSceneObjects.Where(g => g.activeInHierarchy))
+		{
+			Text text = go.GetComponent<Text>();
+			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+			{
+				sb.AppendLine("  text   " + go.name + ": " + text.text);
+			}
+			Button button = go.GetComponent<Button>();
+			if (button != null && button.enabled)
+			{
+				sb.AppendLine("  button " + go.name + (button.interactable ? "" : " (disabled)"));
+			}
+		}
+		Console.Write(sb.ToString());
+	}
+}

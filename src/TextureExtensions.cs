@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// A sprite of a whole texture, pivoted at its centre.
+/// </summary>
+public static class TextureExtensions
+{
+	public static Sprite ToSprite(this Texture2D texture)
+	{
+		return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+	}
+}

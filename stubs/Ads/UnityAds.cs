@@ -1,0 +1,37 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements). Ads are a service that is not rebuilt: once
+// initialized an ad is always ready, and Show reports it as shown and watched to the end (Finished) before
+// it returns, so the reward path runs. Only the members the game calls.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult { Failed, Skipped, Finished }
+
+	public class ShowOptions
+	{
+		public Action<ShowResult> resultCallback { get; set; }
+	}
+
+	public static class Advertisement
+	{
+		/// <summary>Placements shown so far, for tests to read.</summary>
+		public static readonly List<string> shownPlacements = new List<string>();
+
+		static bool isInitialized;
+		public static bool isShowing { get; private set; }
+
+		public static void Initialize(string gameId) { isInitialized = true; }
+
+		public static bool IsReady() { return isInitialized; }
+
+		public static void Show(string placementId, ShowOptions options)
+		{
+			shownPlacements.Add(placementId);
+			isShowing = true;
+			ShowResult result = isInitialized ? ShowResult.Finished : ShowResult.Failed;
+			isShowing = false;
+			if (options != null && options.resultCallback != null) options.resultCallback(result);
+		}
+	}
+}

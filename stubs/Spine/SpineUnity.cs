@@ -1,0 +1,119 @@
+// Stand-in for Spine's Unity runtime (Spine.Unity): SkeletonDataAsset and the SkeletonAnimation component.
+// The asset names the placeholder skeleton data file (format in Spine/Spine.cs): its skeletonJSON TextAsset,
+// else the TextAsset that Resources.Load<TextAsset>(asset.name) finds under src/Resources. So a prefab gets one
+// with `Resources.Load<SkeletonDataAsset>("Spine/Hero")` (a placeholder asset named after the path) or
+// `new SkeletonDataAsset { name = "Spine/Hero" }`. No asset, or no file, gives the default data.
+// SkeletonAnimation advances its AnimationState in Update by Time.deltaTime * timeScale while it is enabled and
+// active; its skeleton and state are made in Awake (or on first use) and are not copied by Instantiate: a
+// clone makes its own. Only the members the game calls, and those a layout needs to set a skeleton up.
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace Spine.Unity
+{
+	public class SkeletonDataAsset : Object
+	{
+		/// <summary>The data file; when null, the TextAsset at the Resources path given by name is used.</summary>
+		public TextAsset skeletonJSON;
+		SkeletonData data;
+
+		/// <summary>Reads the data file once; without one, the default data.</summary>
+		public SkeletonData GetSkeletonData(bool quiet)
+		{
+			if (data != null) return data;
+			TextAsset file = skeletonJSON;
+			if (file == null && !string.IsNullOrEmpty(name)) file = Resources.Load<TextAsset>(name);
+			data = file == null ? SkeletonData.Empty() : SkeletonData.Parse(file.text, name);
+			return data;
+		}
+	}
+
+	[RequireComponent(typeof(MeshRenderer))]
+	public class SkeletonAnimation : MonoBehaviour
+	{
+		sealed class Runtime
+		{
+			internal Skeleton skeleton;
+			internal AnimationState state;
+		}
+
+		// Kept beside the component, not in its fields, so Instantiate never copies a running state.
+		static readonly ConditionalWeakTable<SkeletonAnimation, Runtime> runtimes = new ConditionalWeakTable<SkeletonAnimation, Runtime>();
+
+		public SkeletonDataAsset skeletonDataAsset;
+		public string initialSkinName = "default";
+		public float timeScale = 1f;
+		/// <summary>Whether the starting animation (AnimationName) loops.</summary>
+		public bool loop;
+		[SerializeField] string _animationName;
+
+		Runtime Current
+		{
+			get
+			{
+				Runtime r;
+				if (!runtimes.TryGetValue(this, out r))
+				{
+					Initialize(false);
+					runtimes.TryGetValue(this, out r);
+				}
+				return r;
+			}
+		}
+
+		public AnimationState state { get { return Current.state; } }
+		public AnimationState AnimationState { get { return Current.state; } }
+		public Skeleton skeleton { get { return Current.skeleton; } }
+		public Skeleton Skeleton { get { return Current.skeleton; } }
+
+		/// <summary>The animation playing on track 0; setting it plays that animation (looping as `loop` says).</summary>
+		public string AnimationName
+		{
+			get
+			{
+				Runtime r;
+				if (!runtimes.TryGetValue(this, out r)) return _animationName;
+				TrackEntry e = r.state.Current(0);
+				return e == null ? null : e.ToString();
+			}
+			set
+			{
+				_animationName = value;
+				Runtime r;
+				if (!runtimes.TryGetValue(this, out r)) return;
+				if (string.IsNullOrEmpty(value)) r.state.ClearTrack(0);
+				else
+				{
+					TrackEntry e = r.state.Current(0);
+					if (e == null || e.ToString() != value) r.state.SetAnimation(0, value, loop);
+				}
+			}
+		}
+
+		/// <summary>Makes the skeleton and state from the data asset (again when overwrite), with the initial skin and starting animation.</summary>
+		public void Initialize(bool overwrite)
+		{
+			Runtime r;
+			if (!overwrite && runtimes.TryGetValue(this, out r)) return;
+			SkeletonData data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : SkeletonData.Empty();
+			r = new Runtime { skeleton = new Skeleton(data), state = new AnimationState(data) };
+			if (!string.IsNullOrEmpty(initialSkinName) && initialSkinName != "default")
+			{
+				data.EnsureSkin(initialSkinName);
+				r.skeleton.SetSkin(initialSkinName);
+			}
+			if (!string.IsNullOrEmpty(_animationName)) r.state.SetAnimation(0, _animationName, loop);
+			runtimes.AddOrUpdate(this, r);
+		}
+
+		void Awake()
+		{
+			Initialize(false);
+		}
+
+		void Update()
+		{
+			Current.state.Update(Time.deltaTime * timeScale);
+		}
+	}
+}

@@ -1,0 +1,119 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One run of the game as the host starts it: its own data folder, a clean engine, the Layout's scenes, and
+/// frames run until a scene is reached. A second GameRun on the same folder is the next start of the app.
+/// </summary>
+public sealed class GameRun : IDisposable
+{
+	public readonly string dataPath;
+	readonly bool ownsFolder;
+
+	public GameRun(string folder = null)
+	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		ownsFolder = folder == null;
+		dataPath = folder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dataPath);
+		Application.persistentDataPath = dataPath;
+		Engine.Reset();
+		ResetStatics();
+		Layout.Register();
+	}
+
+	static List<KeyValuePair<FieldInfo, object>> initialStatics;
+
+	/// <summary>
+	/// A new start of the app begins with the game's static state as a new process has it: the values
+	/// every static field of the game's own types had when first read, collections copied anew.
+	/// </summary>
+	static void ResetStatics()
+	{
+		if (initialStatics == null)
+		{
+			initialStatics = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type type in typeof(DataManager).Assembly.GetTypes())
+			{
+				if (type.IsGenericTypeDefinition)
+				{
+					continue;
+				}
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!field.IsLiteral)
+					{
+						initialStatics.Add(new KeyValuePair<FieldInfo, object>(field, Copy(field.GetValue(null))));
+					}
+				}
+			}
+			return;
+		}
+		foreach (var pair in initialStatics)
+		{
+			if (!pair.Key.IsInitOnly)
+			{
+				pair.Key.SetValue(null, Copy(pair.Value));
+			}
+			else if (pair.Value is IList && !(pair.Value is Array))
+			{
+				IList live = (IList)pair.Key.GetValue(null);
+				live.Clear();
+				foreach (object item in (IList)pair.Value)
+				{
+					live.Add(item);
+				}
+			}
+		}
+	}
+
+	static object Copy(object value)
+	{
+		if (value is Array)
+		{
+			return ((Array)value).Clone();
+		}
+		if (value is IList || value is IDictionary)
+		{
+			object copy = Activator.CreateInstance(value.GetType());
+			if (value is IList)
+			{
+				foreach (object item in (IList)value) ((IList)copy).Add(item);
+			}
+			else
+			{
+				foreach (DictionaryEntry entry in (IDictionary)value) ((IDictionary)copy).Add(entry.Key, entry.Value);
+			}
+			return copy;
+		}
+		return value;
+	}
+
+	public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+	/// <summary>Starts at the loading scene and runs until the scene named is built.</summary>
+	public void StartUntil(string scene, int maxFrames = 1200)
+	{
+		Engine.LoadSceneNow("Loading");
+		Assert.True(Engine.RunUntil(() => Scene == scene, maxFrames), "scene " + scene + " not reached; now " + Scene + "\n" + string.Join("\n", Engine.errors));
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		if (ownsFolder)
+		{
+			Directory.Delete(dataPath, true);
+		}
+	}
+}
