@@ -136,6 +136,11 @@ public static class Program
 			{
 				sb.AppendLine("  text   " + go.name + ": " + text.text);
 			}
+			Image image = go.GetComponent<Image>();
+			if (image != null && image.type == Image.Type.Filled)
+			{
+				sb.AppendLine("  fill   " + go.name + ": " + Mathf.RoundToInt(image.fillAmount * 100) + "%");
+			}
 			Button button = go.GetComponent<Button>();
 			if (button != null && button.enabled)
 			{

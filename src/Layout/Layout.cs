@@ -21,7 +21,15 @@ public static partial class Layout
 		registered = true;
 
 		Engine.RegisterScene("Loading", BuildLoadingScene);
+		RegisterTitle();
+		RegisterStageMap();
+		RegisterPlay();
 	}
+
+	// Each area's scenes and prefabs, in its own file.
+	static partial void RegisterTitle();
+	static partial void RegisterStageMap();
+	static partial void RegisterPlay();
 
 	/// <summary>
 	/// A new object under parent (a root when parent is null), inactive when it is a root, so its
