@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// One stage button on the stage map, on child 0 of each slot under Field.stageButtons, next to
 /// its Button. Field.StageMapButtonSetting fills it in: without a record the stage is locked,
 /// with a record it is open, and a cleared record also shows the fish and ice won. A press selects
-/// the stage, which moves the hero cursor to cursorPosition.
+/// the stage, which moves the hero cursor to cursorPosition; a second press opens its info popup.
 /// </summary>
 public class StageButtonObject : MonoBehaviour
 {
@@ -157,8 +157,9 @@ public class StageButtonObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Selects this stage on the map. A locked stage, or a press while the screen is locked (the
-	/// cursor is still jumping), does nothing.
+	/// Selects this stage on the map; a press on the stage already selected opens its info popup.
+	/// A locked stage, or a press while the screen is locked (the cursor is still jumping), does
+	/// nothing.
 	/// </summary>
 	public void OnBtnSelect()
 	{
@@ -169,6 +170,12 @@ public class StageButtonObject : MonoBehaviour
 
 		if (GameManager.instance.IsScreenLocked())
 		{
+			return;
+		}
+
+		if (StageMapManager.selectedStageButton == this)
+		{
+			StageMapManager.instance.sceneManager.OnBtnSelect_Play();
 			return;
 		}
 

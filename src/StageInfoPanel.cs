@@ -83,8 +83,8 @@ public class StageInfoPanel : CommonPopupPanel
 	}
 
 	/// <summary>
-	/// Handler for StartStage, which has set Global.curStage. The stage's map is loaded here
-	/// because a cursor move inside a field does not load it.
+	/// Handler for StartStage, which has set Global.curStage. The stage's map is loaded here,
+	/// which does nothing more when selecting the stage has loaded it already.
 	/// </summary>
 	private void StartGame(bool isFreeHeart)
 	{

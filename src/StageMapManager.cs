@@ -575,6 +575,7 @@ public class StageMapManager : MonoBehaviour
             FieldFit();
 
             GameObject _stageButton = FindStageButton(stageKey);
+            isJustCursorMove = true;
             if (_stageButton != null) SetCursorPosition(_stageButton, false);
         }
         else

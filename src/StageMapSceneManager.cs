@@ -37,8 +37,8 @@ public class StageMapSceneManager : CommonSceneManager
 	}
 
 	/// <summary>
-	/// Play button: loads the selected stage (title text, igloo lock) and opens its info popup,
-	/// whose play button starts the stage.
+	/// A second press on the selected stage's button: loads the stage (title text, igloo lock)
+	/// and opens its info popup, whose play button starts the stage.
 	/// </summary>
 	public void OnBtnSelect_Play()
 	{
