@@ -4,6 +4,7 @@
 //   tilt X Y         set Input.acceleration (x, y; z stays -1)
 //   joystick X Y     set the joystick axes (Horizontal, Vertical)
 //   press NAME       press the active button on the object named NAME
+//   drag NAME DX     drag the active object named NAME (a ScrollRect) by DX over 10 frames and let go
 //   key NAME         press a key for one frame (e.g. Escape)
 //   show             print the scene and the texts and button names of the active UI
 //   quit             stop
@@ -14,6 +15,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -92,6 +94,9 @@ public static class Program
 			case "press":
 				Press(string.Join(" ", w.Skip(1)));
 				break;
+			case "drag":
+				Drag(w[1], F(w[2]));
+				break;
 			case "key":
 				KeyCode key;
 				if (Enum.TryParse(w[1], out key))
@@ -123,6 +128,26 @@ public static class Program
 			return;
 		}
 		Console.WriteLine("[host] press " + name + (button.Press() ? "" : " (not interactable)"));
+	}
+
+	/// <summary>A finger on the object moves DX in 10 frames and lifts while still moving.</summary>
+	static void Drag(string name, float dx)
+	{
+		GameObject go = Engine.AllSceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy && g.GetComponent<IDragHandler>() != null);
+		if (go == null)
+		{
+			Console.WriteLine("[host] nothing to drag named " + name);
+			return;
+		}
+		var e = new PointerEventData(EventSystem.current) { delta = new Vector2(dx / 10, 0) };
+		go.GetComponent<IBeginDragHandler>().OnBeginDrag(e);
+		for (int i = 0; i < 10; i++)
+		{
+			go.GetComponent<IDragHandler>().OnDrag(e);
+			Engine.Frame();
+		}
+		go.GetComponent<IEndDragHandler>().OnEndDrag(e);
+		Console.WriteLine("[host] drag " + name + " " + dx);
 	}
 
 	static void Show()
