@@ -193,6 +193,7 @@ public class MapTests
 			Engine.Frame();
 			Assert.Equal("SceneBonusGame", GameRun.Scene);
 			Assert.Equal(30f, Global.instance.loadedHeaderData.mapLength);
+			NoErrors();
 		}
 	}
 
@@ -287,6 +288,7 @@ public class MapTests
 			Assert.True(Stage(cleared + 1).GetComponent<Button>().Press());
 			Press("PlayButton");
 			Assert.Equal(locked ? GameSceneManager.TYPE.STAGE_MAP : GameSceneManager.TYPE.PLAY_GAME, GameSceneManager.GetCurrentScene());
+			NoErrors();
 		}
 	}
 }
