@@ -5,10 +5,12 @@
 //   joystick X Y     set the joystick axes (Horizontal, Vertical)
 //   press NAME       press the active button on the object named NAME
 //   key NAME         press a key for one frame (e.g. Escape)
+//   click            tap the screen (mouse button 0 down) for one frame
 //   show             print the scene and the texts and button names of the active UI
 //   quit             stop
 // With no input at all it runs 600 frames and stops. The data folder is the first argument, else the
-// UNITY_DATA_PATH environment variable, else ./data.
+// UNITY_DATA_PATH environment variable, else ./data. When GAME_SERVER_PORT is set, the game server stand-in
+// answers on 127.0.0.1 at that port while the host runs.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -30,6 +32,14 @@ public static class Program
 		if (Environment.GetEnvironmentVariable("HOST_LOG") != "0")
 		{
 			Engine.log = Console.Out;
+		}
+
+		int port;
+		GameServer server = null;
+		if (int.TryParse(Environment.GetEnvironmentVariable(GameServer.PORT_SETTING), out port) && port > 0)
+		{
+			server = GameServer.Start(port);
+			Console.WriteLine("[host] game server on 127.0.0.1:" + port);
 		}
 
 		Layout.Register();
@@ -59,6 +69,10 @@ public static class Program
 			Run(600);
 		}
 		Console.WriteLine("[host] stopped after frame " + Time.frameCount);
+		if (server != null)
+		{
+			server.Dispose();
+		}
 		return 0;
 	}
 
@@ -100,6 +114,10 @@ public static class Program
 					Engine.Frame();
 					Input.ReleaseKey(key);
 				}
+				break;
+			case "click":
+				Input.Click();
+				Engine.Frame();
 				break;
 			case "show":
 				Show();

@@ -1,5 +1,6 @@
 // Scene "Loading" (GameSceneManager.TYPE.LOADING), built in code: the persistent managers under a
-// DontDestroy parent, the loading bar and the LoadingSceneManager that starts the game.
+// DontDestroy parent, the HUD (ButtonInfo, kept across scenes), the loading bar and the LoadingSceneManager
+// that starts the game.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,6 +15,7 @@ public static partial class Layout
 		Activate(keep);
 
 		GameObject[] basics = MakeSceneBasics();
+		GameObject hud = MakeButtonInfo();
 
 		GameObject canvas = MakeCanvas("Canvas", 0);
 		GameObject loadingBar = Make("LoadingBar", canvas.transform, typeof(Image));
@@ -29,6 +31,7 @@ public static partial class Layout
 		manager.prefFade = MakeFadePrefab("Fade", Color.black);
 
 		Activate(basics);
+		Activate(hud);
 		Activate(canvas, managerObject);
 	}
 }
