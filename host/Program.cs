@@ -6,7 +6,7 @@
 //   press NAME       press the active button on the object named NAME
 //   key NAME         press a key for one frame (e.g. Escape)
 //   click            tap the screen (mouse button 0 down) for one frame
-//   show             print the scene and the texts and button names of the active UI
+//   show             print the scene and the texts and button names of the active UI (shrunk: scaled to 0)
 //   quit             stop
 // With no input at all it runs 600 frames and stops. The data folder is the first argument, else the
 // UNITY_DATA_PATH environment variable, else ./data. When GAME_SERVER_PORT is set, the game server stand-in
@@ -162,7 +162,7 @@ public static class Program
 			Button button = go.GetComponent<Button>();
 			if (button != null && button.enabled)
 			{
-				sb.AppendLine("  button " + go.name + (button.interactable ? "" : " (disabled)"));
+				sb.AppendLine("  button " + go.name + (button.interactable ? "" : " (disabled)") + (go.transform.lossyScale.x == 0 ? " (shrunk)" : ""));
 			}
 		}
 		Console.Write(sb.ToString());

@@ -1,6 +1,6 @@
 // Stand-in for the Google Play Games sign-in wrapper (GPGSManager, global namespace). Sign-in is a service
-// that is not rebuilt: the login is complete at once without an account, and achievements are only recorded.
-// Only the members the game calls.
+// that is not rebuilt: the login is complete at once without an account, and achievements are only recorded
+// and logged. Only the members the game calls.
 using System;
 using System.Collections.Generic;
 
@@ -28,6 +28,8 @@ public class GPGSManager
 
 	public void UnlockAchievement(string id)
 	{
-		if (!unlockedAchievements.Contains(id)) unlockedAchievements.Add(id);
+		if (unlockedAchievements.Contains(id)) return;
+		unlockedAchievements.Add(id);
+		UnityEngine.Debug.Log("[achievement] " + id);
 	}
 }
