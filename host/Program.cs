@@ -6,10 +6,12 @@
 //   press NAME       press the active button on the object named NAME
 //   drag NAME DX     drag the active object named NAME (a ScrollRect) by DX over 10 frames and let go
 //   key NAME         press a key for one frame (e.g. Escape)
-//   show             print the scene and the texts and button names of the active UI
+//   click            tap the screen (mouse button 0 down) for one frame
+//   show             print the scene and the texts and button names of the active UI (shrunk: scaled to 0)
 //   quit             stop
 // With no input at all it runs 600 frames and stops. The data folder is the first argument, else the
-// UNITY_DATA_PATH environment variable, else ./data.
+// UNITY_DATA_PATH environment variable, else ./data. When GAME_SERVER_PORT is set, the game server stand-in
+// answers on 127.0.0.1 at that port while the host runs.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -32,6 +34,14 @@ public static class Program
 		if (Environment.GetEnvironmentVariable("HOST_LOG") != "0")
 		{
 			Engine.log = Console.Out;
+		}
+
+		int port;
+		GameServer server = null;
+		if (int.TryParse(Environment.GetEnvironmentVariable(GameServer.PORT_SETTING), out port) && port > 0)
+		{
+			server = GameServer.Start(port);
+			Console.WriteLine("[host] game server on 127.0.0.1:" + port);
 		}
 
 		Layout.Register();
@@ -61,6 +71,10 @@ public static class Program
 			Run(600);
 		}
 		Console.WriteLine("[host] stopped after frame " + Time.frameCount);
+		if (server != null)
+		{
+			server.Dispose();
+		}
 		return 0;
 	}
 
@@ -105,6 +119,10 @@ public static class Program
 					Engine.Frame();
 					Input.ReleaseKey(key);
 				}
+				break;
+			case "click":
+				Input.Click();
+				Engine.Frame();
 				break;
 			case "show":
 				Show();
@@ -169,7 +187,7 @@ public static class Program
 			Button button = go.GetComponent<Button>();
 			if (button != null && button.enabled)
 			{
-				sb.AppendLine("  button " + go.name + (button.interactable ? "" : " (disabled)"));
+				sb.AppendLine("  button " + go.name + (button.interactable ? "" : " (disabled)") + (go.transform.lossyScale.x == 0 ? " (shrunk)" : ""));
 			}
 		}
 		Console.Write(sb.ToString());
