@@ -26,15 +26,10 @@ public class MapTests
 		return run;
 	}
 
-	/// <summary>
-	/// The title's story-mode button (TitleSceneManager.OnBtnSelect_StoryMode). The title scene is built in
-	/// another branch, so its method runs on a bare component here; after the merge this is a press of the button.
-	/// </summary>
+	/// <summary>The title's story-mode button.</summary>
 	static void StoryMode()
 	{
-		GameObject title = new GameObject("TitleSceneManager");
-		title.SetActive(false);
-		title.AddComponent<TitleSceneManager>().OnBtnSelect_StoryMode();
+		Assert.True(Press("BtnStoryMode"));
 		Engine.Frame();
 	}
 
@@ -52,10 +47,10 @@ public class MapTests
 
 	static bool Press(string name) { return GameObject.Find(name).GetComponent<Button>().Press(); }
 
-	/// <summary>Nothing failed but the scenes other branches build.</summary>
+	/// <summary>Nothing failed but the play scenes, which come with playing a stage.</summary>
 	static void NoErrors()
 	{
-		Assert.DoesNotContain(Engine.errors, e => !e.Contains("'Title'") && !e.Contains("'Play'") && !e.Contains("'SceneBonusGame'"));
+		Assert.DoesNotContain(Engine.errors, e => !e.Contains("'Play'") && !e.Contains("'SceneBonusGame'"));
 	}
 
 	[Fact]
@@ -82,7 +77,7 @@ public class MapTests
 			Assert.Equal("StageMap", GameRun.Scene);
 			Assert.True(Util.ES2Load<bool>("config_data", "openning"));
 
-			Press("BackButton");
+			Press("BtnBack");
 			Engine.Frame();
 			OpenMap();
 			NoErrors();
@@ -228,7 +223,7 @@ public class MapTests
 		using (var run = Start(0))
 		{
 			OpenMap();
-			Assert.True(Press("BackButton"));
+			Assert.True(Press("BtnBack"));
 			Assert.Equal(GameSceneManager.TYPE.TITLE, GameSceneManager.GetCurrentScene());
 			Engine.Frame();
 			Assert.Equal("Title", GameRun.Scene);

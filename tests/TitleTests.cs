@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -35,15 +34,10 @@ public class TitleTests
 		return button.Press();
 	}
 
-	/// <summary>Runs frames, a little real time apart, until a reply from the server has been handled.</summary>
+	/// <summary>Runs frames until a reply from the server has been handled.</summary>
 	static void RunUntilReplied(Func<bool> done)
 	{
-		for (int i = 0; i < 600 && !done(); i++)
-		{
-			Thread.Sleep(2);
-			Engine.Frame();
-		}
-		Assert.True(done());
+		Assert.True(Engine.RunUntil(done, 600));
 	}
 
 	/// <summary>A start after the one-time cloud load, whose last daily reward was given at lastDaily.</summary>

@@ -104,6 +104,16 @@ public static partial class Layout
 	}
 
 	/// <summary>
+	/// Turns a built object into a prefab: an asset that only Instantiate copies.
+	/// </summary>
+	static GameObject AsPrefab(GameObject go)
+	{
+		Engine.MakeAsset(go);
+		go.SetActive(true);
+		return go;
+	}
+
+	/// <summary>
 	/// The full-screen white fade prefab: an Image that FadeInOut fades.
 	/// </summary>
 	static GameObject MakeFadePrefab(string name, Color color)
@@ -111,8 +121,6 @@ public static partial class Layout
 		GameObject go = Make(name, null, typeof(Image), typeof(FadeInOut));
 		go.GetComponent<Image>().color = color;
 		go.GetComponent<FadeInOut>().fadeImage = go.GetComponent<Image>();
-		Engine.MakeAsset(go);
-		go.SetActive(true);
-		return go;
+		return AsPrefab(go);
 	}
 }

@@ -1,5 +1,5 @@
 // Scenes "CutScene" (GameSceneManager.TYPE.CUT_SCENE) and "StageMap" (TYPE.STAGE_MAP), built in code, with the
-// prefabs the stage map hands out: the stage info popup, the newest-stage effect and the "LockScreen" cover.
+// prefabs the stage map hands out: the stage info popup and the newest-stage effect.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +12,6 @@ public static partial class Layout
 	{
 		Engine.RegisterScene("CutScene", BuildCutScene);
 		Engine.RegisterScene("StageMap", BuildStageMapScene);
-		Resources.RegisterPrefab("LockScreen", MakeLockScreen);
 	}
 
 	/// <summary>
@@ -58,7 +57,6 @@ public static partial class Layout
 	/// </summary>
 	static void BuildStageMapScene()
 	{
-		GameObject hud = ButtonInfo.instance == null ? MakeBareHud() : null;
 		GameObject[] basics = MakeSceneBasics();
 
 		GameObject canvas = MakeCanvas("Canvas", 0);
@@ -76,24 +74,13 @@ public static partial class Layout
 		manager.imgLock = Make("ImgLock", canvas.transform, typeof(Image));
 		manager.imgLock.SetActive(false);
 		manager.defaultStoryModeStageButton = fieldMap.prefStageButton;
-		manager.prefLastStageEffect = MakeAsset(Make("LastStageEffect", null, typeof(Image)));
+		manager.prefLastStageEffect = AsPrefab(Make("LastStageEffect", null, typeof(Image)));
 		manager.prefStageInfoPanel = MakeStageInfoPanel();
 		manager.loading = Make<Loading>("Loading", canvas.transform);
 		manager.loading.gameObject.SetActive(false);
 
-		if (hud != null)
-		{
-			Activate(hud);
-		}
 		Activate(basics);
 		Activate(canvas, managerObject);
-	}
-
-	static GameObject MakeAsset(GameObject go)
-	{
-		Engine.MakeAsset(go);
-		go.SetActive(true);
-		return go;
 	}
 
 	static FieldMap MakeFieldMap(Transform parent, int fieldCount)
@@ -186,32 +173,6 @@ public static partial class Layout
 		panel.iceObject = Make("Ice", go.transform, typeof(Image));
 		panel.playButton = MakeButton("PlayButton", go.transform, panel.OnBtnSelect_Play);
 		MakeButton("CloseButton", go.transform, panel.OnCloseAction);
-		return MakeAsset(go);
-	}
-
-	static GameObject MakeLockScreen()
-	{
-		return Make("LockScreen", null, typeof(Image), typeof(LockScreen));
-	}
-
-	/// <summary>
-	/// The HUD is the title's (ButtonInfo, kept from the loading scene). Until it is here, the map makes a
-	/// bare one: the top bar StageMapManager sets and the bottom bar's back button.
-	/// </summary>
-	static GameObject MakeBareHud()
-	{
-		GameObject hud = MakeCanvas("ButtonInfo", 50);
-		ButtonInfo info = hud.AddComponent<ButtonInfo>();
-		info.top = Make<TopBar>("TopBar", hud.transform);
-		info.top.fishText = MakeText("FishText", info.top.transform);
-		info.top.iceText = MakeText("IceText", info.top.transform);
-		info.top.iglooLevelText = MakeText("IglooLevelText", info.top.transform);
-
-		GameObject bottom = Make("BottomButton", hud.transform, typeof(BottomButton), typeof(GameOptionSetting));
-		info.bottom = bottom.GetComponent<BottomButton>();
-		info.bottom.enabled = false;	// the ad box is the full HUD's
-		info.bottom.optionSetting = bottom.GetComponent<GameOptionSetting>();
-		info.bottom.backBtn = MakeButton("BackButton", bottom.transform, info.OnBtnSelect_Back).gameObject;
-		return hud;
+		return AsPrefab(go);
 	}
 }

@@ -134,16 +134,6 @@ public static partial class Layout
 	}
 
 	/// <summary>
-	/// A built prefab root: an asset that never runs itself, active so that its clones wake at once.
-	/// </summary>
-	static GameObject AsPrefab(GameObject go)
-	{
-		Engine.MakeAsset(go);
-		go.SetActive(true);
-		return go;
-	}
-
-	/// <summary>
 	/// The common popup: shadow, background, text, close button, and the one- and two-button rows that
 	/// PopupButton fills (m_button1 and m_button2 hold each button's slot in both rows).
 	/// </summary>

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): WWW and WWWForm over System.Net.Http. A request runs in the
-// background; a coroutine that yields it resumes once it is done.
+// Stand-in for the Unity engine (UnityEngine): WWW and WWWForm over System.Net.Http. A request is sent at once;
+// the first look at isDone waits for the reply (up to the client's 10 s timeout), so a coroutine that yields it
+// resumes on the next frame, however fast the host runs frames.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -56,21 +57,20 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { Complete(false); return finished; } }
+		public bool isDone { get { Complete(); return finished; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public string text { get { Complete(true); return _text; } }
-		public byte[] bytes { get { Complete(true); return _bytes; } }
-		public string error { get { Complete(true); return _error; } }
+		public string text { get { Complete(); return _text; } }
+		public byte[] bytes { get { Complete(); return _bytes; } }
+		public string error { get { Complete(); return _error; } }
 		public Texture2D texture { get { return new Texture2D(4, 4); } }
 		public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 		public override bool keepWaiting { get { return !isDone; } }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 		public void Dispose() { }
 
-		void Complete(bool wait)
+		void Complete()
 		{
 			if (finished) return;
-			if (!wait && !task.IsCompleted) return;
 			try
 			{
 				HttpResponseMessage r = task.GetAwaiter().GetResult();
