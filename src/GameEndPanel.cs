@@ -21,7 +21,7 @@ public class GameEndPanel : IngameController
 
 		// In story mode, a missing stage record is replaced with an empty one so subclasses can
 		// read it.
-		if ((int)GameManager.instance.gameMode == (int)GameManager.MODE_TYPE.STORY_MODE
+		if ((int)GameManager.instance.gameMode == (int)GameManager.GAME_MODE.STORY
 			&& Global.instance.curStageRecordData == null) {
 			EFDebug.LogWarning("Global.instance.curStageRecordData is null");
 			EFDebug.LogWarning("GameEndPanel.cs::SettingData()");

@@ -83,7 +83,7 @@ public class MapLoader : MonoBehaviour {
 
 		// The enum index selects the prefab, so prefFootholdList must follow FootHold.TYPE order;
 		// types without a prefab are skipped.
-		for (int i = 0; i < (int)FootHold.TYPE.count; ++i)
+		for (int i = 0; i < (int)FootHold.TYPE.max; ++i)
 		{
 			string key = ((FootHold.TYPE)i).ToString();
 			if (!jsonData.Keys.Contains(key))
@@ -208,7 +208,7 @@ public class MapLoader : MonoBehaviour {
 	{
 		//eventflag
 		int fishcount = 0; //fish issue - max 5 !
-		for (int i = 0; i < (int)EventFlag.TYPE.count; ++i)
+		for (int i = 0; i < (int)EventFlag.TYPE.max; ++i)
 		{
 			string key = ((EventFlag.TYPE)i).ToString();
 			if (!jsonData.Keys.Contains(key))
@@ -261,7 +261,7 @@ public class MapLoader : MonoBehaviour {
 	/// </summary>
 	public void CreateUnderOceanObject(Transform parent = null)
 	{
-		if (GameManager.instance.gameMode != DataType.GAMEMODE.LIGHTHOUSE) {
+		if (GameManager.instance.gameMode != GameManager.GAME_MODE.MAX) {
 			return;
 		}
 		float y = -10.0f; //offset value from hero jump start pos

@@ -134,7 +134,7 @@ public class Seal : SlidingAreaObject
 			}
 
 			// play
-			if (PlayManager.instance.hero.GetState() != Hero.STATE.PLAY) {
+			if (PlayManager.instance.hero.GetState() != Hero.STATE.LIVE) {
 				return;
 			}
 		}

@@ -349,6 +349,31 @@ namespace UnityEngine
 		public void Stop(bool withChildren) { isPlaying = false; }
 		public void Clear() { }
 		public void Simulate(float t) { }
+		public float startRotation { get; set; }
+		float rate = 10f, lifetime = 5f;
+		bool emitting = true;
+		public EmissionModule emission { get { return new EmissionModule(this); } }
+		public MainModule main { get { return new MainModule(this); } }
+		/// <summary>Modules are handles onto their system, as in Unity: setting a value on a copy changes the system.</summary>
+		public struct EmissionModule
+		{
+			readonly ParticleSystem ps;
+			internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
+			public bool enabled { get { return ps.emitting; } set { ps.emitting = value; } }
+			public MinMaxCurve rateOverTime { get { return ps.rate; } set { ps.rate = value.constant; } }
+		}
+		public struct MainModule
+		{
+			readonly ParticleSystem ps;
+			internal MainModule(ParticleSystem ps) { this.ps = ps; }
+			public MinMaxCurve startLifetime { get { return ps.lifetime; } set { ps.lifetime = value.constant; } }
+		}
+		public struct MinMaxCurve
+		{
+			public float constant;
+			public MinMaxCurve(float constant) { this.constant = constant; }
+			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+		}
 	}
 
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
