@@ -107,14 +107,6 @@ public class PlayManager : MonoBehaviour
 		}
 	}
 
-	void OnDestroy()
-	{
-		if (_instance == this)
-		{
-			_instance = null;
-		}
-	}
-
 	void Start()
 	{
 		bonusMarkCount = 0;
@@ -388,15 +380,5 @@ public class PlayManager : MonoBehaviour
 	{
 		fishCount++;
 		UpdateHud();
-	}
-
-	public int GetFishCount()
-	{
-		return fishCount;
-	}
-
-	public float GetRemainTime()
-	{
-		return remainTime;
 	}
 }
