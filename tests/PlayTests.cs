@@ -1,0 +1,210 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Playing a stage: the count, the hero hopping from floe to floe by tilt or joystick, the clear and
+/// what it saves, the fails, and the score.
+/// </summary>
+public class PlayTests
+{
+	/// <summary>Per hop (1.2 s of "Jump" at timeScale 1.087) a joystick y of 0.2265 covers the 2.5 between floes.</summary>
+	const float HopJoystick = 0.2265f;
+
+	/// <summary>
+	/// Enters a stage the way the stage map's play button does (StageInfoPanel.StartGame, through
+	/// StageMapManager.StartStage). The title and stage map scenes are built on other branches, so the
+	/// map is only entered by its scene type here.
+	/// </summary>
+	static void EnterStage(int key)
+	{
+		GameSceneManager.LoadScene(GameSceneManager.TYPE.STAGE_MAP);
+		Engine.Frame();
+		StageMapManager.instance.StartStage(key, isFreeHeart =>
+		{
+			StageRecord records = DataManager.instance.userData.stageRecord;
+			Global.instance.LoadStageData(Global.instance.curStage);
+			Global.instance.curStageRecordData = records.GetStageRecord(key) ?? records.SetStageRecord(key, new StageRecordData());
+			Global.instance.EnterPlayGame();
+		});
+		Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play", 10));
+		Engine.Frame();
+	}
+
+	static Hero Hero { get { return PlayManager.instance.hero; } }
+
+	static void RunUntilLive()
+	{
+		Assert.True(Engine.RunUntil(() => Hero != null && Hero.IsLive(), 400), "the count ends and the hero starts");
+	}
+
+	static GameEndPanel RunUntilEndPanel(int maxFrames)
+	{
+		Engine.RunUntil(() => Object.FindObjectOfType<GameEndPanel>() != null, maxFrames);
+		GameEndPanel panel = Object.FindObjectOfType<GameEndPanel>();
+		Assert.NotNull(panel);
+		return panel;
+	}
+
+	/// <summary>Nothing went wrong but the scenes this branch does not build yet.</summary>
+	static void AssertNoErrors()
+	{
+		Assert.DoesNotContain(Engine.errors, e => !e.EndsWith("has not been added to the build settings"));
+	}
+
+	static string[] ButtonNames(GameEndPanel panel)
+	{
+		return panel.GetComponentsInChildren<UnityEngine.UI.Button>().Select(b => b.name).ToArray();
+	}
+
+	[Fact]
+	public void TiltToTheGoalClearsSavesTheRecordOpensTheNextStageAndBackGoesToTheMap()
+	{
+		using (var run = new GameRun())
+		{
+			run.StartUntil("Title");
+			GameManager.instance.options.tiltMode = GameOptions.TILT_MODE.DEGREE_30;
+			GameManager.instance.options.SaveOptions();
+			EnterStage(1);
+
+			Assert.Equal("3", PlayManager.instance.countText.text);
+			Assert.False(PlayManager.instance.joyStick.activeSelf);
+			RunUntilLive();
+			Engine.RunFrames(70);
+			Assert.True(Hero.IsLive(), "with no tilt the hero hops in place on the start floe");
+			Assert.Equal(0f, Hero.transform.position.y, 2);
+
+			Input.acceleration = new Vector3(0, 0.1133f, -1);
+			GameEndPanel panel = RunUntilEndPanel(600);
+
+			Assert.True(Hero.IsClear());
+			Assert.Equal("GameClearPanel(Clone)", panel.name);
+			Assert.Equal(new[] { "RetryButton", "BackButton", "TitleButton" }, ButtonNames(panel));
+			UserData user = DataManager.instance.userData;
+			Assert.Equal(2, user.stageRecord.openStageKey);
+			Assert.Equal(1, user.cleared_stage_no.GetValue());
+
+			panel.transform.Find("BackButton").GetComponent<UnityEngine.UI.Button>().Press();
+			Engine.Frame();
+			Assert.Equal(GameSceneManager.TYPE.STAGE_MAP, GameSceneManager.GetCurrentScene());
+
+			using (var next = new GameRun(run.dataPath))
+			{
+				next.StartUntil("Title");
+				StageRecordData record = DataManager.instance.userData.stageRecord.GetStageRecord(1);
+				Assert.True(record.isClear);
+				Assert.True(record.score > 0);
+				Assert.Equal(2, DataManager.instance.userData.stageRecord.openStageKey);
+			}
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void DrowningGivesTheFailPanelAndRetryRestartsTheStage()
+	{
+		using (var run = new GameRun())
+		{
+			run.StartUntil("Title");
+			EnterStage(1);
+			Assert.True(PlayManager.instance.joyStick.activeSelf, "a fresh install steers by joystick");
+			RunUntilLive();
+
+			Input.SetAxis("Vertical", 0.12f);
+			GameEndPanel panel = RunUntilEndPanel(300);
+
+			Assert.True(Hero.IsDie());
+			Assert.Equal(PlayManager.STATE.GAME_OVER, PlayManager.instance.GetGameStatus());
+			Assert.Equal(new[] { "RetryButton", "BackButton" }, ButtonNames(panel));
+			Assert.False(DataManager.instance.userData.stageRecord.GetStageRecord(1).isClear);
+			Assert.Equal(1, Global.instance.curStageRecordData.retryCount);
+
+			PlayManager failed = PlayManager.instance;
+			Input.SetAxis("Vertical", 0f);
+			panel.transform.Find("RetryButton").GetComponent<UnityEngine.UI.Button>().Press();
+			Engine.Frame();
+			Assert.Equal("Play", GameRun.Scene);
+			Assert.NotSame(failed, PlayManager.instance);
+			RunUntilLive();
+			Assert.Equal(PlayManager.STATE.PLAY, PlayManager.instance.GetGameStatus());
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void TheTimerRunningOutKillsTheHero()
+	{
+		using (var run = new GameRun())
+		{
+			run.StartUntil("Title");
+			EnterStage(1);
+			RunUntilLive();
+
+			Engine.RunFrames(60 * 14);
+			Assert.True(Hero.IsLive());
+			RunUntilEndPanel(200);
+
+			Assert.True(Hero.IsDie());
+			Assert.Equal("0", PlayManager.instance.timeText.text);
+			Assert.Equal(PlayManager.STATE.GAME_OVER, PlayManager.instance.GetGameStatus());
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void ScoreIsBonusZonesPlusFishPlusWholeSecondsLeftAndAMapHoldsAtMostFiveFish()
+	{
+		using (var run = new GameRun())
+		{
+			// A map in the data folder is read before the built-in one: a bonus floe with a fish on it,
+			// and six fish in all, of which the loader keeps five.
+			File.WriteAllText(Path.Combine(run.dataPath, "stage_1.json"), @"{""header"":{""version"":""0.1.0"",""length"":5},
+				""data"":{""foothold"":{""iceberg"":[
+					{""x"":0,""y"":0,""scale"":2.3,""isStart"":true},
+					{""x"":0,""y"":2.5,""scale"":2.3,""isBonusMark"":true},
+					{""x"":0,""y"":5,""scale"":2.3,""isGoal"":true}]},
+				""eventflag"":{""fish"":[{""x"":0,""y"":2.5},{""x"":3,""y"":1},{""x"":3,""y"":2},{""x"":3,""y"":3},{""x"":3,""y"":4},{""x"":3,""y"":5}]}}}");
+			run.StartUntil("Title");
+			EnterStage(1);
+			Assert.Equal(5, PlayManager.instance.mapManager.eventFlagsParent.childCount);
+			RunUntilLive();
+
+			Input.SetAxis("Vertical", HopJoystick);
+			RunUntilEndPanel(300);
+
+			Assert.True(Hero.IsClear());
+			Assert.Equal("1", PlayManager.instance.fishText.text);
+			int wholeSecondsLeft = int.Parse(PlayManager.instance.timeText.text) - 1;
+			int expected = 2 * Define.bonusCircleScore + 1 * Define.fishScore + wholeSecondsLeft * Define.remainTimeScore;
+			StageRecordData record = DataManager.instance.userData.stageRecord.GetStageRecord(1);
+			Assert.Equal(expected, record.score);
+			Assert.Equal(1, record.totalFish);
+			Assert.True(record.isGotIce, "no bonus zone was missed");
+			Assert.Equal(101, DataManager.instance.userData.fish.GetAmount());
+			AssertNoErrors();
+		}
+	}
+
+	[Theory]
+	[InlineData(0f, 2.5f, Hero.STATE.LIVE, PlayManager.STATE.PLAY)]
+	[InlineData(0f, 1.25f, Hero.STATE.DIE, PlayManager.STATE.GAME_OVER)]
+	[InlineData(2.5f, 2.5f, Hero.STATE.DIE, PlayManager.STATE.GAME_OVER)]
+	[InlineData(0f, 10f, Hero.STATE.CLEAR, PlayManager.STATE.STAGE_CLEAR)]
+	public void ALandingOnAFloeKeepsTheHeroInWaterDrownsItOnTheGoalClears(float x, float y, Hero.STATE hero, PlayManager.STATE game)
+	{
+		using (var run = new GameRun())
+		{
+			run.StartUntil("Title");
+			EnterStage(1);
+			RunUntilLive();
+
+			Hero.MoveTo(new Vector3(x, y, 0));
+			Engine.RunFrames(70);
+
+			Assert.Equal(hero, Hero.GetState());
+			Assert.Equal(game, PlayManager.instance.GetGameStatus());
+			AssertNoErrors();
+		}
+	}
+}
