@@ -58,7 +58,7 @@ public class PlayManager : MonoBehaviour
 	[HideInInspector]
 	public BonusGameManager bonusGameManager;
 	[HideInInspector]
-	public STAGE_KIND stageKind = STAGE_KIND.NORMAL_STAGE;
+	public STAGE_KIND stageKind;
 
 	[HideInInspector]
 	public float heroStartPosY;
@@ -100,15 +100,16 @@ public class PlayManager : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
-
-		if (Global.instance.curStage != null)
-		{
-			stageKind = Global.instance.curStage.stage_kind;
-		}
+		stageKind = Global.instance.curStage.stage_kind;
 	}
 
 	void Start()
 	{
+		// The record of the stage played; the title's play button leaves the last one in place.
+		StageRecord records = DataManager.instance.userData.stageRecord;
+		int key = Global.instance.curStage.stage_key;
+		Global.instance.curStageRecordData = records.GetStageRecord(key) ?? records.SetStageRecord(key, new StageRecordData());
+
 		bonusMarkCount = 0;
 		mapManager.LoadMap(Global.instance.loadedBodyData, false);
 
@@ -281,7 +282,7 @@ public class PlayManager : MonoBehaviour
 	/// <summary>
 	/// The score of a clear: the bonus points, each fish and each whole second left.
 	/// </summary>
-	public int GetTotalScore()
+	private int GetTotalScore()
 	{
 		return gameScore + fishCount * Define.fishScore + (int)remainTime * Define.remainTimeScore;
 	}
@@ -295,19 +296,8 @@ public class PlayManager : MonoBehaviour
 		gameScore = GetTotalScore();
 		UpdateHud();
 
-		StageData stage = Global.instance.curStage;
-		if (stage == null)
-		{
-			return;
-		}
-
 		UserData userData = DataManager.instance.userData;
 		StageRecordData record = Global.instance.curStageRecordData;
-		if (record == null)
-		{
-			record = userData.stageRecord.GetStageRecord(stage.stage_key) ?? new StageRecordData();
-		}
-
 		record.score = Mathf.Max(record.score, gameScore);
 		record.totalFish = Mathf.Max(record.totalFish, fishCount);
 		record.isClear = true;
@@ -316,7 +306,6 @@ public class PlayManager : MonoBehaviour
 			record.isGotIce = true;
 			userData.ice.AddAmount(StageRecordData.getIceNumber);
 		}
-		Global.instance.curStageRecordData = userData.stageRecord.SetStageRecord(stage.stage_key, record);
 
 		userData.fish.AddAmount(fishCount);
 
