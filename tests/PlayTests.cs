@@ -66,16 +66,17 @@ public class PlayTests
 			run.StartUntil("Title");
 			GameManager.instance.options.tiltMode = GameOptions.TILT_MODE.DEGREE_30;
 			GameManager.instance.options.SaveOptions();
+			Input.acceleration = new Vector3(0.2f, -0.5f, -0.8f);
 			EnterStage(1);
 
 			Assert.Equal("3", PlayManager.instance.countText.text);
 			Assert.False(PlayManager.instance.joyStick.activeSelf);
 			RunUntilLive();
 			Engine.RunFrames(70);
-			Assert.True(Hero.IsLive(), "with no tilt the hero hops in place on the start floe");
+			Assert.True(Hero.IsLive(), "held as at the start, the hero hops in place on the start floe");
 			Assert.Equal(0f, Hero.transform.position.y, 2);
 
-			Input.acceleration = new Vector3(0, 0.1133f, -1);
+			Input.acceleration = new Vector3(0.2f, -0.5f + 0.1133f, -0.8f);
 			GameEndPanel panel = RunUntilEndPanel(600);
 
 			Assert.True(Hero.IsClear());
@@ -88,6 +89,7 @@ public class PlayTests
 			panel.transform.Find("BackButton").GetComponent<UnityEngine.UI.Button>().Press();
 			Engine.Frame();
 			Assert.Equal(GameSceneManager.TYPE.STAGE_MAP, GameSceneManager.GetCurrentScene());
+			AssertNoErrors();
 
 			using (var next = new GameRun(run.dataPath))
 			{
@@ -97,7 +99,6 @@ public class PlayTests
 				Assert.True(record.score > 0);
 				Assert.Equal(2, DataManager.instance.userData.stageRecord.openStageKey);
 			}
-			AssertNoErrors();
 		}
 	}
 
