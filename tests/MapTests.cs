@@ -47,10 +47,10 @@ public class MapTests
 
 	static bool Press(string name) { return GameObject.Find(name).GetComponent<Button>().Press(); }
 
-	/// <summary>Nothing failed but the play scenes, which come with playing a stage.</summary>
+	/// <summary>Nothing failed but the bonus stage's scene, which is not built yet.</summary>
 	static void NoErrors()
 	{
-		Assert.DoesNotContain(Engine.errors, e => !e.Contains("'Play'") && !e.Contains("'SceneBonusGame'"));
+		Assert.DoesNotContain(Engine.errors, e => !e.Contains("'SceneBonusGame'"));
 	}
 
 	[Fact]

@@ -13,23 +13,24 @@ public class PlayTests
 	const float HopJoystick = 0.2265f;
 
 	/// <summary>
-	/// Enters a stage the way the stage map's play button does (StageInfoPanel.StartGame, through
-	/// StageMapManager.StartStage). The title and stage map scenes are built on other branches, so the
-	/// map is only entered by its scene type here.
+	/// Enters the open stage from the title through the stage map: story mode (intro seen), the selected
+	/// stage's button opens its info popup, whose play button starts it.
 	/// </summary>
-	static void EnterStage(int key)
+	static void EnterStage()
 	{
-		GameSceneManager.LoadScene(GameSceneManager.TYPE.STAGE_MAP);
-		Engine.Frame();
-		StageMapManager.instance.StartStage(key, isFreeHeart =>
-		{
-			StageRecord records = DataManager.instance.userData.stageRecord;
-			Global.instance.LoadStageData(Global.instance.curStage);
-			Global.instance.curStageRecordData = records.GetStageRecord(key) ?? records.SetStageRecord(key, new StageRecordData());
-			Global.instance.EnterPlayGame();
-		});
+		Util.ES2Save("config_data", "openning", true);
+		Press(GameObject.Find("BtnStoryMode"));
+		Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20), "the map opens");
+		Engine.RunFrames(2);
+		Press(StageMapManager.selectedStageButton.gameObject);
+		Press(GameObject.Find("PlayButton"));
 		Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play", 10));
 		Engine.Frame();
+	}
+
+	static void Press(GameObject go)
+	{
+		Assert.True(go.GetComponent<UnityEngine.UI.Button>().Press(), go.name);
 	}
 
 	static Hero Hero { get { return PlayManager.instance.hero; } }
@@ -47,10 +48,9 @@ public class PlayTests
 		return panel;
 	}
 
-	/// <summary>Nothing went wrong but the scenes this branch does not build yet.</summary>
 	static void AssertNoErrors()
 	{
-		Assert.DoesNotContain(Engine.errors, e => !e.EndsWith("has not been added to the build settings"));
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 
 	static string[] ButtonNames(GameEndPanel panel)
@@ -67,7 +67,7 @@ public class PlayTests
 			GameManager.instance.options.tiltMode = GameOptions.TILT_MODE.DEGREE_30;
 			GameManager.instance.options.SaveOptions();
 			Input.acceleration = new Vector3(0.2f, -0.5f, -0.8f);
-			EnterStage(1);
+			EnterStage();
 
 			Assert.Equal("3", PlayManager.instance.countText.text);
 			Assert.False(PlayManager.instance.joyStick.activeSelf);
@@ -87,8 +87,8 @@ public class PlayTests
 			Assert.Equal(1, user.cleared_stage_no.GetValue());
 
 			panel.transform.Find("BackButton").GetComponent<UnityEngine.UI.Button>().Press();
-			Engine.Frame();
-			Assert.Equal(GameSceneManager.TYPE.STAGE_MAP, GameSceneManager.GetCurrentScene());
+			Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20), "back to the map");
+			Assert.True(GameObject.Find("Stage_2").GetComponent<UnityEngine.UI.Button>().interactable, "the next stage is open on the map");
 			AssertNoErrors();
 
 			using (var next = new GameRun(run.dataPath))
@@ -108,7 +108,7 @@ public class PlayTests
 		using (var run = new GameRun())
 		{
 			run.StartUntil("Title");
-			EnterStage(1);
+			EnterStage();
 			Assert.True(PlayManager.instance.joyStick.activeSelf, "a fresh install steers by joystick");
 			RunUntilLive();
 
@@ -139,7 +139,7 @@ public class PlayTests
 		using (var run = new GameRun())
 		{
 			run.StartUntil("Title");
-			EnterStage(1);
+			EnterStage();
 			RunUntilLive();
 
 			Engine.RunFrames(60 * 14);
@@ -167,7 +167,7 @@ public class PlayTests
 					{""x"":0,""y"":5,""scale"":2.3,""isGoal"":true}]},
 				""eventflag"":{""fish"":[{""x"":0,""y"":2.5},{""x"":3,""y"":1},{""x"":3,""y"":2},{""x"":3,""y"":3},{""x"":3,""y"":4},{""x"":3,""y"":5}]}}}");
 			run.StartUntil("Title");
-			EnterStage(1);
+			EnterStage();
 			Assert.Equal(5, PlayManager.instance.mapManager.eventFlagsParent.childCount);
 			RunUntilLive();
 
@@ -197,7 +197,7 @@ public class PlayTests
 		using (var run = new GameRun())
 		{
 			run.StartUntil("Title");
-			EnterStage(1);
+			EnterStage();
 			RunUntilLive();
 
 			Hero.MoveTo(new Vector3(x, y, 0));

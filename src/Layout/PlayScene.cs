@@ -121,16 +121,6 @@ public static partial class Layout
 		prefFailPanel = MakeEndPanelPrefab("GameOverPanel", "GAME OVER", false);
 	}
 
-	/// <summary>
-	/// A built, inactive root made a prefab asset: it never runs, and its clones start active.
-	/// </summary>
-	static GameObject AsPrefab(GameObject go)
-	{
-		Engine.MakeAsset(go);
-		go.SetActive(true);
-		return go;
-	}
-
 	static SkeletonAnimation MakeSkeleton(string name, Transform parent, string dataPath)
 	{
 		SkeletonAnimation ani = Make<SkeletonAnimation>(name, parent);
