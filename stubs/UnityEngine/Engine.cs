@@ -38,6 +38,8 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+			// Objects made by OnDisable/OnDestroy while tearing down go too.
+			foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); errors.Clear();
 			pendingScene = null;
 			SceneManagement.SceneManager.activeName = "";
