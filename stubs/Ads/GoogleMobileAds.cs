@@ -26,9 +26,6 @@ namespace GoogleMobileAds.Api
 
 		public InterstitialAd(string adUnitId) { }
 
-		/// <summary>How many times this ad was shown.</summary>
-		public int ShowCount { get; private set; }
-
 		public event EventHandler<EventArgs> OnAdClosed;
 
 		public void LoadAd(AdRequest request) { loaded = true; }
@@ -39,7 +36,6 @@ namespace GoogleMobileAds.Api
 		{
 			if (!loaded) return;
 			loaded = false;
-			ShowCount++;
 			if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
 		}
 	}

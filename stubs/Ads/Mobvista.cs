@@ -77,9 +77,6 @@ public static class Mobvista
 
 	public static MVNativeInfo nativeMobInfo = new MVNativeInfo();
 
-	/// <summary>Rewarded videos shown so far (unit ids), for tests to read.</summary>
-	public static readonly List<string> shownRewardedVideos = new List<string>();
-
 	public static void initMVSDK(string appId, string apiKey) { }
 
 	public static void loadRewardedVideoPluginsForAdUnits(string[] unitIds) { }
@@ -99,7 +96,6 @@ public static class Mobvista
 			MobvistaManager.RewardedVideoShownFailed("no video loaded for " + unitId);
 			return;
 		}
-		shownRewardedVideos.Add(unitId);
 		MobvistaManager.RewardedVideoShown();
 		MobvistaManager.RewardedVideoClosed(new MobvistaManager.MVRewardData { rewardName = rewardId });
 	}

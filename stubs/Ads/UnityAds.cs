@@ -15,9 +15,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		/// <summary>Placements shown so far, for tests to read.</summary>
-		public static readonly List<string> shownPlacements = new List<string>();
-
 		static bool isInitialized;
 		public static bool isShowing { get; private set; }
 
@@ -27,7 +24,6 @@ namespace UnityEngine.Advertisements
 
 		public static void Show(string placementId, ShowOptions options)
 		{
-			shownPlacements.Add(placementId);
 			isShowing = true;
 			ShowResult result = isInitialized ? ShowResult.Finished : ShowResult.Failed;
 			isShowing = false;

@@ -48,16 +48,11 @@ public class AndroidNativeUtility : SA.Common.Pattern.Singleton<AndroidNativeUti
 
 public class AndroidNotificationManager : SA.Common.Pattern.Singleton<AndroidNotificationManager>
 {
-	/// <summary>How many times the scheduled notifications were cleared (nothing is ever scheduled here).</summary>
-	public int cancelCount;
-
-	public void CancelAllLocalNotifications() { cancelCount++; }
+	public void CancelAllLocalNotifications() { }
 }
 
 public class AndroidGoogleAnalytics : SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>
 {
-	/// <summary>Events sent, as "category/action/label", for tests to read.</summary>
-	public readonly List<string> sentEvents = new List<string>();
 	public bool isTracking;
 	public string trackerId;
 
@@ -65,7 +60,6 @@ public class AndroidGoogleAnalytics : SA.Common.Pattern.Singleton<AndroidGoogleA
 	public void SetTrackerID(string id) { trackerId = id; }
 	public void SendEvent(string category, string action, string label)
 	{
-		sentEvents.Add(category + "/" + action + "/" + label);
 		Debug.Log("[analytics] " + category + "/" + action + "/" + label);
 	}
 }
