@@ -3,9 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -100,6 +102,14 @@ public sealed class GameRun : IDisposable
 	}
 
 	public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+	/// <summary>A tap on the active button of the object named; false when it cannot be pressed.</summary>
+	public static bool Press(string name)
+	{
+		Button button = Engine.AllSceneObjects.Where(g => g.name == name && g.activeInHierarchy)
+			.Select(g => g.GetComponent<Button>()).First(b => b != null);
+		return button.Press();
+	}
 
 	/// <summary>Starts at the loading scene and runs until the scene named is built.</summary>
 	public void StartUntil(string scene, int maxFrames = 1200)

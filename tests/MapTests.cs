@@ -29,7 +29,7 @@ public class MapTests
 	/// <summary>The title's story-mode button.</summary>
 	static void StoryMode()
 	{
-		Assert.True(Press("BtnStoryMode"));
+		Assert.True(GameRun.Press("BtnStoryMode"));
 		Engine.Frame();
 	}
 
@@ -44,8 +44,6 @@ public class MapTests
 	}
 
 	static GameObject Stage(int key) { return GameObject.Find("Stage_" + key); }
-
-	static bool Press(string name) { return GameObject.Find(name).GetComponent<Button>().Press(); }
 
 	/// <summary>Nothing failed but the bonus stage's scene, which is not built yet.</summary>
 	static void NoErrors()
@@ -62,22 +60,22 @@ public class MapTests
 			StoryMode();
 			Engine.Frame();
 			Assert.Equal("CutScene", GameRun.Scene);
-			Assert.False(Press("Cut1"), "the first second cannot be skipped");
+			Assert.False(GameRun.Press("Cut1"), "the first second cannot be skipped");
 			Engine.RunFrames(65);
 			Assert.True(GameObject.Find("Go") != null);
-			Assert.True(Press("Cut1"));
+			Assert.True(GameRun.Press("Cut1"));
 			Assert.True(GameObject.Find("Cut2") != null && GameObject.Find("Cut1") == null);
 			Input.PressKey(KeyCode.Escape);
 			Engine.Frame();
 			Input.ReleaseKey(KeyCode.Escape);
 			Assert.True(GameObject.Find("Cut3") != null);
 			Engine.RunFrames(65);
-			Press("Cut3");
+			GameRun.Press("Cut3");
 			Engine.RunFrames(5);
 			Assert.Equal("StageMap", GameRun.Scene);
 			Assert.True(Util.ES2Load<bool>("config_data", "openning"));
 
-			Press("BtnBack");
+			GameRun.Press("BtnBack");
 			Engine.Frame();
 			OpenMap();
 			NoErrors();
@@ -141,7 +139,7 @@ public class MapTests
 			Assert.Equal("2", panel.fishText.text);
 			Assert.True(panel.clearObject.activeSelf);
 			Assert.False(panel.iceObject.activeSelf);
-			Press("CloseButton");
+			GameRun.Press("CloseButton");
 			Engine.Frame();
 			Assert.Null(Object.FindObjectOfType<StageInfoPanel>());
 			NoErrors();
@@ -158,7 +156,7 @@ public class MapTests
 			Assert.Equal(4, Global.instance.currentStageKey);
 
 			Assert.True(Stage(4).GetComponent<Button>().Press());
-			Assert.True(Press("PlayButton"));
+			Assert.True(GameRun.Press("PlayButton"));
 			Assert.Equal(GameSceneManager.TYPE.PLAY_GAME, GameSceneManager.GetCurrentScene());
 			Assert.Equal(4, Global.instance.curStage.stage_key);
 			Assert.True(Global.instance.isTryLastStage);
@@ -184,7 +182,7 @@ public class MapTests
 			OpenMap();
 
 			Assert.True(Stage(2).GetComponent<Button>().Press());
-			Assert.True(Press("PlayButton"));
+			Assert.True(GameRun.Press("PlayButton"));
 			Engine.Frame();
 			Assert.Equal("SceneBonusGame", GameRun.Scene);
 			Assert.Equal(30f, Global.instance.loadedHeaderData.mapLength);
@@ -223,7 +221,7 @@ public class MapTests
 		using (var run = Start(0))
 		{
 			OpenMap();
-			Assert.True(Press("BtnBack"));
+			Assert.True(GameRun.Press("BtnBack"));
 			Assert.Equal(GameSceneManager.TYPE.TITLE, GameSceneManager.GetCurrentScene());
 			Engine.Frame();
 			Assert.Equal("Title", GameRun.Scene);
@@ -281,7 +279,7 @@ public class MapTests
 			Assert.Equal(locked, map.imgLock.activeSelf);
 
 			Assert.True(Stage(cleared + 1).GetComponent<Button>().Press());
-			Press("PlayButton");
+			GameRun.Press("PlayButton");
 			Assert.Equal(locked ? GameSceneManager.TYPE.STAGE_MAP : GameSceneManager.TYPE.PLAY_GAME, GameSceneManager.GetCurrentScene());
 			NoErrors();
 		}

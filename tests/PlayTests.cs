@@ -19,18 +19,13 @@ public class PlayTests
 	static void EnterStage()
 	{
 		Util.ES2Save("config_data", "openning", true);
-		Press(GameObject.Find("BtnStoryMode"));
+		Assert.True(GameRun.Press("BtnStoryMode"));
 		Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20), "the map opens");
 		Engine.RunFrames(2);
-		Press(StageMapManager.selectedStageButton.gameObject);
-		Press(GameObject.Find("PlayButton"));
+		Assert.True(GameRun.Press(StageMapManager.selectedStageButton.name));
+		Assert.True(GameRun.Press("PlayButton"));
 		Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play", 10));
 		Engine.Frame();
-	}
-
-	static void Press(GameObject go)
-	{
-		Assert.True(go.GetComponent<UnityEngine.UI.Button>().Press(), go.name);
 	}
 
 	static Hero Hero { get { return PlayManager.instance.hero; } }

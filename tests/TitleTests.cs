@@ -27,13 +27,6 @@ public class TitleTests
 		Engine.RunFrames(2);
 	}
 
-	static bool Press(string name)
-	{
-		Button button = Engine.AllSceneObjects.Where(g => g.name == name && g.activeInHierarchy)
-			.Select(g => g.GetComponent<Button>()).First(b => b != null);
-		return button.Press();
-	}
-
 	/// <summary>Runs frames until a reply from the server has been handled.</summary>
 	static void RunUntilReplied(Func<bool> done)
 	{
@@ -101,7 +94,7 @@ public class TitleTests
 
 			Assert.Equal("Stage 2-1", Title.stageText.text);
 			Assert.True(Title.imgLock.activeSelf);
-			Assert.True(Press("BtnPlay"));
+			Assert.True(GameRun.Press("BtnPlay"));
 			Assert.Equal(TextLocalization.GetLocalText("NEED_IGLOO") + "\n" + TextLocalization.GetLocalText("ICE_DESCRIPTION"), SystemMessage());
 			Assert.Null(Engine.PendingScene);
 		}
@@ -117,14 +110,14 @@ public class TitleTests
 			{
 				StartTitle(first);
 				Assert.True(Title.panelPrivacy.activeSelf);
-				Assert.False(Press("BtnPrivacyAccept"));
-				Assert.True(Press("BtnPrivacyLink"));
+				Assert.False(GameRun.Press("BtnPrivacyAccept"));
+				Assert.True(GameRun.Press("BtnPrivacyLink"));
 				Assert.EndsWith("/privacy_eu.txt", Application.openedUrls.Last());
-				Press("BtnPrivacyCheck");
-				Press("BtnPrivacyCheck");
-				Assert.False(Press("BtnPrivacyAccept"));
-				Press("BtnPrivacyCheck");
-				Assert.True(Press("BtnPrivacyAccept"));
+				GameRun.Press("BtnPrivacyCheck");
+				GameRun.Press("BtnPrivacyCheck");
+				Assert.False(GameRun.Press("BtnPrivacyAccept"));
+				GameRun.Press("BtnPrivacyCheck");
+				Assert.True(GameRun.Press("BtnPrivacyAccept"));
 				Engine.Frame();
 				Assert.True(Title.panelPrivacy == null);
 				Assert.True(Util.ES2Load("privacy.dat", "privacy", false));
@@ -173,10 +166,10 @@ public class TitleTests
 				Assert.Equal(110, Fish);
 				Assert.Equal("110", ButtonInfo.instance.top.fishText.text);
 
-				Assert.True(Press("BtnDailyBonusClose"));
+				Assert.True(GameRun.Press("BtnDailyBonusClose"));
 				Assert.Equal(TextLocalization.GetLocalText("HOTTIME"), SystemMessage());
 				Assert.Equal(130, Fish);
-				Assert.True(Press("BtnOK"));
+				Assert.True(GameRun.Press("BtnOK"));
 				RunUntilReplied(() => server.Requests().Length == 2);
 				Assert.Equal("/get_mail_list", server.Requests()[1]);
 			}
@@ -196,7 +189,7 @@ public class TitleTests
 			RunUntilReplied(() => SystemMessage() != null);
 			Assert.Equal(TextLocalization.GetLocalText("SERVERDATA_LOAD"), SystemMessage());
 
-			Assert.True(Press("BtnOK"));
+			Assert.True(GameRun.Press("BtnOK"));
 			Assert.True(Engine.RunUntil(() => GameRun.Scene == "Loading", 5));
 			Assert.True(Engine.RunUntil(() => GameRun.Scene == "Title", 200));
 			Engine.RunFrames(2);
@@ -230,10 +223,10 @@ public class TitleTests
 			StartTitle(run);
 			StoreNoAdsPanel panel = UnityEngine.Object.FindObjectOfType<StoreNoAdsPanel>();
 			Assert.Equal("$2.99", panel.price_text.text);
-			Assert.True(Press("BtnBuyNoAds"));
+			Assert.True(GameRun.Press("BtnBuyNoAds"));
 			Assert.Equal("no_ads_item", BillingManager.requestedSkus.Last());
 			Assert.False(DataManager.instance.userData.unlock_no_ads);
-			Assert.True(Press("BtnNoAdsClose"));
+			Assert.True(GameRun.Press("BtnNoAdsClose"));
 
 			GameSceneManager.LoadScene(GameSceneManager.TYPE.TITLE);
 			Engine.RunFrames(3);
@@ -339,11 +332,11 @@ public class TitleTests
 		using (var run = new GameRun())
 		{
 			StartTitle(run);
-			Assert.True(Press("BtnStore"));
-			Assert.True(Press("BtnStoreIgloo"));
+			Assert.True(GameRun.Press("BtnStore"));
+			Assert.True(GameRun.Press("BtnStoreIgloo"));
 			Assert.Null(Engine.PendingScene);
 
-			Assert.True(Press("BtnPlay"));
+			Assert.True(GameRun.Press("BtnPlay"));
 			Assert.Equal(GameSceneManager.TYPE.PLAY_GAME, GameSceneManager.GetCurrentScene());
 			Assert.Equal("Play", Engine.PendingScene);
 			Assert.Equal(1, Global.instance.currentStageKey);
@@ -362,7 +355,7 @@ public class TitleTests
 		{
 			Util.ES2Save("config_data", "openning", seenIntro);
 			StartTitle(run);
-			Assert.True(Press("BtnStoryMode"));
+			Assert.True(GameRun.Press("BtnStoryMode"));
 			Assert.Equal(scene, Engine.PendingScene);
 			Assert.Equal(1, Global.instance.currentFieldNo);
 		}
