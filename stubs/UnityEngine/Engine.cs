@@ -26,13 +26,10 @@ namespace UnityEngine
 		public static readonly List<string> errors = new List<string>();
 		/// <summary>Where Debug.Log goes; null keeps it quiet.</summary>
 		public static System.IO.TextWriter log;
-		/// <summary>Runs after a scene has been built.</summary>
-		public static event Action<string> sceneBuilt;
 
 		internal class InvokeEntry { public MonoBehaviour owner; public string method; public float time; public float repeat; }
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 
 		/// <summary>Destroys every object and clears the loop's state; the next test or run starts clean.</summary>
 		public static void Reset()
@@ -124,7 +121,6 @@ namespace UnityEngine
 			}
 			Guard(build);
 			SceneManagement.SceneManager.RaiseLoaded(name);
-			if (sceneBuilt != null) sceneBuilt(name);
 		}
 
 		// ---------- lifetime ----------
