@@ -7,6 +7,8 @@
 //   drag NAME DX     drag the active object named NAME (a ScrollRect) by DX over 10 frames and let go
 //   key NAME         press a key for one frame (e.g. Escape)
 //   click            tap the screen (mouse button 0 down) for one frame
+//   scene NAME       load the scene named (one the game's menus do not lead to, such as a tool scene)
+//   pause / resume   send OnApplicationPause(true / false) to the game, as a phone does on leaving and coming back
 //   show             print the scene and the texts and button names of the active UI (shrunk: scaled to 0)
 //   quit             stop
 // With no input at all it runs 600 frames and stops. The data folder is the first argument, else the
@@ -123,6 +125,18 @@ public static class Program
 			case "click":
 				Input.Click();
 				Engine.Frame();
+				break;
+			case "scene":
+				UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]);
+				Engine.Frame();
+				break;
+			case "pause":
+			case "resume":
+				foreach (MonoBehaviour script in Engine.AllSceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList())
+				{
+					Engine.Send(script, "OnApplicationPause", w[0] == "pause", true);
+				}
+				Console.WriteLine("[host] " + w[0]);
 				break;
 			case "show":
 				Show();

@@ -24,12 +24,30 @@ public static partial class Layout
 		RegisterTitle();
 		RegisterStageMap();
 		RegisterPlay();
+		RegisterPlayMenus();
+		RegisterBonus();
+		RegisterShop();
+		RegisterIgloo();
+		RegisterAds();
+		RegisterSettings();
+		RegisterNotice();
+		RegisterMapEditor();
+		RegisterTools();
 	}
 
 	// Each area's scenes and prefabs, in its own file.
 	static partial void RegisterTitle();
 	static partial void RegisterStageMap();
 	static partial void RegisterPlay();
+	static partial void RegisterPlayMenus();
+	static partial void RegisterBonus();
+	static partial void RegisterShop();
+	static partial void RegisterIgloo();
+	static partial void RegisterAds();
+	static partial void RegisterSettings();
+	static partial void RegisterNotice();
+	static partial void RegisterMapEditor();
+	static partial void RegisterTools();
 
 	/// <summary>
 	/// A new object under parent (a root when parent is null), inactive when it is a root, so its
