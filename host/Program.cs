@@ -4,6 +4,7 @@
 //   tilt X Y         set Input.acceleration (x, y; z stays -1)
 //   joystick X Y     set the joystick axes (Horizontal, Vertical)
 //   press NAME       press the active button on the object named NAME
+//   slide NAME V     move the active slider on the object named NAME to V
 //   drag NAME DX     drag the active object named NAME (a ScrollRect) by DX over 10 frames and let go
 //   key NAME         press a key for one frame (e.g. Escape)
 //   click            tap the screen (mouse button 0 down) for one frame
@@ -110,6 +111,16 @@ public static class Program
 			case "press":
 				Press(string.Join(" ", w.Skip(1)));
 				break;
+			case "slide":
+				Slider slider = Engine.AllSceneObjects.Where(g => g.name == w[1] && g.activeInHierarchy).Select(g => g.GetComponent<Slider>()).FirstOrDefault(c => c != null);
+				if (slider == null)
+				{
+					Console.WriteLine("[host] no active slider named " + w[1]);
+					break;
+				}
+				slider.value = F(w[2]);
+				Engine.Frame();
+				break;
 			case "drag":
 				Drag(w[1], F(w[2]));
 				break;
@@ -203,6 +214,10 @@ public static class Program
 			{
 				sb.AppendLine("  button " + go.name + (button.interactable ? "" : " (disabled)") + (go.transform.lossyScale.x == 0 ? " (shrunk)" : ""));
 			}
+		}
+		foreach (string label in GUI.labels)
+		{
+			sb.AppendLine("  gui    " + label.Replace("\n", " / "));
 		}
 		Console.Write(sb.ToString());
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the Mobvista SDK's Unity plugin (Mobvista, MobvistaManager, MVCampaign..., global namespace).
 // Ads are a service that is not rebuilt: a rewarded video loads at once, and showing it reports it as shown
-// and closed with reward data, so the reward path runs. Native ads never fill (onNativeFailedEvent).
+// and closed with reward data, so the reward path runs. A native ad unit that was preloaded loads one
+// campaign built from that request (onNativeLoadedEvent); registering its view logs an impression.
 // Every event is raised before the call returns. Only the members the game calls.
 using System;
 using System.Collections.Generic;
@@ -31,6 +32,8 @@ public static class MobvistaManager
 	internal static void RewardedVideoShown() { if (onRewardedVideoShownEvent != null) onRewardedVideoShownEvent(); }
 	internal static void RewardedVideoClosed(MVRewardData data) { if (onRewardedVideoClosedEvent != null) onRewardedVideoClosedEvent(data); }
 	internal static void NativeFailed(string message) { if (onNativeFailedEvent != null) onNativeFailedEvent(message); }
+	internal static void NativeLoaded(string json) { if (onNativeLoadedEvent != null) onNativeLoadedEvent(json); }
+	internal static void NativeLoggingImpression(string adSource) { if (onNativeLoggingImpressionEvent != null) onNativeLoggingImpressionEvent(adSource); }
 }
 
 public enum MVAdCategory { All = 0, Game = 1, App = 2 }
@@ -100,11 +103,34 @@ public static class Mobvista
 		MobvistaManager.RewardedVideoClosed(new MobvistaManager.MVRewardData { rewardName = rewardId });
 	}
 
-	public static void preRequestNativeAd(string unitId, string fbPlacementId, string category, MVAdTemplate[] supportedTemplate) { }
+	static readonly Dictionary<string, string> nativeRequests = new Dictionary<string, string>();
+	static readonly List<MVCampaign> nativeServed = new List<MVCampaign>();
 
-	public static void requestNativeAd(string unitId) { MobvistaManager.NativeFailed("no native ad fill"); }
+	public static void preRequestNativeAd(string unitId, string fbPlacementId, string category, MVAdTemplate[] supportedTemplate)
+	{
+		nativeRequests[unitId] = category + " " + string.Join(",", supportedTemplate);
+	}
 
-	public static void registerViewNativeAd(string unitId, int x, int y, int width, int height, int index) { }
+	public static void requestNativeAd(string unitId)
+	{
+		string request;
+		if (!nativeRequests.TryGetValue(unitId, out request))
+		{
+			MobvistaManager.NativeFailed("no native ad preloaded for unit '" + unitId + "'");
+			return;
+		}
+		var campaign = new MVCampaign { appName = "Ad for unit '" + unitId + "'", appDesc = request, adCall = "Install", index = nativeServed.Count };
+		nativeServed.Add(campaign);
+		MobvistaManager.NativeLoaded(JsonUtility.ToJson(new MVCampaignArrayWrapper { objects = new[] { campaign } }));
+	}
+
+	public static void registerViewNativeAd(string unitId, int x, int y, int width, int height, int index)
+	{
+		if (index < nativeServed.Count)
+		{
+			MobvistaManager.NativeLoggingImpression("Mobvista " + width + "x" + height + " #" + index);
+		}
+	}
 
 	public static void unRegisterViewNativeAd(string unitId, int index) { }
 }

@@ -83,6 +83,8 @@ namespace UnityEngine
 			RunInvokes();
 			ResumeCoroutines(false);
 			foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate", null, false);
+			GUI.labels.Clear();
+			foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "OnGUI", null, false);
 			inEndPhase = true;
 			ResumeCoroutines(true);
 			inEndPhase = false;

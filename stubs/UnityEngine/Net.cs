@@ -63,6 +63,7 @@ namespace UnityEngine
 		public byte[] bytes { get { Complete(); return _bytes; } }
 		public string error { get { Complete(); return _error; } }
 		public Texture2D texture { get { return new Texture2D(4, 4); } }
+		public void LoadImageIntoTexture(Texture2D tex) { }
 		public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 		public override bool keepWaiting { get { return !isDone; } }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }

@@ -321,13 +321,48 @@ namespace UnityEngine
 
 	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 	public class AnimatorControllerParameter { public string name; public AnimatorControllerParameterType type; }
+	public struct AnimatorStateInfo { }
+	/// <summary>A script on an animator state: told when the animator leaves that state.</summary>
+	public abstract class StateMachineBehaviour : Object
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
+	}
+	/// <summary>
+	/// Parameters as values; no clip plays. A layout may give the controller states: one entered on enable
+	/// (trigger null) or when its trigger is set. A state entered plays out at the animator's next Update:
+	/// its animation event (if any) is sent to the object's scripts, then its behaviours get OnStateExit.
+	/// </summary>
 	public class Animator : Behaviour
 	{
+		class State { public string trigger; public string animationEvent; public StateMachineBehaviour[] behaviours; }
+		readonly List<State> states = new List<State>();
+		readonly List<State> entered = new List<State>();
+		public void AddState(string trigger, string animationEvent, params StateMachineBehaviour[] behaviours)
+		{
+			states.Add(new State { trigger = trigger, animationEvent = animationEvent, behaviours = behaviours });
+		}
+		void Enter(string trigger)
+		{
+			foreach (State s in states) if (s.trigger == trigger) { entered.Add(s); foreach (var b in s.behaviours) b.OnStateEnter(this, new AnimatorStateInfo(), 0); }
+		}
+		void OnEnable() { Enter(null); }
+		void Update()
+		{
+			State[] done = entered.ToArray();
+			entered.Clear();
+			foreach (State s in done)
+			{
+				if (s.animationEvent != null) gameObject.SendMessage(s.animationEvent);
+				foreach (var b in s.behaviours) b.OnStateExit(this, new AnimatorStateInfo(), 0);
+			}
+		}
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		/// <summary>The controller's parameters; a layout adds the ones its popups' code looks for.</summary>
 		public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
 		public float speed { get; set; } = 1f;
-		public void SetTrigger(string name) { values[name] = true; }
+		public void SetTrigger(string name) { values[name] = true; Enter(name); }
 		public void ResetTrigger(string name) { values.Remove(name); }
 		public void SetBool(string name, bool v) { values[name] = v; }
 		public bool GetBool(string name) { object v; return values.TryGetValue(name, out v) && (bool)v; }
@@ -403,7 +438,7 @@ namespace UnityEngine
 		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 	}
 
-	// ---------- IMGUI and gizmos: nothing is drawn ----------
+	// ---------- IMGUI and gizmos: nothing is drawn; the labels of the frame's OnGUI are kept as text ----------
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 	public class GUIStyleState { public Color textColor; }
@@ -411,8 +446,9 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static Color color { get; set; }
-		public static void Label(Rect r, string text) { }
-		public static void Label(Rect r, string text, GUIStyle style) { }
+		public static readonly List<string> labels = new List<string>();
+		public static void Label(Rect r, string text) { labels.Add(text); }
+		public static void Label(Rect r, string text, GUIStyle style) { labels.Add(text); }
 		public static bool Button(Rect r, string text) { return false; }
 	}
 	public static class Gizmos
