@@ -14,6 +14,11 @@ public class Iglu : MonoBehaviour
 
 	public Text levelText = null;
 
+	/// <summary>
+	/// The igloo's info popup (PanelIgloo), opened by a tap on the igloo.
+	/// </summary>
+	public GameObject prefPanelIgloo = null;
+
 	void Start()
 	{
 		UpdateContent();
@@ -28,5 +33,10 @@ public class Iglu : MonoBehaviour
 		{
 			levelText.text = "Lv." + (DataManager.instance.userData.igluLevel.GetValue() + 1);
 		}
+	}
+
+	public void OnButtonIgloo()
+	{
+		PopupUtil.LoadPopup(prefPanelIgloo);
 	}
 }

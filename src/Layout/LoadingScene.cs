@@ -31,6 +31,7 @@ public static partial class Layout
 		manager.prefFade = MakeFadePrefab("Fade", Color.black);
 
 		Activate(basics);
+		hud.GetComponent<ButtonInfo>().prefShopIgloo = ShopIglooPrefab();
 		Activate(hud);
 		Activate(canvas, managerObject);
 	}

@@ -34,6 +34,7 @@ public static partial class Layout
 
 		manager.iglu = Make<Iglu>("Iglu", canvas.transform);
 		manager.iglu.levelText = MakeText("IgluLevelText", manager.iglu.transform);
+		MakeIgluButton(manager.iglu);
 
 		GameObject bottom = Make("BottomContents", canvas.transform);
 		manager.bottomContents = (RectTransform)bottom.transform;
