@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections.Generic;
 
 /// <summary>
 /// The igloo on the title screen. Its level (UserData.igluLevel, 0-based) bounds the stages that
@@ -15,6 +16,11 @@ public class Iglu : MonoBehaviour
 	public Text levelText = null;
 
 	/// <summary>
+	/// The skins in use (IglooSkin.used), one a line.
+	/// </summary>
+	public Text skinText = null;
+
+	/// <summary>
 	/// The igloo's info popup (PanelIgloo), opened by a tap on the igloo.
 	/// </summary>
 	public GameObject prefPanelIgloo = null;
@@ -25,13 +31,26 @@ public class Iglu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the igloo's current level.
+	/// Shows the igloo's current level and the skins in use.
 	/// </summary>
 	public void UpdateContent()
 	{
 		if (levelText != null)
 		{
 			levelText.text = "Lv." + (DataManager.instance.userData.igluLevel.GetValue() + 1);
+		}
+
+		if (skinText != null)
+		{
+			List<string> skins = new List<string>();
+			foreach (IglooSkin skin in DataManager.instance.iglooDataManager.skin_list.Values)
+			{
+				if (skin.used)
+				{
+					skins.Add(TextLocalization.GetLocalText(skin.nameTag));
+				}
+			}
+			skinText.text = string.Join("\n", skins.ToArray());
 		}
 	}
 

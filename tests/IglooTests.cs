@@ -116,8 +116,10 @@ public class IglooTests
 			using (var next = new GameRun(run.dataPath))
 			{
 				next.StartUntil("Title");
+				Engine.Frame();
 				Assert.True(Skin(2).purchased && Skin(2).used);
 				Assert.Equal(20, User.fish.GetAmount());
+				Assert.Equal(TextLocalization.GetLocalText("IGLOO_SKIN_2"), TitleSceneManager.instance.iglu.skinText.text);
 			}
 		}
 	}
@@ -142,6 +144,22 @@ public class IglooTests
 			Assert.False(Skin(1).used || Skin(2).used);
 			LitJson.JsonData saved = LitJson.JsonMapper.ToObject(Util.ES2Load<string>("save_data", "skin_item", null));
 			Assert.False((bool)saved["data"]["skin_item"][0]["used"]);
+		}
+	}
+
+	[Fact]
+	public void ClosingTheShopShowsTheSkinsInUseOnTheTitlesIgloo()
+	{
+		using (var run = new GameRun())
+		{
+			OpenShop(run, 50, 0);
+			Assert.Equal("", TitleSceneManager.instance.iglu.skinText.text);
+			Buy(1);
+			Assert.True(GameRun.Press("BtnIglooShopClose"));
+			Engine.Frame();
+
+			Assert.False(ShopIgloo.isOpened);
+			Assert.Equal(TextLocalization.GetLocalText("IGLOO_SKIN_1"), TitleSceneManager.instance.iglu.skinText.text);
 		}
 	}
 

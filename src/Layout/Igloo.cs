@@ -12,10 +12,11 @@ public static partial class Layout
 	static GameObject shopIglooPrefab;
 
 	/// <summary>
-	/// The title's igloo: a tap opens PanelIgloo.
+	/// The title's igloo: the skins in use, and a tap opens PanelIgloo.
 	/// </summary>
 	static void MakeIgluButton(Iglu iglu)
 	{
+		iglu.skinText = MakeText("IgluSkinText", iglu.transform);
 		iglu.gameObject.AddComponent<Image>();
 		Button button = iglu.gameObject.AddComponent<Button>();
 		button.targetGraphic = iglu.GetComponent<Image>();
