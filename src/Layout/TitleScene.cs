@@ -68,7 +68,7 @@ public static partial class Layout
 		manager.perfNoAdsPanel = noAdsPanelPrefab;
 
 		Activate(basics);
-		Activate(canvas, managerObject);
+		Activate(canvas, managerObject, Make("AdsManager", null, typeof(AdsManagerCreator)));
 	}
 
 	/// <summary>
@@ -120,6 +120,7 @@ public static partial class Layout
 		MakeButton("BtnAdRewardOK", adReward.box.transform, adReward.OnButtonOK);
 		adReward.gameObject.SetActive(false);
 		info.popupAdReward = adReward;
+		MakeAdsRewardInfoPopup(root.transform, bottom, ad.transform);
 
 		return root;
 	}

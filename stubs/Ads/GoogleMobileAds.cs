@@ -1,7 +1,9 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api). Ads are a service that is not rebuilt: a load
 // succeeds at once, and Show counts the ad as shown and closed (OnAdClosed is raised before Show returns).
-// Only the members the game calls.
+// The ad units shown are recorded for tests to read. Only the members the game calls.
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -22,9 +24,13 @@ namespace GoogleMobileAds.Api
 
 	public class InterstitialAd
 	{
+		/// <summary>The ad unit of every interstitial shown, in order.</summary>
+		public static readonly List<string> shown = new List<string>();
+
+		readonly string adUnitId;
 		bool loaded;
 
-		public InterstitialAd(string adUnitId) { }
+		public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 
 		public event EventHandler<EventArgs> OnAdClosed;
 
@@ -36,6 +42,8 @@ namespace GoogleMobileAds.Api
 		{
 			if (!loaded) return;
 			loaded = false;
+			shown.Add(adUnitId);
+			Debug.Log("[ads] interstitial " + adUnitId + " shown and closed");
 			if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
 		}
 	}
