@@ -198,6 +198,7 @@ public class AdsTests
 			Assert.True(GameRun.Press("BtnAdsRewardInfoClose"));
 			Engine.RunFrames(2);
 			Assert.False(table.gameObject.activeSelf);
+			Assert.Empty(Engine.errors);
 		}
 	}
 
@@ -222,6 +223,7 @@ public class AdsTests
 			InterstitialAd.shown.Clear();
 			SendPause(false);
 			Assert.Empty(InterstitialAd.shown);
+			Assert.Empty(Engine.errors);
 		}
 	}
 

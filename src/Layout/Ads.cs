@@ -15,7 +15,7 @@ public static partial class Layout
 		AdsRewardInfoPopup popup = Make<AdsRewardInfoPopup>("AdsRewardInfoPopup", hud);
 		popup.gameObject.AddComponent<Image>();
 		popup.gameObject.AddComponent<Animator>();
-		popup.gameObject.AddComponent<PopupCloseClip>();
+		popup.gameObject.AddComponent<AdsRewardInfoPopupCloseClip>();
 		popup.grid = Make("Grid", popup.transform);
 		MakeButton("BtnAdsRewardInfoClose", popup.transform, popup.ClosePopup);
 
@@ -45,7 +45,7 @@ public static partial class Layout
 /// The popup's close animation, which is art: once the Animator's "Close" trigger is set, the clip's last
 /// frame sends CloseComplete, as the clip's event does in Unity.
 /// </summary>
-public class PopupCloseClip : MonoBehaviour
+public class AdsRewardInfoPopupCloseClip : MonoBehaviour
 {
 	void Update()
 	{

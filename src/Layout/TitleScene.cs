@@ -73,7 +73,7 @@ public static partial class Layout
 
 	/// <summary>
 	/// The HUD kept across scenes: the top bar (fish, ice, igloo level), the bottom buttons (back, ad
-	/// reward, settings), the toast line and the ad reward popup.
+	/// reward, settings), the toast line, the ad reward popup and the reward table (Ads.cs).
 	/// </summary>
 	static GameObject MakeButtonInfo()
 	{
