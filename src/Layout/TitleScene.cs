@@ -69,12 +69,12 @@ public static partial class Layout
 		manager.perfNoAdsPanel = noAdsPanelPrefab;
 
 		Activate(basics);
-		Activate(canvas, managerObject);
+		Activate(canvas, managerObject, Make("AdsManager", null, typeof(AdsManagerCreator)));
 	}
 
 	/// <summary>
 	/// The HUD kept across scenes: the top bar (fish, ice, igloo level), the bottom buttons (back, ad
-	/// reward, settings), the toast line and the ad reward popup.
+	/// reward, settings), the toast line, the ad reward popup and the reward table (Ads.cs).
 	/// </summary>
 	static GameObject MakeButtonInfo()
 	{
@@ -121,6 +121,7 @@ public static partial class Layout
 		MakeButton("BtnAdRewardOK", adReward.box.transform, adReward.OnButtonOK);
 		adReward.gameObject.SetActive(false);
 		info.popupAdReward = adReward;
+		MakeAdsRewardInfoPopup(root.transform, bottom, ad.transform);
 
 		return root;
 	}
