@@ -91,4 +91,78 @@ public class SettingsTests
 			Assert.Equal(joystick, PlayManager.instance.joyStick.activeSelf);
 		}
 	}
+
+	static string Label(string name)
+	{
+		return GameObject.Find(name).GetComponent<Text>().text;
+	}
+
+	/// <summary>Opens the language list from the scene's language button and returns its rows' texts.</summary>
+	static string[] OpenLanguages()
+	{
+		Assert.True(GameRun.Press("BtnLanguage"));
+		return Object.FindObjectsOfType<LanguageButtonObject>().Where(b => b.gameObject.activeInHierarchy)
+			.OrderBy(b => b.name).Select(b => b.name + " " + b.languageText.text).ToArray();
+	}
+
+	[Fact]
+	public void ALanguageChosenInThePanelIsSavedAndTheTitleReloadsInIt()
+	{
+		using (var run = new GameRun())
+		{
+			StartTitle(run);
+			Assert.Equal("English", Label("LanguageName"));
+			Assert.Equal(new[] { "Language_EN English", "Language_JP 日本語", "Language_KR 한국어", "Language_S_CN 简体中文", "Language_T_CN 繁體中文" }, OpenLanguages());
+			Assert.True(GameObject.Find("Language_EN").GetComponent<LanguageButtonObject>().checkObject.activeSelf);
+
+			GameObject oldCanvas = GameObject.Find("Canvas");
+			Assert.True(GameRun.Press("Language_KR"));
+			Assert.False(GameObject.Find("Language_EN").GetComponent<LanguageButtonObject>().checkObject.activeSelf);
+			Assert.True(GameRun.Press("BtnLanguageClose"));
+			Engine.RunFrames(2);
+
+			Assert.True(oldCanvas == null, "the title was loaded again");
+			Assert.Equal("Title", GameRun.Scene);
+			Assert.Equal("한국어", Label("LanguageName"));
+			Assert.Same(TitleSceneManager.instance.sprTileKR, TitleSceneManager.instance.title.GetComponent<Image>().sprite);
+			Assert.Equal(1, Util.ES2Load<int>("../language_data", "curLanguage"));
+			AssertNoErrors();
+
+			using (var next = new GameRun(run.dataPath))
+			{
+				StartTitle(next);
+				Assert.Equal(TextLocalization.LANGUAGE_CODE.KR, TextLocalization.GetCurLanguage());
+				Assert.Equal(new[] { "확인", "취소" }, Object.FindObjectsOfType<Text>().Where(t => t.name == "BtnNameText" && t.gameObject.activeInHierarchy).Select(t => t.text).ToArray());
+			}
+		}
+	}
+
+	[Fact]
+	public void ClosingWithTheCurrentLanguageKeepsItAndTheMapReloadsOnAChange()
+	{
+		using (var run = new GameRun())
+		{
+			Util.ES2Save("../language_data", "curLanguage", (int)TextLocalization.LANGUAGE_CODE.JP);
+			Util.ES2Save("config_data", "openning", true);
+			StartTitle(run);
+			Assert.True(GameRun.Press("BtnStoryMode"));
+			Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20));
+
+			GameObject oldCanvas = GameObject.Find("Canvas");
+			OpenLanguages();
+			Assert.True(GameRun.Press("BtnLanguageClose"));
+			Engine.RunFrames(2);
+			Assert.True(oldCanvas != null, "no reload without a change");
+			Assert.Equal(TextLocalization.LANGUAGE_CODE.JP, TextLocalization.GetCurLanguage());
+			Assert.Null(Object.FindObjectOfType<LanguageSettingPanel>());
+
+			OpenLanguages();
+			Assert.True(GameRun.Press("Language_EN"));
+			Assert.True(GameRun.Press("BtnLanguageClose"));
+			Assert.True(Engine.RunUntil(() => oldCanvas == null && GameRun.Scene == "StageMap", 20), "the map was loaded again");
+			Engine.RunFrames(2);
+			Assert.Equal("English", Label("LanguageName"));
+			AssertNoErrors();
+		}
+	}
 }

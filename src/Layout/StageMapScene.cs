@@ -78,6 +78,7 @@ public static partial class Layout
 		manager.prefStageInfoPanel = MakeStageInfoPanel();
 		manager.loading = Make<Loading>("Loading", canvas.transform);
 		manager.loading.gameObject.SetActive(false);
+		MakeSettingButtons(canvas.transform, false);
 
 		Activate(basics);
 		Activate(canvas, managerObject);

@@ -44,6 +44,7 @@ public static partial class Layout
 		Button store = MakeButton("BtnStore", bottom.transform, manager.OnBtnSelect_Store);
 		Button storeIgloo = MakeButton("BtnStoreIgloo", bottom.transform, manager.OnBtnSelect_StoreIgloo);
 		manager.fadeButtons = new GameObject[] { storyMode.gameObject, play.gameObject, store.gameObject, storeIgloo.gameObject };
+		MakeSettingButtons(canvas.transform, true);
 
 		DailyBonusPanel dailyBonus = Make<DailyBonusPanel>("DailyBonusPanel", canvas.transform);
 		dailyBonus.dayText = MakeText("DayText", dailyBonus.transform);

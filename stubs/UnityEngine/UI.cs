@@ -227,7 +227,14 @@ namespace UnityEngine.UI
 		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 		public void StopMovement() { velocity = Vector2.zero; }
 	}
-	public class InputField : Selectable { public string text { get; set; } = ""; }
+	public class InputField : Selectable
+	{
+		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
+		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+		string _text = "";
+		/// <summary>Typing sets the text; a change reaches onValueChanged, as in Unity.</summary>
+		public string text { get { return _text; } set { if (_text == value) return; _text = value; onValueChanged.Invoke(value); } }
+	}
 	public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
 	public class RectMask2D : UIBehaviour { }
 	public class Shadow : UIBehaviour { public Color effectColor { get; set; } public Vector2 effectDistance { get; set; } }
