@@ -165,4 +165,70 @@ public class SettingsTests
 			AssertNoErrors();
 		}
 	}
+
+	/// <summary>Opens the sign-out panel from the title and types the nickname given.</summary>
+	static SignOutPanel TypeNickname(string nickname)
+	{
+		Assert.True(GameRun.Press("BtnSignOut"));
+		SignOutPanel panel = Object.FindObjectOfType<SignOutPanel>();
+		panel.GetComponentInChildren<InputField>().text = nickname;
+		return panel;
+	}
+
+	[Fact]
+	public void SignOutWithTheNicknameInAnyCaseWipesTheSavesAndStartsANewGuest()
+	{
+		using (var run = new GameRun())
+		{
+			StartTitle(run);
+			DataManager.instance.userData.fish.SetAmount(500);
+			DataManager.instance.userData.fish.Save();
+
+			SignOutPanel panel = TypeNickname("GuEsT");
+			Assert.True(panel.icon_ok.activeSelf);
+			Assert.False(panel.icon_no.activeSelf);
+			Assert.True(GameRun.Press("BtnSignOutRun"));
+			Engine.Frame();
+			Assert.Equal("Loading", GameRun.Scene);
+			Assert.False(Util.ES2Exists("config_data", "options"), "the saves are wiped");
+			Assert.True(Util.ES2Exists("../language_data", "curLanguage"), "the language stays");
+
+			Assert.True(Engine.RunUntil(() => GameRun.Scene == "Title", 1200));
+			Assert.Equal("guest", DataManager.instance.userData.account_id);
+			Assert.Equal(100, DataManager.instance.userData.fish.GetAmount());
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void AWrongNicknameFlashesTheWarningAndChangesNothing()
+	{
+		using (var run = new GameRun())
+		{
+			StartTitle(run);
+			DataManager.instance.userData.fish.SetAmount(500);
+			DataManager.instance.userData.fish.Save();
+
+			SignOutPanel panel = TypeNickname("guests");
+			Assert.True(panel.icon_no.activeSelf);
+			Assert.False(panel.icon_ok.activeSelf);
+			Assert.Equal(0f, panel.impossibleMsg.color.a);
+			Assert.True(GameRun.Press("BtnSignOutRun"));
+			Assert.Equal(1f, panel.impossibleMsg.color.a);
+			Engine.RunFrames(120);
+			Assert.True(panel.impossibleMsg.color.a <= 0.01f, "the warning fades out");
+
+			Assert.Equal("Title", GameRun.Scene);
+			Assert.Equal(500, DataManager.instance.userData.fish.GetAmount());
+			Assert.Equal("guest", DataManager.instance.userData.account_id);
+
+			panel.GetComponentInChildren<InputField>().text = "";
+			Assert.False(panel.icon_ok.activeSelf || panel.icon_no.activeSelf, "an empty field shows neither icon");
+			Assert.True(GameRun.Press("BtnSignOutClose"));
+			Engine.Frame();
+			Assert.Null(Object.FindObjectOfType<SignOutPanel>());
+			Assert.True(Util.ES2Exists("config_data", "options"));
+			AssertNoErrors();
+		}
+	}
 }
