@@ -231,4 +231,41 @@ public class SettingsTests
 			AssertNoErrors();
 		}
 	}
+
+	[Fact]
+	public void TheReviewPromptsOKOpensTheStorePageAndRecordsIt()
+	{
+		using (var run = new GameRun())
+		{
+			StartTitle(run);
+			Assert.True(GameRun.Press("BtnReview"));
+			Assert.Equal("Do you enjoy the game? Please leave a review.", Label("RecommendText"));
+			Assert.True(GameRun.Press("BtnRecommendOK"));
+			Engine.Frame();
+
+			Assert.Equal("market://details?id=com.synorio.airpenguin", Application.openedUrls.Last());
+			Assert.Equal(1, PlayerPrefs.GetInt(GUIRecommendCtrl._savedParamName, 0));
+			Assert.Null(Object.FindObjectOfType<GUIRecommendCtrl>());
+		}
+	}
+
+	[Fact]
+	public void TheReviewPromptsCancelRecordsNothingAndItsTextAlignsLeftInJapanese()
+	{
+		using (var run = new GameRun())
+		{
+			Util.ES2Save("../language_data", "curLanguage", (int)TextLocalization.LANGUAGE_CODE.JP);
+			StartTitle(run);
+			int urls = Application.openedUrls.Count;
+			Assert.True(GameRun.Press("BtnReview"));
+			Engine.Frame();
+			Assert.Equal(TextAnchor.MiddleLeft, GameObject.Find("RecommendText").GetComponent<Text>().alignment);
+
+			Assert.True(GameRun.Press("BtnRecommendCancel"));
+			Engine.Frame();
+			Assert.Equal(urls, Application.openedUrls.Count);
+			Assert.Equal(0, PlayerPrefs.GetInt(GUIRecommendCtrl._savedParamName, 0));
+			Assert.Null(Object.FindObjectOfType<GUIRecommendCtrl>());
+		}
+	}
 }
