@@ -16,6 +16,7 @@ public static partial class Layout
 
 		GameObject[] basics = MakeSceneBasics();
 		GameObject hud = MakeButtonInfo();
+		hud.GetComponent<ButtonInfo>().prefShopPanel = ShopPanelPrefab();
 
 		GameObject canvas = MakeCanvas("Canvas", 0);
 		GameObject loadingBar = Make("LoadingBar", canvas.transform, typeof(Image));
