@@ -60,13 +60,19 @@ public class ShopTests
 		return panel == null ? null : panel.messageText.text;
 	}
 
+	/// <summary>Answers the two-button popup whose text holds the words given: its first button or its second.</summary>
+	static void Answer(string words, bool first)
+	{
+		CommonPopup popup = Object.FindObjectsOfType<CommonPopup>().Single(p => p.m_contentsText.text.Contains(words));
+		Assert.True(popup.GetComponent<PopupButton>().m_button2[first ? 0 : 1].Press());
+		Engine.RunFrames(1);
+	}
+
 	/// <summary>Taps the hero's row and answers the confirm popup that asks to pay fish (OK or Cancel).</summary>
 	static void BuyHero(int type, bool ok)
 	{
 		Assert.True(GameRun.Press("BtnHero_" + type));
-		CommonPopup confirm = Object.FindObjectsOfType<CommonPopup>().Single(p => p.m_contentsText.text.Contains("fish?"));
-		Assert.True(confirm.GetComponent<PopupButton>().m_button2[ok ? 0 : 1].Press());
-		Engine.RunFrames(1);
+		Answer("fish?", ok);
 	}
 
 	[Fact]
@@ -99,7 +105,9 @@ public class ShopTests
 			Assert.Empty(Object.FindObjectsOfType<ShopPanel>());
 			Assert.Equal("Lv.3", TitleSceneManager.instance.iglu.levelText.text);
 
-			ButtonInfo.instance.OpenGoodsShop();
+			// Short of fish, the charge popup's Refill opens the shop through ButtonInfo.OpenGoodsShop.
+			Global.instance.FishChargePopup();
+			Answer(TextLocalization.GetLocalText("DO_YOU_WANT_CHARGE"), true);
 			Assert.True(ShopPanel.isOpened);
 			Assert.Empty(Engine.errors);
 		}
@@ -162,6 +170,7 @@ public class ShopTests
 			Assert.True(GameRun.Press("BtnPlay"));
 			Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play" && HeroLoader.instance != null, 30));
 			Assert.Equal("Hero_2(Clone)", HeroLoader.instance.loadedHero.name);
+			Assert.Empty(Engine.errors);
 		}
 	}
 
@@ -193,6 +202,12 @@ public class ShopTests
 			PressPaid("BtnNoAds");
 			Assert.True(User.unlock_no_ads);
 			Assert.False(Find("BtnNoAds").activeSelf);
+
+			Assert.True(GameRun.Press("BtnShopClose"));
+			Engine.RunFrames(1);
+			Assert.True(GameRun.Press("BtnStore"));
+			Engine.RunFrames(1);
+			Assert.False(Find("BtnNoAds").activeInHierarchy);
 		}
 	}
 
