@@ -228,6 +228,8 @@ public class ShopTests
 			Assert.Equal(1010, User.fish.GetAmount());
 			Assert.Equal("1010", ButtonInfo.instance.top.fishText.text);
 			Assert.False(Find("StorePackagePanel").activeSelf);
+			Engine.RunFrames(1);
+			Assert.False(Find("BtnNoAds").activeSelf);
 
 			Assert.True(GameRun.Press("BtnShopClose"));
 			Engine.RunFrames(1);

@@ -2,8 +2,9 @@
 // selected hero's skeleton and sprite, the package panel, the terms and close buttons), the terms popup
 // "UI/Panel_Shop_Terms" and the menu skeletons "Heroes/HeroSkeleton_<n>" that HeroSkeletonLoader shows. Rows
 // name the store items of Data/store.json by id, as the prefab's inspector did.
-using Spine.Unity;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Layout
@@ -51,13 +52,13 @@ public static partial class Layout
 			Button button = MakeButton("Btn" + tab.name, root, null);
 			foreach (ShopTab other in tabs)
 			{
-				button.onClick.AddListener(other == tab ? (UnityEngine.Events.UnityAction)other.OpenTab : other.CloseTab);
+				button.onClick.AddListener(other == tab ? (UnityAction)other.OpenTab : other.CloseTab);
 			}
 		}
 		iceTab.gameObject.SetActive(false);
 		heroTab.gameObject.SetActive(false);
 
-		System.Collections.Generic.List<StoreButton> buttons = new System.Collections.Generic.List<StoreButton>();
+		List<StoreButton> buttons = new List<StoreButton>();
 		foreach (int id in FISH_ITEMS)
 		{
 			buttons.Add(MakeGoodsRow<StoreButtonFish>("BtnFish_" + id, fishTab, id));
