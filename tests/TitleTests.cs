@@ -227,6 +227,8 @@ public class TitleTests
 			Assert.Equal("no_ads_item", BillingManager.requestedSkus.Last());
 			Assert.False(DataManager.instance.userData.unlock_no_ads);
 			Assert.True(GameRun.Press("BtnNoAdsClose"));
+			Engine.RunFrames(2);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<StoreNoAdsPanel>());
 
 			GameSceneManager.LoadScene(GameSceneManager.TYPE.TITLE);
 			Engine.RunFrames(3);

@@ -187,11 +187,14 @@ public static partial class Layout
 
 	/// <summary>
 	/// The no-ads offer (store item 11, $2.99, 3300 won as the fish tiers price it); the restore button
-	/// stays hidden.
+	/// stays hidden. Its animation events are empty, so its closing states' behaviours remove it.
 	/// </summary>
 	static GameObject BuildStoreNoAdsPanel()
 	{
 		StoreNoAdsPanel panel = Make<StoreNoAdsPanel>("StoreNoAdsPanel", null);
+		Animator animator = panel.gameObject.AddComponent<Animator>();
+		animator.AddState("Close", "CloseComplete", new PopupAnimator());
+		animator.AddState("Destroy", "CloseComplete", new PopupDestroyer());
 		panel.item_id = 11;
 		panel.default_local_price = 3300;
 		panel.price_text = MakeText("PriceText", panel.transform);
