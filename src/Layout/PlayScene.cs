@@ -172,8 +172,7 @@ public static partial class Layout
 		MakeTrigger<CircleCollider2D>(go, "FOOTHOLD").radius = 0.4f;
 		IceBerg iceBerg = go.AddComponent<IceBerg>();
 		iceBerg.type = FootHold.TYPE.iceberg;
-		iceBerg.ani = go.AddComponent<SkeletonAnimation>();
-		iceBerg.ani.skeletonDataAsset = new SkeletonDataAsset { name = "Spine/IceBerg" };
+		iceBerg.ani = MakeSkeleton("ani", go.transform, "Spine/IceBerg");
 
 		GameObject center = Make("CenterPoint", go.transform, typeof(CircleCollider2D));
 		center.transform.localScale = new Vector3(0.26f, 0.26f, 1f);
