@@ -134,7 +134,7 @@ public class MapEditorTests
 	}
 
 	[Fact]
-	public void ObjectsAddedToLastAreUndoneNewestFirstAndSavingRenumbersTheFloes()
+	public void ObjectsAddedToLastAreUndoneNewestFirstAndIdsAreRenumberedInOrder()
 	{
 		using (var run = new GameRun())
 		{
@@ -156,7 +156,11 @@ public class MapEditorTests
 			GameRun.Press("UndoButton");
 			Assert.True(b == null);
 			Assert.Equal("stage_1: floes 1, creatures 0, flags 0, length 1", Info);
+			editor.footHoldManager.RemoveLastObject();
+			Assert.True(a == null);
+			Assert.Empty(TORVITRO.AllObjectManager.lastObject);
 
+			editor.footHoldManager.CreateObject(floePrefab, Vector3.zero);
 			editor.footHoldManager.CreateObject(floePrefab, Vector3.zero);
 			editor.footHoldManager.ObjIdReAssign();
 			Assert.Equal(new[] { 0, 1 }, editor.footHoldManager.GetComponentsInChildren<FootHold>(true).Select(f => f.objId));
