@@ -74,6 +74,20 @@ public class MapEditorTests
 	}
 
 	[Fact]
+	public void AGridWithARowShortOfFiveCellsIsReportedAndOnlyItsWholeRowsArePlaced()
+	{
+		using (var run = new GameRun())
+		{
+			MapEditManager editor = OpenEditor(run);
+			File.WriteAllText(Path.Combine(run.dataPath, "stage_1.csv"), ",,st,,\r\n,,bb,");
+			GameRun.Press("LoadCSVButton");
+
+			Assert.Equal(new[] { "IceBerg 0 -3 2.3" }, Objects(editor.footHoldManager));
+			Assert.Contains(Engine.errors, e => e.StartsWith("stage_1.csv "));
+		}
+	}
+
+	[Fact]
 	public void AJsonMapLoadsItsObjectsLengthAndScrollSpeed()
 	{
 		using (var run = new GameRun())
