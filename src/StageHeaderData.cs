@@ -34,6 +34,11 @@ public class StageHeaderData
 			mapLength	= JsonIO.getFloatValue(jsonData, "length", 0);
 		}
 
+		if(jsonData.Keys.Contains("scrollSpeed"))
+		{
+			scrollSpeed	= JsonIO.getFloatValue(jsonData, "scrollSpeed", 0);
+		}
+
 		// This is an ordinal string compare, not a numeric version compare. Versions older than
 		// "0.1.0" get a speed of 2.
 		if(version.CompareTo("0.1.0") < 0)

@@ -63,6 +63,7 @@ public static partial class Layout
 		GameObject joyStick = Make("JoyStick", canvas.transform, typeof(Image));
 		Image progress = Make<Image>("Progress", canvas.transform);
 		progress.type = Image.Type.Filled;
+		MakePauseButton(canvas.transform);
 
 		GameObject heroLoader = Make("HeroLoader", null, typeof(HeroLoader));
 

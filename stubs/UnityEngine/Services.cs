@@ -321,9 +321,48 @@ namespace UnityEngine
 
 	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 	public class AnimatorControllerParameter { public string name; public AnimatorControllerParameterType type; }
+	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+	public struct AnimatorStateInfo { }
+	/// <summary>A script on an Animator state (in Unity a ScriptableObject); told when its state ends.</summary>
+	public class StateMachineBehaviour : Object
+	{
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
+	}
+	/// <summary>
+	/// A state of the controller as a layout builds it: the trigger that leads to it (null: the entry state,
+	/// played when the animator is enabled), its clip's length, the animation events the clip sends at its end
+	/// (methods on the animator's object), and the behaviours told when it ends.
+	/// </summary>
+	public class AnimatorState
+	{
+		public string trigger;
+		public float length;
+		public string[] events = new string[0];
+		public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
+	}
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		public AnimatorUpdateMode updateMode { get; set; }
+		/// <summary>The controller's states; with none, parameters are only kept.</summary>
+		public AnimatorState[] states = new AnimatorState[0];
+		AnimatorState current;
+		float stateTime;
+		void OnEnable() { Enter(states.FirstOrDefault(s => s.trigger == null)); }
+		void Update()
+		{
+			AnimatorState next = states.FirstOrDefault(s => s.trigger != null && GetBool(s.trigger));
+			if (next != null) { values.Remove(next.trigger); Enter(next); }
+			if (current == null) return;
+			stateTime += updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
+			if (stateTime < current.length) return;
+			AnimatorState ended = current;
+			current = null;
+			foreach (string e in ended.events) gameObject.SendMessage(e, SendMessageOptions.DontRequireReceiver);
+			foreach (StateMachineBehaviour b in ended.behaviours) b.OnStateExit(this, new AnimatorStateInfo(), 0);
+		}
+		void Enter(AnimatorState state) { current = state; stateTime = 0f; }
 		/// <summary>The controller's parameters; a layout adds the ones its popups' code looks for.</summary>
 		public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
 		public float speed { get; set; } = 1f;
