@@ -232,6 +232,8 @@ public class PlayManager : MonoBehaviour
 	/// </summary>
 	public void RelayStartGame()
 	{
+		// The next stretch replaces the end panel the clear was about to open.
+		StopAllCoroutines();
 		relayGameDistance = mapManager.mapLoader.mapLength;
 		goalNumber++;
 		hero.ClearCurrentObject();

@@ -142,4 +142,124 @@ public class PlayMenuTests
 			NoErrors();
 		}
 	}
+
+	[Theory]
+	[InlineData("BtnPad", GameOptions.TILT_MODE.JOYSTICK)]
+	[InlineData("BtnTiltMode", GameOptions.TILT_MODE.DEGREE_45)]
+	public void TheTutorialChoiceSetsTheControlRecalibratesSavesAndResumes(string button, GameOptions.TILT_MODE mode)
+	{
+		using (var run = StartAt(1))
+		{
+			EnterFromMap();
+			RunUntilPlaying();
+			GameObject tutorial = PopupUtil.LoadPopup(Resources.Load<GameObject>("UI/TutorialControl"));
+			Assert.Equal(0f, Time.timeScale);
+			Input.acceleration = new Vector3(0.1f, -0.6f, -0.7f);
+
+			Assert.True(GameRun.Press(button));
+			Assert.Equal(mode, new GameOptions().tiltMode);
+			Assert.Equal(Input.acceleration, PlayManager.instance.initAccel);
+			Assert.Equal("3", PlayManager.instance.countText.text);
+			Engine.Frame();
+			Assert.True(tutorial == null);
+			RunUntilPlaying();
+			NoErrors();
+		}
+	}
+
+	[Theory]
+	[InlineData("UI/Panel_GoldHeart", false)]
+	[InlineData("UI/Panel_TimeItemEffect", true)]
+	public void TheGoldHeartAndTimeItemPanelsResumePlayWhenTheirAnimationEnds(string path, bool staysAfter)
+	{
+		using (var run = StartAt(1))
+		{
+			EnterFromMap();
+			RunUntilPlaying();
+			GameObject panel = PopupUtil.LoadPopup(Resources.Load<GameObject>(path));
+			Assert.Equal(0f, Time.timeScale);
+
+			Assert.True(Engine.RunUntil(() => PlayManager.instance.countText.text == "3", 30), "the animation ends and the count starts");
+			Engine.Frame();
+			Assert.Equal(staysAfter, panel != null);
+			RunUntilPlaying();
+			NoErrors();
+		}
+	}
+
+	[Fact]
+	public void ARelayTurnsTheGoalIntoTheNextStartAndPlaysTheNextMapAboveIt()
+	{
+		using (var run = StartAt(1))
+		{
+			EnterFromMap();
+			RunUntilPlaying();
+			Input.SetAxis("Vertical", 0.2265f);
+			Hero hero = PlayManager.instance.hero;
+			Assert.True(Engine.RunUntil(() => hero.IsClear(), 600), "the hero reaches the goal");
+			Input.SetAxis("Vertical", 0f);
+			MapManager map = PlayManager.instance.mapManager;
+			FootHold goal = System.Array.Find(map.footHoldsParent.GetComponentsInChildren<FootHold>(), f => f.isGoal);
+
+			Global.instance.RelayPlayGame();
+			Assert.Same(goal, map.GetStartFootHold());
+			Assert.False(goal.isGoal);
+			Assert.Equal(1, PlayManager.instance.goalNumber);
+			Assert.Equal(5, map.footHoldsParent.childCount);
+			Assert.Equal(0f, goal.transform.position.y, 2);
+			Assert.Equal(0f, hero.transform.position.y, 2);
+			Assert.Equal(new[] { 0f, 2.5f, 5f, 7.5f, 10f }, System.Array.ConvertAll(map.footHoldsParent.GetComponentsInChildren<FootHold>(), f => f.transform.position.y));
+			Assert.Equal("3", PlayManager.instance.countText.text);
+			Assert.True(Engine.RunUntil(() => hero.IsLive(), 400), "the hero starts again after the count");
+			Engine.RunFrames(60);
+			Assert.Null(Object.FindObjectOfType<GameEndPanel>());
+			Assert.Equal(PlayManager.STATE.PLAY, PlayManager.instance.GetGameStatus());
+			NoErrors();
+		}
+	}
+
+	[Fact]
+	public void TheBonusStageFromTheMapScrollsTheCameraUpAndStopsAndReversesOnDeath()
+	{
+		using (var run = StartAt(10))
+		{
+			EnterFromMap("SceneBonusGame");
+			BonusGameManager bonus = BonusGameManager.instance;
+			Assert.Same(bonus, PlayManager.instance.bonusGameManager);
+			Assert.Equal(2.6f, bonus.speed);
+			Transform rig = PlayManager.instance.zimmyZip.transform;
+			RunUntilPlaying();
+			float y = rig.position.y;
+			Engine.RunFrames(60);
+			Assert.InRange(rig.position.y - y, 2.5f, 2.7f);
+
+			bonus.speedControlSlider.value = 4f;
+			Assert.Equal(4f, bonus.speed);
+			Assert.Equal("4.0", bonus.speedControlSliderText.text);
+			Assert.Equal(4f, PlayerPrefs.GetFloat("BossTurtleSpeed"));
+
+			Hero hero = PlayManager.instance.hero;
+			hero.Die(Hero.DIE_TYPE.DIVING_WATER);
+			Assert.True(bonus.IsStop());
+			Engine.RunFrames(60);
+			Assert.Equal(hero.transform.position.y, rig.position.y, 2);
+			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<GameEndPanel>() != null, 200), "the fail panel opens");
+			NoErrors();
+		}
+	}
+
+	[Fact]
+	public void TheTitlesPlayButtonStartsTheOpenBonusStage()
+	{
+		using (var run = StartAt(10))
+		{
+			Engine.RunFrames(2);
+			Assert.True(GameRun.Press("BtnPlay"));
+			Engine.Frame();
+			Assert.Equal("SceneBonusGame", GameRun.Scene);
+			Assert.Equal(STAGE_KIND.BONUS_STAGE, Global.instance.curStage.stage_kind);
+			RunUntilPlaying();
+			NoErrors();
+		}
+	}
 }
