@@ -262,4 +262,38 @@ public class PlayMenuTests
 			NoErrors();
 		}
 	}
+
+	/// <summary>The popup's active button whose label reads text.</summary>
+	static Button ButtonLabelled(CommonPopup popup, string text)
+	{
+		foreach (Button button in popup.GetComponentsInChildren<Button>())
+		{
+			Text label = button.GetComponentInChildren<Text>();
+			if (button.gameObject.activeInHierarchy && label != null && label.text == text)
+			{
+				return button;
+			}
+		}
+		return null;
+	}
+
+	[Theory]
+	[InlineData("Cancel")]
+	[InlineData("Refill")]
+	public void TheFishChargePopupAsksToRefillAndEitherButtonClosesIt(string choice)
+	{
+		using (var run = StartAt(1))
+		{
+			CommonPopup[] before = Object.FindObjectsOfType<CommonPopup>();
+			Global.instance.FishChargePopup();
+			CommonPopup popup = System.Array.Find(Object.FindObjectsOfType<CommonPopup>(), p => System.Array.IndexOf(before, p) < 0);
+			Assert.Equal("Not enough fish.\nDo you want to get more fish?", popup.m_contentsText.text);
+			Assert.NotNull(ButtonLabelled(popup, "Refill"));
+
+			Assert.True(ButtonLabelled(popup, choice).Press());
+			Engine.Frame();
+			Assert.True(popup == null);
+			NoErrors();
+		}
+	}
 }
