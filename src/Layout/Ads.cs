@@ -14,7 +14,7 @@ public static partial class Layout
 	{
 		AdsRewardInfoPopup popup = Make<AdsRewardInfoPopup>("AdsRewardInfoPopup", hud);
 		popup.gameObject.AddComponent<Image>();
-		popup.gameObject.AddComponent<Animator>().AddState("Close", "CloseComplete");
+		popup.gameObject.AddComponent<Animator>().states = new[] { new AnimatorState { trigger = "Close", events = new[] { "CloseComplete" } } };
 		popup.grid = Make("Grid", popup.transform);
 		MakeButton("BtnAdsRewardInfoClose", popup.transform, popup.ClosePopup);
 

@@ -192,9 +192,11 @@ public static partial class Layout
 	static GameObject BuildStoreNoAdsPanel()
 	{
 		StoreNoAdsPanel panel = Make<StoreNoAdsPanel>("StoreNoAdsPanel", null);
-		Animator animator = panel.gameObject.AddComponent<Animator>();
-		animator.AddState("Close", "CloseComplete", new PopupAnimator());
-		animator.AddState("Destroy", "CloseComplete", new PopupDestroyer());
+		panel.gameObject.AddComponent<Animator>().states = new[]
+		{
+			new AnimatorState { trigger = "Close", events = new[] { "CloseComplete" }, behaviours = new StateMachineBehaviour[] { new PopupAnimator() } },
+			new AnimatorState { trigger = "Destroy", events = new[] { "CloseComplete" }, behaviours = new StateMachineBehaviour[] { new PopupDestroyer() } },
+		};
 		panel.item_id = 11;
 		panel.default_local_price = 3300;
 		panel.price_text = MakeText("PriceText", panel.transform);

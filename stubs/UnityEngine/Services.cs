@@ -321,48 +321,52 @@ namespace UnityEngine
 
 	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 	public class AnimatorControllerParameter { public string name; public AnimatorControllerParameterType type; }
+	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 	public struct AnimatorStateInfo { }
-	/// <summary>A script on an animator state: told when the animator leaves that state.</summary>
-	public abstract class StateMachineBehaviour : Object
+	/// <summary>A script on an Animator state (in Unity a ScriptableObject); told when its state ends.</summary>
+	public class StateMachineBehaviour : Object
 	{
-		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
 	}
 	/// <summary>
-	/// Parameters as values; no clip plays. A layout may give the controller states: one entered on enable
-	/// (trigger null) or when its trigger is set. A state entered plays out at the animator's next Update:
-	/// its animation event (if any) is sent to the object's scripts, then its behaviours get OnStateExit.
+	/// A state of the controller as a layout builds it: the trigger that leads to it (null: the entry state,
+	/// played when the animator is enabled), its clip's length, the animation events the clip sends at its end
+	/// (methods on the animator's object), and the behaviours told when it ends.
 	/// </summary>
+	public class AnimatorState
+	{
+		public string trigger;
+		public float length;
+		public string[] events = new string[0];
+		public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
+	}
 	public class Animator : Behaviour
 	{
-		class State { public string trigger; public string animationEvent; public StateMachineBehaviour[] behaviours; }
-		List<State> states = new List<State>();	// not readonly: Instantiate copies the controller to the clone
-		readonly List<State> entered = new List<State>();
-		public void AddState(string trigger, string animationEvent, params StateMachineBehaviour[] behaviours)
-		{
-			states.Add(new State { trigger = trigger, animationEvent = animationEvent, behaviours = behaviours });
-		}
-		void Enter(string trigger)
-		{
-			foreach (State s in states) if (s.trigger == trigger) { entered.Add(s); foreach (var b in s.behaviours) b.OnStateEnter(this, new AnimatorStateInfo(), 0); }
-		}
-		void OnEnable() { Enter(null); }
+		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		public AnimatorUpdateMode updateMode { get; set; }
+		/// <summary>The controller's states; with none, parameters are only kept.</summary>
+		public AnimatorState[] states = new AnimatorState[0];
+		AnimatorState current;
+		float stateTime;
+		void OnEnable() { Enter(states.FirstOrDefault(s => s.trigger == null)); }
 		void Update()
 		{
-			State[] done = entered.ToArray();
-			entered.Clear();
-			foreach (State s in done)
-			{
-				if (s.animationEvent != null) gameObject.SendMessage(s.animationEvent);
-				foreach (var b in s.behaviours) b.OnStateExit(this, new AnimatorStateInfo(), 0);
-			}
+			AnimatorState next = states.FirstOrDefault(s => s.trigger != null && GetBool(s.trigger));
+			if (next != null) { values.Remove(next.trigger); Enter(next); }
+			if (current == null) return;
+			stateTime += updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
+			if (stateTime < current.length) return;
+			AnimatorState ended = current;
+			current = null;
+			foreach (string e in ended.events) gameObject.SendMessage(e, SendMessageOptions.DontRequireReceiver);
+			foreach (StateMachineBehaviour b in ended.behaviours) b.OnStateExit(this, new AnimatorStateInfo(), 0);
 		}
-		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		void Enter(AnimatorState state) { current = state; stateTime = 0f; }
 		/// <summary>The controller's parameters; a layout adds the ones its popups' code looks for.</summary>
 		public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
 		public float speed { get; set; } = 1f;
-		public void SetTrigger(string name) { values[name] = true; Enter(name); }
+		public void SetTrigger(string name) { values[name] = true; }
 		public void ResetTrigger(string name) { values.Remove(name); }
 		public void SetBool(string name, bool v) { values[name] = v; }
 		public bool GetBool(string name) { object v; return values.TryGetValue(name, out v) && (bool)v; }
