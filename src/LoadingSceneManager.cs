@@ -175,11 +175,12 @@ public class LoadingSceneManager : CommonSceneManager
 	}
 	
 	/// <summary>
-	/// Lets the loading bar reach 1 and finish on a following frame.
+	/// Once the notices are fetched (or the fetch failed), lets the loading bar reach 1 and finish on
+	/// a following frame.
 	/// </summary>
 	public void AllComplete()
 	{
-		dataLoadingComplete = true;
+		GameManager.instance.GetNoticeInfo(() => dataLoadingComplete = true);
 		PushNotificationManager.instance.Init();
 	}
 	

@@ -12,10 +12,12 @@ public static partial class Layout
 		GameObject keep = Make("DontDestroy", null, typeof(DontDestroy));
 		Make("DataManager", keep.transform, typeof(DataManagerCreator));
 		Make("StageMapManager", keep.transform, typeof(StageManagerCreator));
+		Make("GameManager", keep.transform, typeof(GameManagerCreator));
 		Activate(keep);
 
 		GameObject[] basics = MakeSceneBasics();
 		GameObject hud = MakeButtonInfo();
+		hud.GetComponent<ButtonInfo>().prefNoticePanel = noticePanelPrefab;
 
 		GameObject canvas = MakeCanvas("Canvas", 0);
 		GameObject loadingBar = Make("LoadingBar", canvas.transform, typeof(Image));

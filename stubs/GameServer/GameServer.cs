@@ -4,6 +4,12 @@
 //   /load_data      {"success":true,"info":0,"detail":"<base64 of the save_data file>"} for the account's
 //                   cloud save, info 3 (no data) when it holds none, info 1 when the request has no account
 //   /get_mail_list  {"success":true,"info":0,"mail_list":[...]} the account's mails (texts)
+// and the game's own protocol (BaseProtocol: replies {"err_num":0,"data":{...}}, err_num 1 for no data):
+//   /login            {"data":{"token":...}} a new token for the account
+//   /get_notice_info  {"data":{"notice_list":[...]}} the notices held, in order
+//   GET /notice/<LANG>/<file>  a notice's content (a text or an image file)
+// Notices are added by a test, or read at start from the folder named by GAME_SERVER_NOTICES: each file of
+// its EN/ folder is a notice in name order, and <LANG>/<file> is served from the folder beside it.
 // Any other path answers 404.
 using System;
 using System.Collections.Generic;
@@ -23,8 +29,28 @@ public sealed class GameServer : IDisposable
 	public readonly Dictionary<string, byte[]> saves = new Dictionary<string, byte[]>();
 	/// <summary>Each account's mails.</summary>
 	public readonly Dictionary<string, List<string>> mails = new Dictionary<string, List<string>>();
-	/// <summary>The paths asked for, in order ("/load_data"...).</summary>
+	/// <summary>The account requests' paths asked for, in order ("/load_data"...).</summary>
 	public readonly List<string> requests = new List<string>();
+	/// <summary>The game protocol's paths asked for, in order ("/login", "/get_notice_info", "/notice/EN/n1.txt").</summary>
+	public readonly List<string> gameRequests = new List<string>();
+	/// <summary>The token given to each account by its last login.</summary>
+	public readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
+	/// <summary>The notices get_notice_info answers, in order.</summary>
+	public readonly List<Notice> notices = new List<Notice>();
+	/// <summary>Notice contents by "LANG/file".</summary>
+	public readonly Dictionary<string, byte[]> noticeFiles = new Dictionary<string, byte[]>();
+
+	public const string NOTICES_SETTING = "GAME_SERVER_NOTICES";
+
+	/// <summary>One notice: its content file, and its period (UTC, "yyyy-MM-ddTHH:mm:ssZ"; none when equal).</summary>
+	public sealed class Notice
+	{
+		public int id;
+		public string fileName;
+		public string startDate = "";
+		public string endDate = "";
+		public string linkedUrl = "";
+	}
 
 	readonly HttpListener listener = new HttpListener();
 
@@ -33,6 +59,8 @@ public sealed class GameServer : IDisposable
 		this.port = port;
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();
+		string folder = Environment.GetEnvironmentVariable(NOTICES_SETTING);
+		if (!string.IsNullOrEmpty(folder)) LoadNotices(folder);
 		Task.Run(Serve);
 	}
 
@@ -72,9 +100,10 @@ public sealed class GameServer : IDisposable
 		string account = AccountOf(body);
 
 		string reply = null;
+		byte[] content = null;
 		lock (this)
 		{
-			requests.Add(path);
+			(path == "/load_data" || path == "/get_mail_list" ? requests : gameRequests).Add(path);
 			if (path == "/load_data")
 			{
 				byte[] save;
@@ -88,13 +117,41 @@ public sealed class GameServer : IDisposable
 				if (account == null) reply = Reply(1, null);
 				else reply = Reply(0, "\"mail_list\":" + JsonSerializer.Serialize(mails.TryGetValue(account, out list) ? list : new List<string>()));
 			}
+			else if (path == "/login")
+			{
+				if (account == null) reply = "{\"err_num\":1}";
+				else reply = "{\"err_num\":0,\"data\":{\"token\":\"" + (tokens[account] = Guid.NewGuid().ToString("N")) + "\"}}";
+			}
+			else if (path == "/get_notice_info") reply = NoticeList();
+			else if (path.StartsWith("/notice/")) noticeFiles.TryGetValue(path.Substring(8), out content);
 		}
 
-		byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "");
-		context.Response.StatusCode = reply == null ? 404 : 200;
-		context.Response.ContentType = "application/json";
+		byte[] bytes = content ?? Encoding.UTF8.GetBytes(reply ?? "");
+		context.Response.StatusCode = reply == null && content == null ? 404 : 200;
+		context.Response.ContentType = content == null ? "application/json" : "application/octet-stream";
 		context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 		context.Response.Close();
+	}
+
+	void LoadNotices(string folder)
+	{
+		foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+			noticeFiles[Path.GetRelativePath(folder, file).Replace('\\', '/')] = File.ReadAllBytes(file);
+		string[] names = Directory.Exists(Path.Combine(folder, "EN")) ? Directory.GetFiles(Path.Combine(folder, "EN")) : new string[0];
+		Array.Sort(names, StringComparer.Ordinal);
+		foreach (string name in names) notices.Add(new Notice { id = notices.Count + 1, fileName = Path.GetFileName(name) });
+	}
+
+	string NoticeList()
+	{
+		var list = new List<Dictionary<string, object>>();
+		foreach (Notice n in notices)
+		{
+			list.Add(new Dictionary<string, object> {
+				{ "id", n.id }, { "start_date", n.startDate }, { "end_date", n.endDate }, { "linked_url", n.linkedUrl },
+				{ "image_url", "http://127.0.0.1:" + port + "/notice/" + n.fileName }, { "notice_file_name", n.fileName } });
+		}
+		return "{\"err_num\":0,\"data\":{\"notice_list\":" + JsonSerializer.Serialize(list) + "}}";
 	}
 
 	static string Reply(int info, string more)

@@ -1,0 +1,180 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Notices from the game server: fetched once per start, shown on the title one after another, hidden for
+/// the day on request; and the login to the server.
+/// </summary>
+public class NoticeTests
+{
+	/// <summary>The game server stand-in on a free port, named by GAME_SERVER_PORT while it runs.</summary>
+	sealed class TestServer : IDisposable
+	{
+		public readonly GameServer server = GameServer.Start(GameServer.FreePort());
+
+		public TestServer()
+		{
+			Environment.SetEnvironmentVariable(GameServer.PORT_SETTING, server.port.ToString());
+		}
+
+		public void AddNotice(string file, byte[] content, string start = "", string end = "")
+		{
+			lock (server)
+			{
+				server.notices.Add(new GameServer.Notice { id = server.notices.Count + 1, fileName = file, startDate = start, endDate = end });
+				server.noticeFiles["EN/" + file] = content;
+			}
+		}
+
+		public string[] Requests()
+		{
+			lock (server) return server.gameRequests.ToArray();
+		}
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable(GameServer.PORT_SETTING, null);
+			server.Dispose();
+		}
+	}
+
+	static NoticePanel Panel()
+	{
+		return Engine.AllSceneObjects.Select(g => g.GetComponent<NoticePanel>()).FirstOrDefault(p => p != null && p.gameObject.activeInHierarchy);
+	}
+
+	/// <summary>Starts to the title and runs until the shown notice has loaded its content.</summary>
+	static NoticePanel StartTitle(GameRun run)
+	{
+		run.StartUntil("Title");
+		Engine.RunFrames(3);
+		return Panel();
+	}
+
+	static string ShownText(NoticePanel panel)
+	{
+		Assert.True(Engine.RunUntil(() => panel.notiScrollRect.gameObject.activeSelf, 60));
+		return panel.notiText.text;
+	}
+
+	static byte[] Text(string text)
+	{
+		return Encoding.UTF8.GetBytes(text);
+	}
+
+	[Fact]
+	public void TitleShowsTheServersNoticesOneAfterAnother()
+	{
+		using (var server = new TestServer())
+		using (var run = new GameRun())
+		{
+			server.AddNotice("n1.txt", Text("Spring sale"));
+			server.AddNotice("n2.txt", Text("New field"));
+			NoticePanel first = StartTitle(run);
+			Assert.Equal("Spring sale", ShownText(first));
+			Assert.True(GameRun.Press("BtnNoticeClose"));
+			Engine.RunFrames(2);
+			NoticePanel second = Panel();
+			Assert.NotSame(first, second);
+			Assert.Equal("New field", ShownText(second));
+			Assert.True(GameRun.Press("BtnNoticeClose"));
+			Engine.RunFrames(2);
+			Assert.Null(Panel());
+			Assert.Equal(1, server.Requests().Count(r => r == "/get_notice_info"));
+			Assert.Empty(Engine.errors);
+		}
+	}
+
+	[Fact]
+	public void NoticeHiddenForTheDayStaysHiddenOnTheNextStart()
+	{
+		using (var server = new TestServer())
+		using (var run = new GameRun())
+		{
+			server.AddNotice("n1.txt", Text("Spring sale"));
+			StartTitle(run);
+			Assert.True(GameRun.Press("BtnDontSeeAgain"));
+			Engine.RunFrames(2);
+			Assert.Null(Panel());
+			Assert.Equal(DateTime.UtcNow.ToShortDateString(), Util.ES2Load<string>("notice_data", "1", null));
+
+			using (var next = new GameRun(run.dataPath))
+			{
+				Assert.Null(StartTitle(next));
+				// A notice hidden on another day shows again.
+				Util.ES2Save("notice_data", "1", DateTime.UtcNow.AddDays(-1).ToShortDateString());
+			}
+			using (var later = new GameRun(run.dataPath))
+			{
+				Assert.Equal("Spring sale", ShownText(StartTitle(later)));
+			}
+		}
+	}
+
+	[Fact]
+	public void NoticeOutsideItsPeriodIsNotShownAndOneInItShowsTheTimeLeft()
+	{
+		using (var server = new TestServer())
+		using (var run = new GameRun())
+		{
+			string past = DateTime.UtcNow.AddDays(-3).ToString("yyyy-MM-ddTHH:mm:ssZ");
+			server.AddNotice("old.txt", Text("Over"), past, DateTime.UtcNow.AddDays(-1).ToString("yyyy-MM-ddTHH:mm:ssZ"));
+			server.AddNotice("now.txt", Text("Running"), past, DateTime.UtcNow.AddDays(2).AddHours(1).ToString("yyyy-MM-ddTHH:mm:ssZ"));
+			NoticePanel panel = StartTitle(run);
+			Assert.Equal("Running", ShownText(panel));
+			Assert.Equal("Season in progress : 2 days", panel.remainTimeText.text);
+		}
+	}
+
+	[Fact]
+	public void ImageNoticeIsCachedAndTheNextStartDoesNotFetchItAgain()
+	{
+		using (var server = new TestServer())
+		using (var run = new GameRun())
+		{
+			server.AddNotice("n1.png", new byte[] { 137, 80, 78, 71 });
+			NoticePanel panel = StartTitle(run);
+			Assert.True(Engine.RunUntil(() => panel.notiImage.gameObject.activeSelf, 60));
+			Assert.True(File.Exists(Path.Combine(run.dataPath, "EN", "n1.png")));
+
+			using (var next = new GameRun(run.dataPath))
+			{
+				panel = StartTitle(next);
+				Assert.True(panel.notiImage.gameObject.activeSelf);
+				Assert.Equal(1, server.Requests().Count(r => r == "/notice/EN/n1.png"));
+			}
+		}
+	}
+
+	[Fact]
+	public void WithoutServerTheStartReachesTheTitleWithoutNotices()
+	{
+		using (var run = new GameRun())
+		{
+			Assert.Null(StartTitle(run));
+		}
+	}
+
+	[Fact]
+	public void LoginGivesTheServersTokenAndAnUnknownAccountNone()
+	{
+		using (var server = new TestServer())
+		using (var run = new GameRun())
+		{
+			run.StartUntil("Title");
+			object result = null;
+			Http_Auth.Request("guest", (data, err) => result = data, true);
+			Assert.True(Engine.RunUntil(() => result != null, 60));
+			lock (server.server) Assert.Equal(server.server.tokens["guest"], Http_Auth.GetToken());
+
+			result = null;
+			Http_Auth.Request(null, (data, err) => result = data, true);
+			Assert.True(Engine.RunUntil(() => result != null, 60));
+			Assert.Equal((int)HttpError.ERROR_NO.DATA_NOT_FOUND, result);
+		}
+	}
+}
