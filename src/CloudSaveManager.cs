@@ -43,18 +43,19 @@ public class CloudSaveManager : MonoBehaviour
 
     public void SaveGame()
     {
+        StartCoroutine(SaveGameData());
     }
 
     /// <summary>
-    /// Currently reports success at once without contacting the cloud service; the handler, if
-    /// given, is invoked synchronously with true.
+    /// Lists the cloud saves and loads the snapshot when one exists; the handler, if given, gets
+    /// the result (a conflict is resolved by the newer copy).
     /// </summary>
     public void LoadGame(System.Action<bool> _completeHandler = null)
     {
         EFDebug.Log("LoadGame()");
         completeHandler = _completeHandler;
-        if (completeHandler != null)
-            completeHandler(true);
+        GooglePlaySavedGamesManager.ActionAvailableGameSavesLoaded += ActionAvailableGameSavesLoaded;
+        SA.Common.Pattern.Singleton<GooglePlaySavedGamesManager>.Instance.LoadAvailableSavedGames();
     }
     #endregion
 
@@ -119,6 +120,7 @@ public class CloudSaveManager : MonoBehaviour
             if (SA.Common.Pattern.Singleton<GooglePlaySavedGamesManager>.Instance.AvailableGameSaves.Count > 0) 
             {
                 GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoaded;
+                GooglePlaySavedGamesManager.ActionConflict += ActionConflict;
                 SA.Common.Pattern.Singleton<GooglePlaySavedGamesManager>.Instance.LoadSpanshotByName ("AirPenguinReturns");
                 // Records in the config save that a cloud load was attempted, before the load
                 // result arrives.
@@ -145,6 +147,7 @@ public class CloudSaveManager : MonoBehaviour
     private void ActionGameSaveLoaded (GP_SpanshotLoadResult result) 
     {
         GooglePlaySavedGamesManager.ActionGameSaveLoaded -= ActionGameSaveLoaded;
+        GooglePlaySavedGamesManager.ActionConflict -= ActionConflict;
         EFDebug.Log("ActionGameSaveLoaded::result.Message : " + result.Message );
         EFDebug.Log("ActionGameSaveLoaded::result.IsSuccessed : " + result.IsSucceeded );
         if (result.IsSucceeded) 

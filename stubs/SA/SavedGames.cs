@@ -1,9 +1,10 @@
-// Stand-in for Stan's Assets Android Native, Google Play saved games (global namespace). Cloud save is a
-// service that is not rebuilt: no account is signed in, so there are no saved games, and each request is
-// answered at once with a failure ("not signed in") through the same events the real plugin raises.
-// Only the members the game calls.
+// Stand-in for Stan's Assets Android Native, Google Play saved games (global namespace). The account's saved
+// games are files under the data folder (saved_games/<name>, its data as saved; the file's time is its
+// modification time); a new data folder has none. Each request is answered at once through the same events
+// the real plugin raises. Only the members the game calls.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class GooglePlayResult
@@ -46,26 +47,66 @@ public class GP_SnapshotConflict
 
 public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePlaySavedGamesManager>
 {
-	const string NotSignedIn = "Not signed in to Google Play";
-
 	public static event Action<GP_SpanshotLoadResult> ActionGameSaveResult;
 	public static event Action<GP_SpanshotLoadResult> ActionGameSaveLoaded;
 	public static event Action<GooglePlayResult> ActionAvailableGameSavesLoaded;
+	public static event Action<GP_SnapshotConflict> ActionConflict;
 
-	readonly List<GP_Snapshot> availableGameSaves = new List<GP_Snapshot>();
+	/// <summary>Where the account's saved games are kept: the data folder's saved_games/.</summary>
+	public static string Folder { get { return Path.Combine(Application.persistentDataPath, "saved_games"); } }
 
-	/// <summary>Always empty: no account, no cloud saves.</summary>
-	public List<GP_Snapshot> AvailableGameSaves { get { return availableGameSaves; } }
+	/// <summary>The file of a second version of a snapshot saved apart (as by another device), not yet merged.</summary>
+	public const string CONFLICT_SUFFIX = ".conflict";
 
-	/// <summary>Raises ActionGameSaveResult at once with a failure; nothing is stored.</summary>
-	public void CreateNewSnapshot(string name, string description, Texture2D coverImage, byte[] data, long playedTime)
+	readonly List<GP_SnapshotMeta> availableGameSaves = new List<GP_SnapshotMeta>();
+
+	/// <summary>The saved games listed by the last LoadAvailableSavedGames.</summary>
+	public List<GP_SnapshotMeta> AvailableGameSaves { get { return availableGameSaves; } }
+
+	/// <summary>Lists the saved games and raises ActionAvailableGameSavesLoaded at once.</summary>
+	public void LoadAvailableSavedGames()
 	{
-		if (ActionGameSaveResult != null) ActionGameSaveResult(new GP_SpanshotLoadResult(false, NotSignedIn, null));
+		availableGameSaves.Clear();
+		if (Directory.Exists(Folder))
+		{
+			foreach (string file in Directory.GetFiles(Folder))
+				if (!file.EndsWith(CONFLICT_SUFFIX)) availableGameSaves.Add(Read(file).meta);
+		}
+		if (ActionAvailableGameSavesLoaded != null) ActionAvailableGameSavesLoaded(new GooglePlayResult(true, "OK"));
 	}
 
-	/// <summary>Raises ActionGameSaveLoaded at once with a failure.</summary>
+	/// <summary>Writes the snapshot's data as its file and raises ActionGameSaveResult at once.</summary>
+	public void CreateNewSnapshot(string name, string description, Texture2D coverImage, byte[] data, long playedTime)
+	{
+		Directory.CreateDirectory(Folder);
+		File.WriteAllBytes(Path.Combine(Folder, name), data ?? new byte[0]);
+		if (ActionGameSaveResult != null) ActionGameSaveResult(new GP_SpanshotLoadResult(true, "OK", Read(Path.Combine(Folder, name))));
+	}
+
+	/// <summary>
+	/// Raises ActionGameSaveLoaded at once with the snapshot, a failure when there is none. A conflicting
+	/// version is first offered through ActionConflict; the one resolved becomes the snapshot.
+	/// </summary>
 	public void LoadSpanshotByName(string name)
 	{
-		if (ActionGameSaveLoaded != null) ActionGameSaveLoaded(new GP_SpanshotLoadResult(false, NotSignedIn, null));
+		string path = Path.Combine(Folder, name);
+		if (File.Exists(path) && File.Exists(path + CONFLICT_SUFFIX))
+		{
+			GP_SnapshotConflict conflict = new GP_SnapshotConflict(Read(path), Read(path + CONFLICT_SUFFIX));
+			if (ActionConflict != null) ActionConflict(conflict);
+			if (conflict.Resolved == null) return;
+			File.WriteAllBytes(path, conflict.Resolved.bytes);
+			File.Delete(path + CONFLICT_SUFFIX);
+		}
+		GP_SpanshotLoadResult result = File.Exists(path) ? new GP_SpanshotLoadResult(true, "OK", Read(path)) : new GP_SpanshotLoadResult(false, "Snapshot not found", null);
+		if (ActionGameSaveLoaded != null) ActionGameSaveLoaded(result);
+	}
+
+	static GP_Snapshot Read(string path)
+	{
+		GP_Snapshot snapshot = new GP_Snapshot { bytes = File.ReadAllBytes(path) };
+		snapshot.meta.Title = Path.GetFileName(path);
+		snapshot.meta.LastModifiedTimestamp = new DateTimeOffset(File.GetLastWriteTimeUtc(path)).ToUnixTimeMilliseconds();
+		return snapshot;
 	}
 }
