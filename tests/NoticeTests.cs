@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// Notices from the game server: fetched once per start, shown on the title one after another, hidden for
-/// the day on request; and the login to the server.
+/// the day on request; the login to the server; analytics events.
 /// </summary>
 public class NoticeTests
 {
@@ -175,6 +175,20 @@ public class NoticeTests
 			Http_Auth.Request(null, (data, err) => result = data, true);
 			Assert.True(Engine.RunUntil(() => result != null, 60));
 			Assert.Equal((int)HttpError.ERROR_NO.DATA_NOT_FOUND, result);
+		}
+	}
+
+	[Fact]
+	public void AnalyticsEventReachesTheTrackerStartedWithItsId()
+	{
+		using (var run = new GameRun())
+		{
+			run.StartUntil("Title");
+			AnalyticsManager.instance.SendEvent("Store", "BuyFish", "100");
+			AndroidGoogleAnalytics tracker = SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>.Instance;
+			Assert.True(tracker.isTracking);
+			Assert.Equal("YOUR_TRACKER_ID", tracker.trackerId);
+			Assert.Equal(new[] { "Store/BuyFish/100" }, tracker.events);
 		}
 	}
 }

@@ -55,11 +55,14 @@ public class AndroidGoogleAnalytics : SA.Common.Pattern.Singleton<AndroidGoogleA
 {
 	public bool isTracking;
 	public string trackerId;
+	/// <summary>The events sent, as "category/action/label".</summary>
+	public readonly List<string> events = new List<string>();
 
 	public void StartTracking() { isTracking = true; }
 	public void SetTrackerID(string id) { trackerId = id; }
 	public void SendEvent(string category, string action, string label)
 	{
-		Debug.Log("[analytics] " + category + "/" + action + "/" + label);
+		events.Add(category + "/" + action + "/" + label);
+		Debug.Log("[analytics] " + events[events.Count - 1]);
 	}
 }
