@@ -156,6 +156,7 @@ public class NoticeTests
 		using (var run = new GameRun())
 		{
 			Assert.Null(StartTitle(run));
+			Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 		}
 	}
 
