@@ -4,6 +4,8 @@
 //   tilt X Y         set Input.acceleration (x, y; z stays -1)
 //   joystick X Y     set the joystick axes (Horizontal, Vertical)
 //   press NAME       press the active button on the object named NAME
+//   slide NAME V     move the active slider on the object named NAME to V
+//   type NAME TEXT   type TEXT into the active input field on the object named NAME
 //   drag NAME DX     drag the active object named NAME (a ScrollRect) by DX over 10 frames and let go
 //   key NAME         press a key for one frame (e.g. Escape)
 //   click            tap the screen (mouse button 0 down) for one frame
@@ -110,6 +112,25 @@ public static class Program
 			case "press":
 				Press(string.Join(" ", w.Skip(1)));
 				break;
+			case "slide":
+				Slider slider = Engine.AllSceneObjects.Where(g => g.name == w[1] && g.activeInHierarchy).Select(g => g.GetComponent<Slider>()).FirstOrDefault(c => c != null);
+				if (slider == null)
+				{
+					Console.WriteLine("[host] no active slider named " + w[1]);
+					break;
+				}
+				slider.value = F(w[2]);
+				Engine.Frame();
+				break;
+			case "type":
+				InputField field = Engine.AllSceneObjects.Where(g => g.name == w[1] && g.activeInHierarchy).Select(g => g.GetComponent<InputField>()).FirstOrDefault(c => c != null);
+				if (field == null)
+				{
+					Console.WriteLine("[host] no active input field named " + w[1]);
+					break;
+				}
+				field.text = string.Join(" ", w.Skip(2));
+				break;
 			case "drag":
 				Drag(w[1], F(w[2]));
 				break;
@@ -198,11 +219,25 @@ public static class Program
 			{
 				sb.AppendLine("  fill   " + go.name + ": " + Mathf.RoundToInt(image.fillAmount * 100) + "%");
 			}
+			InputField input = go.GetComponent<InputField>();
+			if (input != null)
+			{
+				sb.AppendLine("  input  " + go.name + ": " + input.text);
+			}
+			OnOffButtonObject toggle = go.GetComponent<OnOffButtonObject>();
+			if (toggle != null)
+			{
+				sb.AppendLine("  toggle " + go.name + ": " + (toggle.isOn ? "on" : "off"));
+			}
 			Button button = go.GetComponent<Button>();
 			if (button != null && button.enabled)
 			{
 				sb.AppendLine("  button " + go.name + (button.interactable ? "" : " (disabled)") + (go.transform.lossyScale.x == 0 ? " (shrunk)" : ""));
 			}
+		}
+		foreach (string label in GUI.labels)
+		{
+			sb.AppendLine("  gui    " + label.Replace("\n", " / "));
 		}
 		Console.Write(sb.ToString());
 	}

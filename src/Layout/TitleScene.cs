@@ -34,6 +34,7 @@ public static partial class Layout
 
 		manager.iglu = Make<Iglu>("Iglu", canvas.transform);
 		manager.iglu.levelText = MakeText("IgluLevelText", manager.iglu.transform);
+		MakeIgluButton(manager.iglu);
 
 		GameObject bottom = Make("BottomContents", canvas.transform);
 		manager.bottomContents = (RectTransform)bottom.transform;
@@ -44,6 +45,7 @@ public static partial class Layout
 		Button store = MakeButton("BtnStore", bottom.transform, manager.OnBtnSelect_Store);
 		Button storeIgloo = MakeButton("BtnStoreIgloo", bottom.transform, manager.OnBtnSelect_StoreIgloo);
 		manager.fadeButtons = new GameObject[] { storyMode.gameObject, play.gameObject, store.gameObject, storeIgloo.gameObject };
+		MakeSettingButtons(canvas.transform, true);
 
 		DailyBonusPanel dailyBonus = Make<DailyBonusPanel>("DailyBonusPanel", canvas.transform);
 		dailyBonus.dayText = MakeText("DayText", dailyBonus.transform);
@@ -68,12 +70,12 @@ public static partial class Layout
 		manager.perfNoAdsPanel = noAdsPanelPrefab;
 
 		Activate(basics);
-		Activate(canvas, managerObject);
+		Activate(canvas, managerObject, Make("AdsManager", null, typeof(AdsManagerCreator)));
 	}
 
 	/// <summary>
 	/// The HUD kept across scenes: the top bar (fish, ice, igloo level), the bottom buttons (back, ad
-	/// reward, settings), the toast line and the ad reward popup.
+	/// reward, settings), the toast line, the ad reward popup and the reward table (Ads.cs).
 	/// </summary>
 	static GameObject MakeButtonInfo()
 	{
@@ -120,6 +122,7 @@ public static partial class Layout
 		MakeButton("BtnAdRewardOK", adReward.box.transform, adReward.OnButtonOK);
 		adReward.gameObject.SetActive(false);
 		info.popupAdReward = adReward;
+		MakeAdsRewardInfoPopup(root.transform, bottom, ad.transform);
 
 		return root;
 	}
