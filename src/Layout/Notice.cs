@@ -14,8 +14,13 @@ public static partial class Layout
 
 	static GameObject BuildNoticePanel()
 	{
-		GameObject root = Make("NoticePanel", null, typeof(Image), typeof(NoticePanel), typeof(PopupOpenEvent));
+		GameObject root = Make("NoticePanel", null, typeof(Image), typeof(Animator), typeof(NoticePanel));
 		NoticePanel panel = root.GetComponent<NoticePanel>();
+		// The open clip ends in OpenComplete, which loads the content; the close clips in CloseComplete.
+		Animator anim = root.GetComponent<Animator>();
+		anim.AddState(null, "OpenComplete");
+		anim.AddState("Close", "CloseComplete");
+		anim.AddState("Destroy", "CloseComplete");
 
 		panel.notiImage = Make<Image>("NotiImage", root.transform);
 		panel.notiImage.gameObject.SetActive(false);
@@ -37,18 +42,6 @@ public static partial class Layout
 		MakeButton("BtnNoticeClose", root.transform, panel.ClosePopup);
 
 		return AsPrefab(root);
-	}
-}
-
-/// <summary>
-/// Plays the part of a popup's open animation: its last-frame event, OpenComplete, comes on the first
-/// frame the popup is shown.
-/// </summary>
-public class PopupOpenEvent : MonoBehaviour
-{
-	void Start()
-	{
-		GetComponent<Popup>().OpenComplete();
 	}
 }
 

@@ -337,7 +337,7 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		class State { public string trigger; public string animationEvent; public StateMachineBehaviour[] behaviours; }
-		readonly List<State> states = new List<State>();
+		List<State> states = new List<State>(); // not readonly: a clone of a prefab gets its states
 		readonly List<State> entered = new List<State>();
 		public void AddState(string trigger, string animationEvent, params StateMachineBehaviour[] behaviours)
 		{
