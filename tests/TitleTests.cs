@@ -373,9 +373,10 @@ public class TitleTests
 			Environment.SetEnvironmentVariable(GameServer.PORT_SETTING, server.port.ToString());
 		}
 
+		/// <summary>The account requests: the cloud save's load and the mail list.</summary>
 		public string[] Requests()
 		{
-			lock (server) return server.requests.ToArray();
+			lock (server) return server.requests.Where(p => p == "/load_data" || p == "/get_mail_list").ToArray();
 		}
 
 		public void Save(string account, byte[] save)
