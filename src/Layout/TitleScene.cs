@@ -70,7 +70,7 @@ public static partial class Layout
 		manager.perfNoAdsPanel = noAdsPanelPrefab;
 
 		Activate(basics);
-		Activate(canvas, managerObject, Make("AdsManager", null, typeof(AdsManagerCreator)));
+		Activate(canvas, managerObject, Make("AdsManager", null, typeof(AdsManagerCreator)), Make("AnalyticsManager", null, typeof(AnalyticsManagerCreator)));
 	}
 
 	/// <summary>
