@@ -38,13 +38,13 @@ public class BlowFish : Villian
     {
         if(PlayManager.instanceEnabled)
         {
-            // Movement pauses unless both the game and the hero are in PLAY.
+            // Movement pauses unless the game is in PLAY and the hero LIVE.
             if(PlayManager.instance.GetGameStatus() != PlayManager.STATE.PLAY)
             {
                 return;
             }
 
-            if (PlayManager.instance.hero.GetState() != Hero.STATE.PLAY)
+            if (PlayManager.instance.hero.GetState() != Hero.STATE.LIVE)
             {
                 return;
             }

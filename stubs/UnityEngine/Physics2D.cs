@@ -75,6 +75,8 @@ namespace UnityEngine
 		public void WakeUp() { }
 	}
 
+	public class Collision2D { public GameObject gameObject { get; set; } }
+
 	public struct RaycastHit2D { public Collider2D collider; public Vector2 point; public static implicit operator bool(RaycastHit2D h) { return h.collider != null; } }
 
 	public static class Physics2D
