@@ -9,6 +9,8 @@ using UnityEngine.UI;
 public static partial class Layout
 {
 	static GameObject prefIceBerg;
+	static GameObject[] prefFootholds;
+	static GameObject[] prefVillians;
 	static GameObject[] prefGoldFishes;
 	static GameObject prefClearPanel;
 	static GameObject prefFailPanel;
@@ -47,8 +49,8 @@ public static partial class Layout
 		GameObject map = Make("Map", null, typeof(MapManager));
 		MapManager mapManager = map.GetComponent<MapManager>();
 		mapManager.mapLoader = Make<MapLoader>("MapLoader", map.transform);
-		mapManager.mapLoader.prefFootholdList = new GameObject[] { prefIceBerg };
-		mapManager.mapLoader.prefVillianList = new GameObject[0];
+		mapManager.mapLoader.prefFootholdList = prefFootholds;
+		mapManager.mapLoader.prefVillianList = prefVillians;
 		mapManager.mapLoader.prefEventFlagList = prefGoldFishes;
 		mapManager.mapLoader.prefUnderOceanObject = new GameObject[0];
 		mapManager.footHoldsParent = Make("FootHolds", map.transform).transform;
@@ -97,6 +99,8 @@ public static partial class Layout
 		}
 
 		prefIceBerg = MakeIceBergPrefab();
+		prefFootholds = MakeFootholdPrefabs();
+		prefVillians = MakeVillianPrefabs();
 		prefGoldFishes = new GameObject[]
 		{
 			MakeGoldFishPrefab("GoldFish", EventFlag.TYPE.fish),
@@ -150,6 +154,7 @@ public static partial class Layout
 		hero.colliders = Make("colliders", root.transform);
 		GameObject checker = Make("HeroChecker", hero.colliders.transform, typeof(HeroChecker));
 		MakeTrigger<CircleCollider2D>(checker, "HERO").radius = 0.15f;
+		MakeTrigger<CircleCollider2D>(Make("ActiveSensor", hero.colliders.transform), "ACTIVE_SENSOR").radius = 1.5f;
 
 		hero.shadow = Make("shadow", root.transform, typeof(SpriteRenderer), typeof(HeroShadow));
 
@@ -223,5 +228,267 @@ public static partial class Layout
 			MakeButton("TitleButton", go.transform, panel.OnBtnSelect_GoTitle);
 		}
 		return AsPrefab(go);
+	}
+
+	/// <summary>
+	/// The floes in FootHold.TYPE order, as MapLoader picks them by the map's keys: the plain IceBerg,
+	/// the six moving kinds, the trap, the melting floe, the ring (JohnDoe, sinks after one step) and
+	/// the slide strip.
+	/// </summary>
+	static GameObject[] MakeFootholdPrefabs()
+	{
+		return new GameObject[]
+		{
+			prefIceBerg,
+			MakeIceBergMovePrefab(FootHold.TYPE.icebergMoveH),
+			MakeIceBergMovePrefab(FootHold.TYPE.icebergMoveV),
+			MakeIceBergMovePrefab(FootHold.TYPE.icebergMoveShuttleH),
+			MakeIceBergMovePrefab(FootHold.TYPE.icebergMoveShuttleV),
+			MakeIceBergMovePrefab(FootHold.TYPE.icebergMoveOneWayH),
+			MakeIceBergMovePrefab(FootHold.TYPE.icebergMoveOneWayV),
+			AsPrefab(MakeFloe<IcebergTrap>("IcebergTrap", FootHold.TYPE.icebergTrap, true).gameObject),
+			MakeIceBergMeltPrefab(),
+			AsPrefab(MakeFloe<JohnDoe>("JohnDoe", FootHold.TYPE.icebergRing, true).gameObject),
+			MakeSlideAreaPrefab(),
+		};
+	}
+
+	/// <summary>
+	/// A floe of kind T: its skeleton child, the CenterPoint the hero is put on and the bonus zone is
+	/// sized to, and (when round) its FOOTHOLD circle.
+	/// </summary>
+	static T MakeFloe<T>(string name, FootHold.TYPE type, bool round) where T : IceBerg
+	{
+		GameObject go = Make(name, null);
+		if (round)
+		{
+			MakeTrigger<CircleCollider2D>(go, "FOOTHOLD").radius = 0.4f;
+		}
+		T floe = go.AddComponent<T>();
+		floe.type = type;
+		floe.ani = MakeSkeleton("ani", go.transform, "Spine/" + name);
+		GameObject center = Make("CenterPoint", go.transform, typeof(CircleCollider2D));
+		center.transform.localScale = new Vector3(0.26f, 0.26f, 1f);
+		floe.centerPoint = center.transform;
+		return floe;
+	}
+
+	/// <summary>
+	/// A moving floe: three FOOTHOLD polygons, off until it picks one (0 stop and shuttle, 1 and 2 the
+	/// one-way directions), the start and destination markers and the wave effect.
+	/// </summary>
+	static GameObject MakeIceBergMovePrefab(FootHold.TYPE type)
+	{
+		IceBergMove move = MakeFloe<IceBergMove>("IceBergMove", type, false);
+		GameObject go = move.gameObject;
+		go.name = type.ToString();
+		go.tag = "FOOTHOLD";
+		move.colls = new PolygonCollider2D[3];
+		for (int i = 0; i < move.colls.Length; i++)
+		{
+			move.colls[i] = go.AddComponent<PolygonCollider2D>();
+			move.colls[i].isTrigger = true;
+			move.colls[i].points = new Vector2[] { new Vector2(-0.4f, -0.4f), new Vector2(0.4f, -0.4f), new Vector2(0.4f, 0.4f), new Vector2(-0.4f, 0.4f) };
+			move.colls[i].enabled = false;
+		}
+		move.markerStart = Make("MarkerStart", go.transform).transform;
+		move.markerDest = Make("MarkerDest", go.transform).transform;
+		move.fxWave = Make("FxWave", go.transform, typeof(ParticleSystem));
+		return AsPrefab(go);
+	}
+
+	static GameObject MakeIceBergMeltPrefab()
+	{
+		IceBergMelt melt = MakeFloe<IceBergMelt>("IceBergMelt", FootHold.TYPE.icebergMelt, true);
+		melt.meltingZone = Make("MeltingZone", melt.transform, typeof(SpriteRenderer));
+		return AsPrefab(melt.gameObject);
+	}
+
+	/// <summary>
+	/// The slide strip: its FOOTHOLD box (sized by ApplyArea), the SizeController, the start, middle and
+	/// end pieces it copies (2.56 high), the sinking image and the SlidingAreaObject holder with the
+	/// crevasses, seals and crab. The end piece carries the end checker (forced jump out), the goal
+	/// checker below it (long enough for the hero to stop inside), the goal flag position and the bonus line.
+	/// </summary>
+	static GameObject MakeSlideAreaPrefab()
+	{
+		GameObject go = Make("SlideArea", null);
+		MakeTrigger<BoxCollider2D>(go, "FOOTHOLD").enabled = false;
+		SlideArea area = go.AddComponent<SlideArea>();
+		area.type = FootHold.TYPE.slideArea;
+		area.sizeController = Make("SizeController", go.transform, typeof(MeshRenderer), typeof(SlideAreaSizeController)).transform;
+		area.sizeController.localScale = new Vector3(7f, 1f, 1f);
+
+		Sprite piece = Sprite.Create(null, new Rect(0, 0, 256, 256), Vector2.zero);
+		area.areaStart = MakeSlidePiece("AreaStart", go.transform, piece);
+		area.areaMiddle = MakeSlidePiece("AreaMiddle", go.transform, piece);
+		area.areaEndStart = MakeSlidePiece("AreaEndStart", go.transform, piece);
+		area.areaEnd = MakeSlidePiece("AreaEnd", go.transform, piece);
+		BoxCollider2D endBox = area.areaEnd.AddComponent<BoxCollider2D>();
+		endBox.isTrigger = true;
+		endBox.size = new Vector2(7f, 1f);
+		endBox.offset = new Vector2(0f, 3.5f);
+		area.areaEnd.AddComponent<SlideAreaEndChecker>();
+		GameObject goalChecker = Make("GoalChecker", area.areaEnd.transform, typeof(SlideAreaGoalChecker));
+		goalChecker.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+		goalChecker.AddComponent<BoxCollider2D>().isTrigger = true;
+		goalChecker.GetComponent<BoxCollider2D>().size = new Vector2(7f, 4f);
+		Make("GoalFlagPosition", area.areaEnd.transform);
+		MakeBonusScoreLine(area.areaEnd.transform);
+
+		area.sinkImage = Make("SinkImage", go.transform, typeof(SpriteRenderer));
+		SlidingAreaObjectManager holder = Make<SlidingAreaObjectManager>("SlidingAreaObject", go.transform);
+		holder.prefList = new GameObject[]
+		{
+			MakeCrevassePrefab("Crevasse_Center", SlidingAreaObject.TYPE.crevasse_center),
+			MakeCrevassePrefab("Crevasse_Left", SlidingAreaObject.TYPE.crevasse_left),
+			MakeCrevassePrefab("Crevasse_Right", SlidingAreaObject.TYPE.crevasse_right),
+			MakeSealPrefab("Seal_Sleep", SlidingAreaObject.TYPE.seal_sleep),
+			MakeSealPrefab("Seal_Run", SlidingAreaObject.TYPE.seal_run),
+			MakeCrabPrefab(),
+		};
+		area.slidingAreaObject = holder.transform;
+		return AsPrefab(go);
+	}
+
+	static GameObject MakeSlidePiece(string name, Transform parent, Sprite sprite)
+	{
+		GameObject go = Make(name, parent, typeof(SpriteRenderer));
+		go.GetComponent<SpriteRenderer>().sprite = sprite;
+		go.SetActive(false);
+		return go;
+	}
+
+	/// <summary>
+	/// The bonus line before the strip's goal: a BONUS_SCORE_LINE box sized by its LineSize child (with
+	/// PointA and PointB), the side areas, the observers that keep it out of diving areas, and the
+	/// checker past it that counts a miss.
+	/// </summary>
+	static void MakeBonusScoreLine(Transform end)
+	{
+		GameObject go = Make("BonusScoreLine", end);
+		go.transform.localPosition = new Vector3(0f, -4f, 0f);
+		MakeTrigger<BoxCollider2D>(go, "BONUS_SCORE_LINE");
+		BonusScoreLine line = go.AddComponent<BonusScoreLine>();
+		line.sizeController = Make("LineSize", go.transform).transform;
+		line.sizeController.localScale = new Vector3(2.5f, 0.6f, 1f);
+		Make("PointA", line.sizeController);
+		Make("PointB", line.sizeController);
+		line.leftArea = Make("LeftArea", go.transform).transform;
+		line.rightArea = Make("RightArea", go.transform).transform;
+		line.leftObserver = Make<ResizingObserver>("LeftObserver", go.transform);
+		line.leftObserver.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+		line.rightObserver = Make<ResizingObserver>("RightObserver", go.transform);
+		line.rightObserver.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+		line.changeImageTarget = new SpriteRenderer[0];
+		line.changeImageSprite = new Sprite[0];
+		GameObject failed = Make("FailedChecker", go.transform, typeof(BonusScoreLineFailedChecker));
+		failed.transform.localPosition = new Vector3(0f, 0.8f, 0f);
+		BoxCollider2D failedBox = failed.AddComponent<BoxCollider2D>();
+		failedBox.isTrigger = true;
+		failedBox.size = new Vector2(7f, 0.5f);
+	}
+
+	static GameObject MakeCrevassePrefab(string name, SlidingAreaObject.TYPE type)
+	{
+		GameObject go = Make(name, null, typeof(SpriteRenderer));
+		MakeTrigger<BoxCollider2D>(go, "SLIDING_OBJ").size = new Vector2(1.2f, 0.8f);
+		go.AddComponent<Crevasse>().type = type;
+		return AsPrefab(go);
+	}
+
+	/// <summary>
+	/// A seal on the strip, named as the hero's landing tells them apart: a SEAL circle and its
+	/// skeleton; a running seal waits for the hero to cross its RunStart line 4 below it.
+	/// </summary>
+	static GameObject MakeSealPrefab(string name, SlidingAreaObject.TYPE type)
+	{
+		GameObject go = Make(name, null);
+		MakeTrigger<CircleCollider2D>(go, "SEAL").radius = 0.5f;
+		Seal seal = go.AddComponent<Seal>();
+		seal.type = type;
+		seal.ani = MakeCreatureSkeleton(go, "Spine/Seal");
+		if (type == SlidingAreaObject.TYPE.seal_run)
+		{
+			MakeMessageLine("RunStartLine", go.transform, "RunStart");
+		}
+		return AsPrefab(go);
+	}
+
+	/// <summary>
+	/// The crab: a SLIDING_OBJ box, its skeleton, its dive point, and the CrabLine 4 below it that
+	/// wakes it when the hero crosses.
+	/// </summary>
+	static GameObject MakeCrabPrefab()
+	{
+		GameObject go = Make("Crab", null);
+		MakeTrigger<BoxCollider2D>(go, "SLIDING_OBJ").size = new Vector2(0.8f, 0.6f);
+		Crab crab = go.AddComponent<Crab>();
+		crab.type = SlidingAreaObject.TYPE.crab;
+		crab.ani = MakeCreatureSkeleton(go, "Spine/Crab");
+		crab.collDive = Make("CollDive", go.transform);
+		crab.collDive.transform.localPosition = new Vector3(0.5f, 0f, 0f);
+		MakeMessageLine("CrabLine", go.transform, "WakeUp").AddComponent<CrabLine>();
+		return AsPrefab(go);
+	}
+
+	/// <summary>A line across the lane, 4 below its parent, that sends message to it once the hero crosses.</summary>
+	static GameObject MakeMessageLine(string name, Transform parent, string message)
+	{
+		GameObject go = Make(name, parent);
+		go.transform.localPosition = new Vector3(0f, -4f, 0f);
+		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+		box.isTrigger = true;
+		box.size = new Vector2(8f, 0.5f);
+		MessageSender sender = go.AddComponent<MessageSender>();
+		sender.targetObjTag = "HERO";
+		sender.message = message;
+		return go;
+	}
+
+	static SkeletonAnimation MakeCreatureSkeleton(GameObject go, string dataPath)
+	{
+		SkeletonAnimation ani = MakeSkeleton("ani", go.transform, dataPath);
+		ani.gameObject.AddComponent<MeshRenderer>();
+		return ani;
+	}
+
+	/// <summary>
+	/// The creatures in Villian.TYPE order, as MapLoader picks them by the map's keys (none is made
+	/// for the swordfish and the whale, whose classes the game lacks).
+	/// </summary>
+	static GameObject[] MakeVillianPrefabs()
+	{
+		BlowFish blowFish = MakeCreature<BlowFish>("BlowFish", 0.4f);
+		Shark shark = MakeCreature<Shark>("Shark", 1.2f);
+		shark.Biter = Make("Biter", shark.transform, typeof(SharkBite));
+		shark.Biter.AddComponent<CircleCollider2D>().isTrigger = true;
+		shark.Biter.SetActive(false);
+		StarFish starFish = MakeCreature<StarFish>("StarFish", 0.4f);
+		starFish.coll = starFish.GetComponent<Collider2D>();
+		starFish.coll.enabled = false;
+		Turtle turtle = MakeCreature<Turtle>("Turtle", 0.4f);
+		IceBergSeal iceBergSeal = MakeCreature<IceBergSeal>("IceBergSeal", 0.3f);
+		Octopus octopus = MakeCreature<Octopus>("Octopus", 0.4f);
+		octopus.coll = octopus.GetComponent<Collider2D>();
+		OctopusInk ink = Make<OctopusInk>("OctopusInk", null);
+		ink.ani = MakeCreatureSkeleton(ink.gameObject, "Spine/OctopusInk");
+		octopus.prefInk = AsPrefab(ink.gameObject);
+
+		return new GameObject[]
+		{
+			AsPrefab(blowFish.gameObject), null, AsPrefab(shark.gameObject), AsPrefab(starFish.gameObject), null,
+			AsPrefab(turtle.gameObject), AsPrefab(iceBergSeal.gameObject), AsPrefab(octopus.gameObject),
+		};
+	}
+
+	/// <summary>A creature of kind T named as the hero tells them apart: a FLOATING_VILLIAN circle and its skeleton.</summary>
+	static T MakeCreature<T>(string name, float radius) where T : Villian
+	{
+		GameObject go = Make(name, null);
+		MakeTrigger<CircleCollider2D>(go, "FLOATING_VILLIAN").radius = radius;
+		T villian = go.AddComponent<T>();
+		villian.ani = MakeCreatureSkeleton(go, "Spine/" + name);
+		return villian;
 	}
 }
