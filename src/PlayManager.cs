@@ -324,7 +324,11 @@ public class PlayManager : MonoBehaviour
 		}
 		foreach (Octopus octopus in octopuses.ToArray())
 		{
-			octopus.ShotInk();
+			// A trampled octopus stays listed until it has sunk; it shoots no more.
+			if (octopus.state != Octopus.STATE.SINK)
+			{
+				octopus.ShotInk();
+			}
 		}
 	}
 

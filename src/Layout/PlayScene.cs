@@ -462,7 +462,9 @@ public static partial class Layout
 		BlowFish blowFish = MakeCreature<BlowFish>("BlowFish", 0.4f);
 		Shark shark = MakeCreature<Shark>("Shark", 1.2f);
 		shark.Biter = Make("Biter", shark.transform, typeof(SharkBite));
-		shark.Biter.AddComponent<CircleCollider2D>().isTrigger = true;
+		CircleCollider2D bite = shark.Biter.AddComponent<CircleCollider2D>();
+		bite.isTrigger = true;
+		bite.radius = 1.2f;
 		shark.Biter.SetActive(false);
 		StarFish starFish = MakeCreature<StarFish>("StarFish", 0.4f);
 		starFish.coll = starFish.GetComponent<Collider2D>();

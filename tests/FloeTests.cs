@@ -1,0 +1,275 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The floe kinds, the slide strip and the sea creatures, played from the shipped maps that hold them
+/// (stage 5 moving floes, 6 trap, melting floe and ring, 7 creatures, 8 the seal on a floe, 9 the slide strip).
+/// </summary>
+public class FloeTests
+{
+	static Hero Hero { get { return PlayManager.instance.hero; } }
+
+	/// <summary>
+	/// Plays the shipped map of the stage given with the character given: the map is put in the data
+	/// folder as stage 1's, which the game reads before its own.
+	/// </summary>
+	static GameRun PlayMap(int stage, DataType.HeroType character = DataType.HeroType.PAPA_PENGUIN)
+	{
+		var run = new GameRun();
+		File.Copy(Path.Combine(System.AppContext.BaseDirectory, "Resources/MapData/stage/stage_" + stage + ".json"), Path.Combine(run.dataPath, "stage_1.json"));
+		Util.ES2Save("config_data", "openning", true);
+		run.StartUntil("Title");
+		Global.instance.characterType = character;
+		Assert.True(GameRun.Press("BtnStoryMode"));
+		Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20));
+		Engine.RunFrames(2);
+		Assert.True(GameRun.Press(StageMapManager.selectedStageButton.name));
+		Assert.True(GameRun.Press("PlayButton"));
+		Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play" && Hero != null && Hero.IsLive(), 400), "the hero starts");
+		return run;
+	}
+
+	static T Find<T>(string name) where T : Component
+	{
+		return Object.FindObjectsOfType<T>().First(c => c.name == name);
+	}
+
+	/// <summary>Puts the hero over a point and runs past its next landing.</summary>
+	static void LandAt(Vector3 position)
+	{
+		Hero.MoveTo(position);
+		Engine.RunFrames(70);
+	}
+
+	static void AssertNoErrors()
+	{
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+	}
+
+	[Fact]
+	public void MovingFloesShuttleStopWhenSteppedOnAndOneWayFloesSinkAndRise()
+	{
+		using (var run = PlayMap(5))
+		{
+			IceBergMove shuttle = Find<IceBergMove>("icebergMoveShuttleH");
+			float x = shuttle.transform.position.x;
+			Engine.RunFrames(30);
+			Assert.NotEqual(x, shuttle.transform.position.x);
+
+			IceBergMove stop = Find<IceBergMove>("icebergMoveH");
+			LandAt(stop.transform.position);
+			Assert.True(Hero.IsLive());
+			Vector3 stopped = stop.transform.position;
+			Engine.RunFrames(60);
+			Assert.Equal(stopped, stop.transform.position);
+
+			IceBergMove oneWay = Find<IceBergMove>("icebergMoveOneWayV");
+			Collider2D coll = oneWay.colls[1].enabled ? oneWay.colls[1] : oneWay.colls[2];
+			Assert.True(Engine.RunUntil(() => !coll.enabled, 400), "the one-way floe sinks at its trip's end");
+			Assert.True(Engine.RunUntil(() => coll.enabled, 100), "and rises at its start");
+			AssertNoErrors();
+		}
+	}
+
+	[Theory]
+	[InlineData(DataType.HeroType.PAPA_PENGUIN, false)]
+	[InlineData(DataType.HeroType.MALAMUTE, true)]
+	public void ATrapBreaksUnderTheHeroAndOnlyTheMalamuteSurvivesIt(DataType.HeroType character, bool survives)
+	{
+		using (var run = PlayMap(6, character))
+		{
+			IcebergTrap trap = Object.FindObjectOfType<IcebergTrap>();
+			Hero.MoveTo(trap.transform.position);
+			Engine.RunFrames(70);
+
+			Assert.Equal(survives, Hero.IsLive());
+			Assert.Equal("Brake", trap.ani.state.ToString());
+			Assert.True(Engine.RunUntil(() => trap == null, 60), "the trap breaks and is gone");
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void TheMeltingFloeShrinksOnceTheHeroComesNearAndTheRingSinksAfterOneStep()
+	{
+		using (var run = PlayMap(6))
+		{
+			IceBergMelt melt = Object.FindObjectOfType<IceBergMelt>();
+			Assert.Equal(2.3f, melt.transform.localScale.x);
+			LandAt(melt.transform.position);
+			Assert.True(melt.transform.localScale.x < 2.3f, "the sensor started the melt");
+			Engine.RunFrames(60 * 4);
+			Assert.Equal(0.4f, melt.transform.localScale.x, 2);
+
+			JohnDoe ring = Object.FindObjectsOfType<JohnDoe>().OrderBy(r => r.transform.position.y).First();
+			Vector3 at = ring.transform.position;
+			LandAt(at);
+			Assert.True(Hero.IsLive(), "the hero survives the first step");
+			Assert.True(ring == null, "the ring sank");
+			LandAt(at);
+			Assert.True(Hero.IsDie(), "a second landing there drowns");
+			AssertNoErrors();
+		}
+	}
+
+	/// <summary>Plays stage 9 until the hero runs on the slide strip, then puts it at x from y on.</summary>
+	static GameRun SlideFrom(DataType.HeroType character, float x, float y)
+	{
+		GameRun run = PlayMap(9, character);
+		Input.SetAxis("Vertical", 0.2265f);
+		Assert.True(Engine.RunUntil(() => Hero.isOnGround && Hero.transform.position.y > y, 400), "the hero lands on the strip and runs up");
+		Hero.MoveTo(new Vector3(x, Hero.transform.position.y, 0f));
+		return run;
+	}
+
+	[Fact]
+	public void TheSlideStripRunsTheHeroUpOverItsBonusLineAndClearsWhenItStopsAtTheGoal()
+	{
+		using (var run = SlideFrom(DataType.HeroType.PAPA_PENGUIN, 0f, 5f))
+		{
+			Crab crab = Object.FindObjectOfType<Crab>();
+			Assert.True(Engine.RunUntil(() => Hero.IsClear(), 300), "the hero slows to a stop at the goal");
+			Assert.Equal(0f, Hero.slidingSpeed);
+			Assert.Equal(PlayManager.STATE.STAGE_CLEAR, PlayManager.instance.GetGameStatus());
+			Assert.NotEqual(Crab.STATE.IDLE, crab.state);
+			Assert.NotEqual(-3f, crab.transform.position.x);
+
+			Engine.RunUntil(() => Object.FindObjectOfType<GameEndPanel>() != null, 200);
+			int wholeSecondsLeft = int.Parse(PlayManager.instance.timeText.text) - 1;
+			Assert.Equal(Define.bonusLineScore + wholeSecondsLeft * Define.remainTimeScore, DataManager.instance.userData.stageRecord.GetStageRecord(1).score);
+			AssertNoErrors();
+		}
+	}
+
+	[Theory]
+	[InlineData(DataType.HeroType.PAPA_PENGUIN, true)]
+	[InlineData(DataType.HeroType.SNOWMAN, false)]
+	public void ACrevasseOnTheStripSwallowsTheHeroButNotTheSnowman(DataType.HeroType character, bool falls)
+	{
+		using (var run = SlideFrom(character, -1.5f, 9f))
+		{
+			Engine.RunFrames(40);
+			Assert.Equal(falls, Hero.IsDie());
+			Assert.Equal(falls, Hero.ani.state.ToString() == "Die_Crevasse");
+			AssertNoErrors();
+		}
+	}
+
+	[Theory]
+	[InlineData(DataType.HeroType.PAPA_PENGUIN, 1f)]
+	[InlineData(DataType.HeroType.POLAR_BEAR, 0.5f)]
+	public void ASleepingSealOnTheStripWakesAndPushesTheHeroAsideThePolarBearHalfAsFar(DataType.HeroType character, float share)
+	{
+		using (var run = SlideFrom(character, -2.6f, 10f))
+		{
+			Seal seal = Find<Seal>("Seal_Sleep");
+			Assert.True(Engine.RunUntil(() => seal.state != Seal.STATE.SLEEP, 60), "the hero runs into the seal");
+			Engine.RunFrames(30);
+			Assert.Equal(-2.6f - Hero.slDistance * 7f / 15f * share, Hero.transform.position.x, 1);
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void TheStarfishRisesAndSinksWithEachJumpAndHoldsTheHeroOnlyWhenUp()
+	{
+		using (var run = PlayMap(7))
+		{
+			StarFish starFish = Object.FindObjectOfType<StarFish>();
+			Assert.True(Engine.RunUntil(() => starFish.state == StarFish.STATE.RISE, 140), "a jump raises it");
+			LandAt(starFish.transform.position);
+			Assert.True(Hero.IsLive());
+			Assert.Equal(StarFish.STATE.SINK, starFish.state);
+			LandAt(starFish.transform.position);
+			Assert.True(Hero.IsDie(), "sunk, it holds nothing");
+			AssertNoErrors();
+		}
+	}
+
+	[Theory]
+	[InlineData(DataType.HeroType.PAPA_PENGUIN, 1f)]
+	[InlineData(DataType.HeroType.BLACK_PENGUIN, 2f)]
+	public void AnOctopusInksTheCameraRigOnEveryJumpAndSinksWhenSteppedOn(DataType.HeroType character, float inkSpeed)
+	{
+		using (var run = PlayMap(7, character))
+		{
+			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<OctopusInk>() != null, 140), "a jump near it shoots ink");
+			OctopusInk ink = Object.FindObjectOfType<OctopusInk>();
+			Assert.Same(PlayManager.instance.zimmyZip.transform, ink.transform.parent);
+			Engine.Frame();
+			Assert.Equal(inkSpeed, ink.ani.timeScale);
+
+			Octopus octopus = Object.FindObjectOfType<Octopus>();
+			LandAt(octopus.transform.position);
+			Assert.True(Hero.IsLive());
+			Assert.True(Engine.RunUntil(() => octopus == null, 60), "it sinks");
+			Assert.Empty(PlayManager.instance.octopuses);
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void TheHeroLandsOnABlowfishWhichSwimsOffAndOnATurtle()
+	{
+		using (var run = PlayMap(7))
+		{
+			BlowFish blowFish = Object.FindObjectOfType<BlowFish>();
+			float y = blowFish.transform.position.y;
+			LandAt(blowFish.transform.position);
+			Assert.True(Hero.IsLive());
+			Engine.RunFrames(30);
+			Assert.Equal(BlowFish.STATE.SWIM, blowFish.state);
+			Assert.True(blowFish.transform.position.y > y);
+
+			LandAt(Object.FindObjectOfType<Turtle>().transform.position);
+			Assert.True(Hero.IsLive());
+			AssertNoErrors();
+		}
+	}
+
+	[Theory]
+	[InlineData(0, true)]
+	[InlineData(1, false)]
+	public void ASharkEatsTheHeroUnlessABarrierTakesTheBite(int barrier, bool eaten)
+	{
+		using (var run = PlayMap(7))
+		{
+			Hero.SetBarrier(barrier);
+			Shark shark = Object.FindObjectOfType<Shark>();
+			shark.transform.position = Hero.transform.position + new Vector3(1f, 0f, 0f);
+			Engine.RunFrames(30);
+			Assert.Equal(eaten, Hero.IsDie());
+			Assert.Equal(eaten, !Hero.ani.gameObject.activeSelf);
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void ASealOnAFloeThrowsTheHeroOffIntoTheWater()
+	{
+		using (var run = PlayMap(8))
+		{
+			IceBergSeal seal = Object.FindObjectOfType<IceBergSeal>();
+			LandAt(seal.transform.position - new Vector3(0.3f, 0f, 0f));
+			Assert.True(Hero.IsDie());
+			Assert.True(Hero.transform.position.x < seal.transform.position.x - 1f, "thrown away from the seal");
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void TheMalamuteIsRevivedFromItsFirstDrowningOnly()
+	{
+		using (var run = PlayMap(6, DataType.HeroType.MALAMUTE))
+		{
+			LandAt(new Vector3(0f, 1.25f, 0f));
+			Assert.Equal(PlayManager.STATE.PLAY, PlayManager.instance.GetGameStatus());
+			Assert.True(Engine.RunUntil(() => Hero.IsLive(), 300), "revived");
+			Hero.MoveTo(new Vector3(0f, 1.25f, 0f));
+			Assert.True(Engine.RunUntil(() => PlayManager.instance.GetGameStatus() == PlayManager.STATE.GAME_OVER, 200), "the second drowning ends the game");
+			AssertNoErrors();
+		}
+	}
+}
