@@ -60,6 +60,7 @@ public static partial class Layout
 		GameObject zimmyZip = Make("ZimmyZip", null, typeof(CameraWork));
 		GameObject camera = Make("Main Camera", zimmyZip.transform, typeof(Camera));
 		camera.tag = "MainCamera";
+		MakeSea(zimmyZip.transform);
 
 		GameObject canvas = MakeCanvas("PlayCanvas", 0);
 		GameObject joyStick = Make("JoyStick", canvas.transform, typeof(Image));
@@ -162,7 +163,8 @@ public static partial class Layout
 		GameObject crack = Make("Crack", footPrint.transform, typeof(SpriteRenderer), typeof(IceCrack));
 		footPrint.GetComponent<Mask_IceBergAll>().maskTarget = crack;
 		hero.prefFootPrint = AsPrefab(footPrint);
-		hero.prefTrail = MakeEffectPrefab("Trail", typeof(TrailRenderer));
+		hero.prefTrail = MakeEffectPrefab("Trail", typeof(TrailRenderer), typeof(SnowTrail));
+		hero.prefTrail.GetComponent<SnowTrail>().trail = hero.prefTrail.GetComponent<TrailRenderer>();
 		hero.prefBarrier = MakeEffectPrefab("Barrier", typeof(SpriteRenderer));
 		return AsPrefab(root);
 	}
@@ -336,7 +338,7 @@ public static partial class Layout
 		Make("GoalFlagPosition", area.areaEnd.transform);
 		MakeBonusScoreLine(area.areaEnd.transform);
 
-		area.sinkImage = Make("SinkImage", go.transform, typeof(SpriteRenderer));
+		area.sinkImage = Make("SinkImage", go.transform, typeof(SpriteRenderer), typeof(OrderInLayer));
 		SlidingAreaObjectManager holder = Make<SlidingAreaObjectManager>("SlidingAreaObject", go.transform);
 		holder.prefList = new GameObject[]
 		{
@@ -450,6 +452,7 @@ public static partial class Layout
 	{
 		SkeletonAnimation ani = MakeSkeleton("ani", go.transform, dataPath);
 		ani.gameObject.AddComponent<MeshRenderer>();
+		ani.gameObject.AddComponent<OrderInLayerSpine>();
 		return ani;
 	}
 
@@ -460,6 +463,7 @@ public static partial class Layout
 	static GameObject[] MakeVillianPrefabs()
 	{
 		BlowFish blowFish = MakeCreature<BlowFish>("BlowFish", 0.4f);
+		blowFish.gameObject.AddComponent<CollBody>();
 		Shark shark = MakeCreature<Shark>("Shark", 1.2f);
 		shark.Biter = Make("Biter", shark.transform, typeof(SharkBite));
 		CircleCollider2D bite = shark.Biter.AddComponent<CircleCollider2D>();
@@ -474,7 +478,10 @@ public static partial class Layout
 		Octopus octopus = MakeCreature<Octopus>("Octopus", 0.4f);
 		octopus.coll = octopus.GetComponent<Collider2D>();
 		OctopusInk ink = Make<OctopusInk>("OctopusInk", null);
-		ink.ani = MakeCreatureSkeleton(ink.gameObject, "Spine/OctopusInk");
+		ink.ani = MakeSkeleton("ani", ink.transform, "Spine/OctopusInk");
+		ink.ani.gameObject.AddComponent<MeshRenderer>();
+		ink.gameObject.AddComponent<SkeletonAnimationObject>().ani = ink.ani;
+		ink.gameObject.AddComponent<OrderInLayer1>();
 		octopus.prefInk = AsPrefab(ink.gameObject);
 
 		return new GameObject[]
@@ -492,5 +499,15 @@ public static partial class Layout
 		T villian = go.AddComponent<T>();
 		villian.ani = MakeCreatureSkeleton(go, "Spine/" + name);
 		return villian;
+	}
+
+	/// <summary>
+	/// The sea the camera rig carries: SeaController and the offset wave it scrolls.
+	/// </summary>
+	static void MakeSea(Transform rig)
+	{
+		SeaController sea = Make<SeaController>("Sea", rig);
+		sea.wave = Make<_2dxFX_Offset_Wave>("Wave", sea.transform);
+		sea.wave.gameObject.AddComponent<SpriteRenderer>();
 	}
 }
