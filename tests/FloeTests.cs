@@ -5,7 +5,8 @@ using Xunit;
 
 /// <summary>
 /// The floe kinds, the slide strip and the sea creatures, played from the shipped maps that hold them
-/// (stage 5 moving floes, 6 trap, melting floe and ring, 7 creatures, 8 the seal on a floe, 9 the slide strip).
+/// (stage 5 moving floes, 6 trap, melting floe and ring, 7 creatures, 8 the seal on a floe, 9 the slide strip
+/// as the goal, 11 a slide strip on the way).
 /// </summary>
 public class FloeTests
 {
@@ -139,6 +140,21 @@ public class FloeTests
 			Engine.RunUntil(() => Object.FindObjectOfType<GameEndPanel>() != null, 200);
 			int wholeSecondsLeft = int.Parse(PlayManager.instance.timeText.text) - 1;
 			Assert.Equal(Define.bonusLineScore + wholeSecondsLeft * Define.remainTimeScore, DataManager.instance.userData.stageRecord.GetStageRecord(1).score);
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void AtTheEndOfAStripBeforeTheGoalTheHeroJumpsOutOntoTheFloesBeyond()
+	{
+		using (var run = PlayMap(11))
+		{
+			Input.SetAxis("Vertical", 0.2265f);
+			Assert.True(Engine.RunUntil(() => Hero.isOnGround, 300), "the hero runs on the strip");
+			Assert.True(Engine.RunUntil(() => !Hero.isOnGround, 200), "the strip's end throws it out");
+			Assert.True(Hero.forceJump);
+			Assert.True(Hero.transform.position.y > 13f);
+			Assert.True(Engine.RunUntil(() => Hero.IsClear(), 300), "it lands beyond and reaches the goal");
 			AssertNoErrors();
 		}
 	}
