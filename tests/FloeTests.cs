@@ -126,7 +126,7 @@ public class FloeTests
 	}
 
 	[Fact]
-	public void TheSlideStripRunsTheHeroUpOverItsBonusLineAndClearsWhenItStopsAtTheGoal()
+	public void TheSlideStripRunsTheHeroUpOverItsBonusLineWakesItsCrabAndSealAndClearsWhenItStopsAtTheGoal()
 	{
 		using (var run = SlideFrom(DataType.HeroType.PAPA_PENGUIN, 0f, 5f))
 		{
@@ -136,6 +136,7 @@ public class FloeTests
 			Assert.Equal(PlayManager.STATE.STAGE_CLEAR, PlayManager.instance.GetGameStatus());
 			Assert.NotEqual(Crab.STATE.IDLE, crab.state);
 			Assert.NotEqual(-3f, crab.transform.position.x);
+			Assert.Null(Find<Seal>("Seal_Run").transform.Find("RunStartLine"));
 
 			Engine.RunUntil(() => Object.FindObjectOfType<GameEndPanel>() != null, 200);
 			int wholeSecondsLeft = int.Parse(PlayManager.instance.timeText.text) - 1;

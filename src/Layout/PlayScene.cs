@@ -1,7 +1,8 @@
 // Scene "Play" (GameSceneManager.TYPE.PLAY_GAME), built in code: the scene's GameManager and FxManager
 // (AudioManager is the persistent one the loading scene made), the PlayManager with its hero loader, camera
-// rig, joystick, map holder and HUD, the TiltController; and the prefabs a stage of plain floes loads: the
-// hero for each Heroes/Hero_<n> path, the IceBerg floe, the GoldFish flags, the effects and the end panels.
+// rig (with the sea), joystick, map holder and HUD, the TiltController; and the prefabs a stage loads: the
+// hero for each Heroes/Hero_<n> path, the floes of each kind and the slide strip with what it holds, the sea
+// creatures, the GoldFish flags, the effects and the end panels.
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -308,7 +309,7 @@ public static partial class Layout
 
 	/// <summary>
 	/// The slide strip: its FOOTHOLD box (sized by ApplyArea), the SizeController, the start, middle and
-	/// end pieces it copies (2.56 high), the sinking image and the SlidingAreaObject holder with the
+	/// end pieces it copies (2.56 high), the sinking image where seals dive and the SlidingAreaObject holder with the
 	/// crevasses, seals and crab. The end piece carries the end checker (forced jump out), the goal
 	/// checker below it (long enough for the hero to stop inside), the goal flag position and the bonus line.
 	/// </summary>
@@ -338,7 +339,9 @@ public static partial class Layout
 		Make("GoalFlagPosition", area.areaEnd.transform);
 		MakeBonusScoreLine(area.areaEnd.transform);
 
-		area.sinkImage = Make("SinkImage", go.transform, typeof(SpriteRenderer), typeof(OrderInLayer));
+		area.sinkImage = Make("SinkImage", go.transform, typeof(SpriteRenderer), typeof(OrderInLayer), typeof(SlideAreaDiveChecker));
+		area.sinkImage.AddComponent<BoxCollider2D>().isTrigger = true;
+		area.sinkImage.GetComponent<BoxCollider2D>().size = new Vector2(7f, 1f);
 		SlidingAreaObjectManager holder = Make<SlidingAreaObjectManager>("SlidingAreaObject", go.transform);
 		holder.prefList = new GameObject[]
 		{
