@@ -24,8 +24,8 @@ public static partial class Layout
 		MapEditManager editor = root.GetComponent<MapEditManager>();
 		editor.fileName = "stage_1";
 		editor.mapLoader = Make<MapLoader>("MapLoader", root.transform);
-		editor.mapLoader.prefFootholdList = new GameObject[] { prefIceBerg };
-		editor.mapLoader.prefVillianList = new GameObject[0];
+		editor.mapLoader.prefFootholdList = prefFootholds;
+		editor.mapLoader.prefVillianList = prefVillians;
 		editor.mapLoader.prefEventFlagList = prefGoldFishes;
 		editor.footHoldManager = Make<FootHoldManager>("FootHold", root.transform);
 		editor.villianManager = Make<VillianManager>("Villian", root.transform);
