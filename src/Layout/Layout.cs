@@ -27,8 +27,6 @@ public static partial class Layout
 		RegisterPlayMenus();
 		RegisterBonus();
 		RegisterShop();
-		RegisterIgloo();
-		RegisterAds();
 		RegisterSettings();
 		RegisterNotice();
 		RegisterMapEditor();
@@ -42,8 +40,6 @@ public static partial class Layout
 	static partial void RegisterPlayMenus();
 	static partial void RegisterBonus();
 	static partial void RegisterShop();
-	static partial void RegisterIgloo();
-	static partial void RegisterAds();
 	static partial void RegisterSettings();
 	static partial void RegisterNotice();
 	static partial void RegisterMapEditor();
