@@ -10,6 +10,8 @@
 //   key NAME         press a key for one frame (e.g. Escape)
 //   click            tap the screen (mouse button 0 down) for one frame
 //   scene NAME       load the scene named (one the game's menus do not lead to, such as a tool scene)
+//   popup PATH       open the prefab at that Resources path as a popup (one no menu opens, e.g. UI/TutorialControl)
+//   relay            go on from a cleared stage to the next map in the same scene (Global.RelayPlayGame)
 //   pause / resume   send OnApplicationPause(true / false) to the game, as a phone does on leaving and coming back
 //   show             print the scene and the texts and button names of the active UI (shrunk: scaled to 0)
 //   quit             stop
@@ -150,6 +152,12 @@ public static class Program
 			case "scene":
 				UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]);
 				Engine.Frame();
+				break;
+			case "popup":
+				PopupUtil.LoadPopup(Resources.Load<GameObject>(w[1]));
+				break;
+			case "relay":
+				Global.instance.RelayPlayGame();
 				break;
 			case "pause":
 			case "resume":
