@@ -148,6 +148,30 @@ public class MapEditorTests
 	}
 
 	[Fact]
+	public void AStripMapKeepsItsStripObjectsThroughLoadAndSave()
+	{
+		using (var run = new GameRun())
+		{
+			OpenEditor(run);
+			string path = Path.Combine(run.dataPath, "stage_1.json");
+			File.Copy(Path.Combine(System.AppContext.BaseDirectory, "Resources/MapData/stage/stage_9.json"), path);
+			string[] before = null;
+			for (int i = 0; i < 2; i++)
+			{
+				GameRun.Press("LoadButton");
+				Engine.Frame();
+				GameRun.Press("SaveButton");
+				LitJson.JsonData strip = LitJson.JsonMapper.ToObject(File.ReadAllText(path))["data"]["foothold"]["slideArea"][0]["SlidingAreaObject"];
+				string[] types = Enumerable.Range(0, strip.Count).Select(k => strip[k]["type"].ToString()).Where(t => t != "6").ToArray();
+				Assert.Equal(before ?? types, types);
+				before = types;
+			}
+			Assert.Equal(new[] { "1", "0", "2", "3", "4", "5" }, before);
+			NoErrors();
+		}
+	}
+
+	[Fact]
 	public void ObjectsAddedToLastAreUndoneNewestFirstAndIdsAreRenumberedInOrder()
 	{
 		using (var run = new GameRun())

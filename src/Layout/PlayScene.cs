@@ -375,6 +375,7 @@ public static partial class Layout
 		go.transform.localPosition = new Vector3(0f, -4f, 0f);
 		MakeTrigger<BoxCollider2D>(go, "BONUS_SCORE_LINE");
 		BonusScoreLine line = go.AddComponent<BonusScoreLine>();
+		line.type = SlidingAreaObject.TYPE.max;	// ApplyArea moves it among the strip's objects; a map's types from 6 on are not loaded
 		line.sizeController = Make("LineSize", go.transform).transform;
 		line.sizeController.localScale = new Vector3(2.5f, 0.6f, 1f);
 		Make("PointA", line.sizeController);
