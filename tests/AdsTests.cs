@@ -215,7 +215,7 @@ public class AdsTests
 				SendPause(true);
 				SendPause(false);
 			}
-			Assert.InRange(InterstitialAd.shown.Count, 1, 19);
+			Assert.InRange(InterstitialAd.shown.Count, 8, 12);
 			Assert.All(InterstitialAd.shown, unit => Assert.Equal("YOUR_INTERSTITIAL_AD_UNIT_ID", unit));
 
 			// The resume after a rewarded ad is the ad's own: no interstitial.

@@ -60,6 +60,9 @@ public class FloeTests
 			Assert.NotEqual(x, shuttle.transform.position.x);
 
 			IceBergMove stop = Find<IceBergMove>("icebergMoveH");
+			x = stop.transform.position.x;
+			Engine.RunFrames(30);
+			Assert.NotEqual(x, stop.transform.position.x);
 			LandAt(stop.transform.position);
 			Assert.True(Hero.IsLive());
 			Vector3 stopped = stop.transform.position;

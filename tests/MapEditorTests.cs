@@ -148,7 +148,7 @@ public class MapEditorTests
 	}
 
 	[Fact]
-	public void AStripMapKeepsItsStripObjectsThroughLoadAndSave()
+	public void AStripMapKeepsItsStripObjectsAndCreaturesTheirKindsThroughLoadAndSave()
 	{
 		using (var run = new GameRun())
 		{
@@ -167,6 +167,13 @@ public class MapEditorTests
 				before = types;
 			}
 			Assert.Equal(new[] { "1", "0", "2", "3", "4", "5" }, before);
+
+			// Stage 7's creatures are saved under their own kinds.
+			File.Copy(Path.Combine(System.AppContext.BaseDirectory, "Resources/MapData/stage/stage_7.json"), path, true);
+			GameRun.Press("LoadButton");
+			GameRun.Press("SaveButton");
+			LitJson.JsonData villians = LitJson.JsonMapper.ToObject(File.ReadAllText(path))["data"]["villian"];
+			Assert.Equal(new[] { "blowfish", "shark", "starfish", "turtle", "octopus" }, villians.Keys.Where(k => villians[k].Count > 0).ToArray());
 			NoErrors();
 		}
 	}

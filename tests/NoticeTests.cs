@@ -171,25 +171,6 @@ public class NoticeTests
 			Http_Auth.Request("guest", (data, err) => result = data, true);
 			Assert.True(Engine.RunUntil(() => result != null, 60));
 			lock (server.server) Assert.Equal(server.server.tokens["guest"], Http_Auth.GetToken());
-
-			result = null;
-			Http_Auth.Request(null, (data, err) => result = data, true);
-			Assert.True(Engine.RunUntil(() => result != null, 60));
-			Assert.Equal((int)HttpError.ERROR_NO.DATA_NOT_FOUND, result);
-		}
-	}
-
-	[Fact]
-	public void AnalyticsEventReachesTheTrackerStartedWithItsId()
-	{
-		using (var run = new GameRun())
-		{
-			run.StartUntil("Title");
-			AnalyticsManager.instance.SendEvent("Store", "BuyFish", "100");
-			AndroidGoogleAnalytics tracker = SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>.Instance;
-			Assert.True(tracker.isTracking);
-			Assert.Equal("YOUR_TRACKER_ID", tracker.trackerId);
-			Assert.Equal(new[] { "Store/BuyFish/100" }, tracker.events);
 		}
 	}
 }

@@ -155,12 +155,6 @@ public class PlayMenuTests
 			GameObject tutorial = PopupUtil.LoadPopup(Resources.Load<GameObject>("UI/TutorialControl"));
 			Assert.Equal(0f, Time.timeScale);
 			Input.acceleration = new Vector3(0.1f, -0.6f, -0.7f);
-			Input.SetAxis("Horizontal", 0.5f);
-			Engine.RunFrames(30);
-			// The spotlight follows the stick (a new game's control) from the hero while the game is paused.
-			Vector3 offset = GameObject.Find("Spotlight(Clone)").transform.position - PlayManager.instance.curHero.transform.position;
-			Assert.True(offset.x > 5f, "spotlight offset " + offset);
-			Input.SetAxis("Horizontal", 0f);
 
 			Assert.True(GameRun.Press(button));
 			Assert.Equal(mode, new GameOptions().tiltMode);
@@ -299,6 +293,7 @@ public class PlayMenuTests
 			Assert.True(ButtonLabelled(popup, choice).Press());
 			Engine.Frame();
 			Assert.True(popup == null);
+			Assert.Equal(choice == "Refill", Object.FindObjectOfType<ShopPanel>() != null);
 			NoErrors();
 		}
 	}

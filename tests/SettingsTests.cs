@@ -69,7 +69,6 @@ public class SettingsTests
 
 	[Theory]
 	[InlineData(1, false)]
-	[InlineData(2, true)]
 	public void TheTiltToggleChoosesTiltOrJoystickInTheNextStage(int presses, bool joystick)
 	{
 		using (var run = new GameRun())

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -126,6 +127,9 @@ public class ShopTests
 			Assert.Equal(1050, User.fish.GetAmount());
 			Assert.Equal(1050, Util.ES2Load<int>("save_data", "fish", 0));
 			Assert.Equal("1050", ButtonInfo.instance.top.fishText.text);
+			Assert.Contains("Store/BuyFish/1000", SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>.Instance.events);
+			Engine.Frame();
+			Assert.True(File.Exists(Path.Combine(run.dataPath, "saved_games", "AirPenguinReturns")), "the purchase is saved to the cloud");
 
 			OpenTab("BtnTabIce");
 			PressUnpaid("BtnIce_13", "ice_10_13");

@@ -13,7 +13,6 @@ public static partial class Layout
 	static void MakeAdsRewardInfoPopup(Transform hud, BottomButton bottom, Transform adButton)
 	{
 		AdsRewardInfoPopup popup = Make<AdsRewardInfoPopup>("AdsRewardInfoPopup", hud);
-		popup.gameObject.AddComponent<Image>();
 		popup.gameObject.AddComponent<Animator>().states = new[] { new AnimatorState { trigger = "Close", events = new[] { "CloseComplete" } } };
 		popup.grid = Make("Grid", popup.transform);
 		MakeButton("BtnAdsRewardInfoClose", popup.transform, popup.ClosePopup);

@@ -74,7 +74,7 @@ public static partial class Layout
 		}
 
 		// One node per catalogue row, on the tab of its part (1 to 3).
-		JsonData rows = JsonMapper.ToObject(Resources.Load<TextAsset>("Data/igloo_store").text)["store"];
+		JsonData rows = JsonMapper.ToObject(Global.instance.LoadFileFromJson("Data", "igloo_store"))["store"];
 		for (int i = 0; i < rows.Count; i++)
 		{
 			IglooSkin skin = new IglooSkin(rows[i]);

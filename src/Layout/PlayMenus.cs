@@ -1,7 +1,7 @@
 // The menus and panels of play, built in code: the pause button and the PausePopup it opens (its panel's
 // open and close animations send the popup's animation events; the options toggles as on the title), the
 // "Batch" prefab that going back runs through, the tilt tutorial, the gold-heart and time-item panels that
-// resume play when their animation ends, and the race time bar.
+// resume play when their animation ends.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,7 +20,6 @@ public static partial class Layout
 		Resources.RegisterPrefab("UI/TutorialControl", BuildTutorialControl);
 		Resources.RegisterPrefab("UI/Panel_GoldHeart", () => BuildAnimatedPanel("Panel_GoldHeart", new PanelGoldHeart()));
 		Resources.RegisterPrefab("UI/Panel_TimeItemEffect", () => BuildAnimatedPanel("Panel_TimeItemEffect", new PanelTimeItemEffect()));
-		Resources.RegisterPrefab("UI/RaceTimeBar", BuildRaceTimeBar);
 	}
 
 	/// <summary>
@@ -71,17 +70,13 @@ public static partial class Layout
 	}
 
 	/// <summary>
-	/// The tilt tutorial: the joystick (pad) and the tilt choice, with the spotlight that follows the tilt.
+	/// The tilt tutorial: the joystick (pad) and the tilt choice.
 	/// </summary>
 	static GameObject BuildTutorialControl()
 	{
 		TutorialControl tutorial = Make<TutorialControl>("TutorialControl", null);
 		MakeControlModeButton("BtnPad", tutorial, true);
 		MakeControlModeButton("BtnTiltMode", tutorial, false);
-		TiltPointer pointer = tutorial.gameObject.AddComponent<TiltPointer>();
-		pointer.prefSpotlight = AsPrefab(Make("Spotlight", null, typeof(Image)));
-		pointer.blackBack = Make("BlackBack", tutorial.transform, typeof(Image));
-		pointer.blackBack.SetActive(false);
 		return AsPrefab(tutorial.gameObject);
 	}
 
@@ -107,19 +102,6 @@ public static partial class Layout
 			new AnimatorState { length = PopupAniLength, behaviours = new[] { behaviour } },
 		};
 		return AsPrefab(go);
-	}
-
-	/// <summary>
-	/// The race timer: the red time bar and the yellow charge bar, both filled images.
-	/// </summary>
-	static GameObject BuildRaceTimeBar()
-	{
-		RaceTimeBar bar = Make<RaceTimeBar>("RaceTimeBar", null);
-		bar.raceTimeBar = Make<Image>("RaceTimeBarRed", bar.transform);
-		bar.raceTimeBar.type = Image.Type.Filled;
-		bar.raceChargeTimeBar = Make<Image>("RaceTimeBarYellow", bar.transform);
-		bar.raceChargeTimeBar.type = Image.Type.Filled;
-		return AsPrefab(bar.gameObject);
 	}
 }
 

@@ -177,16 +177,7 @@ public static partial class Layout
 	/// </summary>
 	static GameObject MakeIceBergPrefab()
 	{
-		GameObject go = Make("IceBerg", null);
-		MakeTrigger<CircleCollider2D>(go, "FOOTHOLD").radius = 0.4f;
-		IceBerg iceBerg = go.AddComponent<IceBerg>();
-		iceBerg.type = FootHold.TYPE.iceberg;
-		iceBerg.ani = MakeSkeleton("ani", go.transform, "Spine/IceBerg");
-
-		GameObject center = Make("CenterPoint", go.transform, typeof(CircleCollider2D));
-		center.transform.localScale = new Vector3(0.26f, 0.26f, 1f);
-		iceBerg.centerPoint = center.transform;
-		return AsPrefab(go);
+		return AsPrefab(MakeFloe<IceBerg>("IceBerg", FootHold.TYPE.iceberg, true).gameObject);
 	}
 
 	static GameObject MakeGoldFishPrefab(string name, EventFlag.TYPE type)

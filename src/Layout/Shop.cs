@@ -113,7 +113,6 @@ public static partial class Layout
 		go.GetComponent<Button>().onClick.AddListener(button.Buy);
 
 		ShopItem item = go.AddComponent<ShopItem>();
-		item.goodsIconImage = Make<Image>("Icon", go.transform);
 		item.goodsIconText = MakeText("Number", go.transform);
 		item.priceText = MakeText("Price", go.transform);
 		StoreButtonFish goods = button as StoreButtonFish;

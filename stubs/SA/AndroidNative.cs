@@ -53,13 +53,11 @@ public class AndroidNotificationManager : SA.Common.Pattern.Singleton<AndroidNot
 
 public class AndroidGoogleAnalytics : SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>
 {
-	public bool isTracking;
-	public string trackerId;
 	/// <summary>The events sent, as "category/action/label".</summary>
 	public readonly List<string> events = new List<string>();
 
-	public void StartTracking() { isTracking = true; }
-	public void SetTrackerID(string id) { trackerId = id; }
+	public void StartTracking() { }
+	public void SetTrackerID(string id) { }
 	public void SendEvent(string category, string action, string label)
 	{
 		events.Add(category + "/" + action + "/" + label);
