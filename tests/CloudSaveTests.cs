@@ -18,11 +18,7 @@ public class CloudSaveTests
 	static void ClearStageOne()
 	{
 		Util.ES2Save("config_data", "openning", true);
-		Assert.True(GameRun.Press("BtnStoryMode"));
-		Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20));
-		Engine.RunFrames(2);
-		Assert.True(GameRun.Press(StageMapManager.selectedStageButton.name));
-		Assert.True(GameRun.Press("PlayButton"));
+		GameRun.PlaySelectedStage();
 		Assert.True(Engine.RunUntil(() => PlayManager.instance != null && PlayManager.instance.hero != null && PlayManager.instance.hero.IsLive(), 400));
 		Input.SetAxis("Vertical", 0.2265f);
 		Assert.True(Engine.RunUntil(() => PlayManager.instance.hero.IsClear(), 600));

@@ -23,11 +23,7 @@ public class FloeTests
 		Util.ES2Save("config_data", "openning", true);
 		run.StartUntil("Title");
 		Global.instance.characterType = character;
-		Assert.True(GameRun.Press("BtnStoryMode"));
-		Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20));
-		Engine.RunFrames(2);
-		Assert.True(GameRun.Press(StageMapManager.selectedStageButton.name));
-		Assert.True(GameRun.Press("PlayButton"));
+		GameRun.PlaySelectedStage();
 		Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play" && Hero != null && Hero.IsLive(), 400), "the hero starts");
 		return run;
 	}

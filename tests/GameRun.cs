@@ -111,6 +111,19 @@ public sealed class GameRun : IDisposable
 		return button.Press();
 	}
 
+	/// <summary>
+	/// From the title through the stage map (story mode, intro seen): the selected stage's button opens its
+	/// info popup, whose play button starts the stage.
+	/// </summary>
+	public static void PlaySelectedStage()
+	{
+		Assert.True(Press("BtnStoryMode"));
+		Assert.True(Engine.RunUntil(() => Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20), "the map opens");
+		Engine.RunFrames(2);
+		Assert.True(Press(StageMapManager.selectedStageButton.name));
+		Assert.True(Press("PlayButton"));
+	}
+
 	/// <summary>Starts at the loading scene and runs until the scene named is built.</summary>
 	public void StartUntil(string scene, int maxFrames = 1200)
 	{

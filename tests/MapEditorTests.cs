@@ -229,11 +229,7 @@ public class MapEditorTests
 			{
 				Util.ES2Save("config_data", "openning", true);
 				next.StartUntil("Title");
-				Assert.True(GameRun.Press("BtnStoryMode"));
-				Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20));
-				Engine.RunFrames(2);
-				Assert.True(GameRun.Press(StageMapManager.selectedStageButton.name));
-				Assert.True(GameRun.Press("PlayButton"));
+				GameRun.PlaySelectedStage();
 				Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play" && PlayManager.instance.hero != null && PlayManager.instance.hero.IsLive(), 500));
 
 				Assert.Equal(5, PlayManager.instance.mapManager.footHoldsParent.childCount);

@@ -21,11 +21,7 @@ public class PlayMenuTests
 	/// <summary>From the title through the stage map, the open stage's play button.</summary>
 	static void EnterFromMap(string scene = "Play")
 	{
-		Assert.True(GameRun.Press("BtnStoryMode"));
-		Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20), "the map opens");
-		Engine.RunFrames(2);
-		Assert.True(GameRun.Press(StageMapManager.selectedStageButton.name));
-		Assert.True(GameRun.Press("PlayButton"));
+		GameRun.PlaySelectedStage();
 		Assert.True(Engine.RunUntil(() => GameRun.Scene == scene, 10));
 		Engine.Frame();
 	}

@@ -19,11 +19,7 @@ public class PlayTests
 	static void EnterStage()
 	{
 		Util.ES2Save("config_data", "openning", true);
-		Assert.True(GameRun.Press("BtnStoryMode"));
-		Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20), "the map opens");
-		Engine.RunFrames(2);
-		Assert.True(GameRun.Press(StageMapManager.selectedStageButton.name));
-		Assert.True(GameRun.Press("PlayButton"));
+		GameRun.PlaySelectedStage();
 		Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play", 10));
 		Engine.Frame();
 	}

@@ -80,11 +80,7 @@ public class SettingsTests
 			}
 
 			Util.ES2Save("config_data", "openning", true);
-			Assert.True(GameRun.Press("BtnStoryMode"));
-			Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20));
-			Engine.RunFrames(2);
-			Assert.True(GameRun.Press(StageMapManager.selectedStageButton.name));
-			Assert.True(GameRun.Press("PlayButton"));
+			GameRun.PlaySelectedStage();
 			Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play", 10));
 			Engine.Frame();
 			Assert.Equal(joystick, PlayManager.instance.joyStick.activeSelf);
