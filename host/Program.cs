@@ -115,7 +115,7 @@ public static class Program
 				Press(string.Join(" ", w.Skip(1)));
 				break;
 			case "slide":
-				Slider slider = Engine.AllSceneObjects.Where(g => g.name == w[1] && g.activeInHierarchy).Select(g => g.GetComponent<Slider>()).FirstOrDefault(c => c != null);
+				Slider slider = Active<Slider>(w[1]);
 				if (slider == null)
 				{
 					Console.WriteLine("[host] no active slider named " + w[1]);
@@ -125,7 +125,7 @@ public static class Program
 				Engine.Frame();
 				break;
 			case "type":
-				InputField field = Engine.AllSceneObjects.Where(g => g.name == w[1] && g.activeInHierarchy).Select(g => g.GetComponent<InputField>()).FirstOrDefault(c => c != null);
+				InputField field = Active<InputField>(w[1]);
 				if (field == null)
 				{
 					Console.WriteLine("[host] no active input field named " + w[1]);
@@ -179,10 +179,16 @@ public static class Program
 		return true;
 	}
 
+	/// <summary>The T on the first active object named name that has one; null when none has.</summary>
+	static T Active<T>(string name) where T : Component
+	{
+		return Engine.AllSceneObjects.Where(g => g.name == name && g.activeInHierarchy)
+			.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+	}
+
 	static void Press(string name)
 	{
-		Button button = Engine.AllSceneObjects.Where(g => g.name == name && g.activeInHierarchy)
-			.Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
+		Button button = Active<Button>(name);
 		if (button == null)
 		{
 			Console.WriteLine("[host] no active button named " + name);
