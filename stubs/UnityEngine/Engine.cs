@@ -82,9 +82,10 @@ namespace UnityEngine
 			foreach (Behaviour b in list) if (b.started && b.isActiveAndEnabled) Send(b, "Update", null, false);
 			RunInvokes();
 			ResumeCoroutines(false);
-			foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate", null, false);
+			List<Behaviour> late = Behaviours();
+			foreach (Behaviour b in late) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate", null, false);
 			GUI.labels.Clear();
-			foreach (Behaviour b in Behaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "OnGUI", null, false);
+			foreach (Behaviour b in late) if (b.started && b.isActiveAndEnabled) Send(b, "OnGUI", null, false);
 			inEndPhase = true;
 			ResumeCoroutines(true);
 			inEndPhase = false;
