@@ -50,6 +50,7 @@ public class Shark : Villian
 
     public void OnTriggerEnter2D(Collider2D _collision)
     {
+        OnTriggerEnter_Villian(_collision);
         // Only an idle shark attacks, so repeated triggers do not restart Attack.
         if ((state == STATE.IDLE) && _collision.gameObject.CompareTag("HERO"))
         {
@@ -64,7 +65,7 @@ public class Shark : Villian
         {
             Villian villian = _collision.gameObject.GetComponent<Villian>();
 
-            if (villian.type == TYPE.puffer)
+            if (villian.type == TYPE.blowfish)
             {
                 state = STATE.JUMP;
                 ani.state.SetAnimation(0, "Attack", false);

@@ -34,9 +34,9 @@ public class SharkBite : MonoBehaviour
         {
             Villian villian = _collision.gameObject.GetComponent<Villian>();
   
-            // Only puffers are eaten; they are taken off the hero's current list before being
+            // Only blowfish are eaten; they are taken off the hero's current list before being
             // destroyed.
-            if(villian.type == Villian.TYPE.puffer)
+            if(villian.type == Villian.TYPE.blowfish)
             {
                 if(PlayManager.instance.hero.curVillian.Contains(_collision.gameObject))
                 {

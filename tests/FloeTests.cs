@@ -263,6 +263,23 @@ public class FloeTests
 	}
 
 	[Fact]
+	public void ASharkAttacksABlowfishThatSwimsIntoItsReach()
+	{
+		using (var run = PlayMap(7))
+		{
+			BlowFish blowFish = Object.FindObjectOfType<BlowFish>();
+			Shark shark = Object.FindObjectOfType<Shark>();
+			shark.transform.position = blowFish.transform.position + new Vector3(0f, 3.5f, 0f);
+			Hero.MoveTo(blowFish.transform.position);
+			Assert.True(Engine.RunUntil(() => Hero.curVillian.Contains(blowFish.gameObject), 70), "the hero lands on it");
+			Assert.True(Engine.RunUntil(() => blowFish == null, 300), "it swims off into the shark's reach and is eaten");
+			Assert.Equal(Shark.STATE.JUMP, shark.state);
+			Assert.Empty(Hero.curVillian);
+			AssertNoErrors();
+		}
+	}
+
+	[Fact]
 	public void ASealOnAFloeThrowsTheHeroOffIntoTheWater()
 	{
 		using (var run = PlayMap(8))
