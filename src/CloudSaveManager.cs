@@ -47,13 +47,21 @@ public class CloudSaveManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Lists the cloud saves and loads the snapshot when one exists; the handler, if given, gets
-    /// the result (a conflict is resolved by the newer copy).
+    /// Until this data folder has been through one cloud load (a new install, or after sign-out
+    /// wipes the saves), lists the cloud saves and loads the snapshot when one exists; the handler,
+    /// if given, gets the result (a conflict is resolved by the newer copy). Later starts keep the
+    /// local save and report success at once.
     /// </summary>
     public void LoadGame(System.Action<bool> _completeHandler = null)
     {
         EFDebug.Log("LoadGame()");
         completeHandler = _completeHandler;
+        if (Util.ES2Load<bool>("config_data", "cloudsave"))
+        {
+            if (completeHandler != null)
+                completeHandler(true);
+            return;
+        }
         GooglePlaySavedGamesManager.ActionAvailableGameSavesLoaded += ActionAvailableGameSavesLoaded;
         SA.Common.Pattern.Singleton<GooglePlaySavedGamesManager>.Instance.LoadAvailableSavedGames();
     }
@@ -107,7 +115,7 @@ public class CloudSaveManager : MonoBehaviour
 
     /// <summary>
     /// Loads the named snapshot only if at least one cloud save exists; otherwise the pending
-    /// handler receives false.
+    /// handler receives false. Either way, a listing that succeeded marks the cloud load done.
     /// </summary>
     private void ActionAvailableGameSavesLoaded (GooglePlayResult res) 
     {
@@ -129,6 +137,8 @@ public class CloudSaveManager : MonoBehaviour
             }
             else
             {
+                // With no snapshot yet, the local save stands from now on.
+                Util.ES2Save<bool>("config_data", "cloudsave", true);
                 if (completeHandler != null)
                     completeHandler(false);
                 

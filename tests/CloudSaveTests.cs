@@ -49,6 +49,25 @@ public class CloudSaveTests
 		}
 	}
 
+	[Fact]
+	public void AChangeSavedAfterAClearIsKeptOnTheNextStart()
+	{
+		using (var run = new GameRun())
+		{
+			run.StartUntil("Title");
+			ClearStageOne();
+			int fish = DataManager.instance.userData.fish.GetAmount();
+			DataManager.instance.userData.ApplyItem(DataType.Item.FISH, 5);
+
+			using (var next = new GameRun(run.dataPath))
+			{
+				next.StartUntil("Title");
+				Assert.Equal(fish + 5, DataManager.instance.userData.fish.GetAmount());
+				Assert.Equal(1, DataManager.instance.userData.cleared_stage_no.GetValue());
+			}
+		}
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
