@@ -124,21 +124,19 @@ public class CloudSaveManager : MonoBehaviour
         
         if (res.IsSucceeded) 
         {
+            // Records in the config save that this folder's cloud load is done, before any
+            // load result arrives; later starts keep the local save.
+            Util.ES2Save<bool>("config_data", "cloudsave", true);
             EFDebug.Log("ActionAvailableGameSavesLoaded :: Save Count : " + SA.Common.Pattern.Singleton<GooglePlaySavedGamesManager>.Instance.AvailableGameSaves.Count);
             if (SA.Common.Pattern.Singleton<GooglePlaySavedGamesManager>.Instance.AvailableGameSaves.Count > 0) 
             {
                 GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoaded;
                 GooglePlaySavedGamesManager.ActionConflict += ActionConflict;
                 SA.Common.Pattern.Singleton<GooglePlaySavedGamesManager>.Instance.LoadSpanshotByName ("AirPenguinReturns");
-                // Records in the config save that a cloud load was attempted, before the load
-                // result arrives.
-                Util.ES2Save<bool>("config_data", "cloudsave", true);
                 EFDebug.Log("ActionAvailableGameSavesLoaded : Load Try");
             }
             else
             {
-                // With no snapshot yet, the local save stands from now on.
-                Util.ES2Save<bool>("config_data", "cloudsave", true);
                 if (completeHandler != null)
                     completeHandler(false);
                 

@@ -18,27 +18,7 @@ public class GameOptionSetting : MonoBehaviour
 
 	public void Init()
 	{
-		GameOptions options = GameManager.instance.options;
-
-		if (bgmButton != null)
-		{
-			bgmButton.SetButton(options.isBgmOn, OnBgm);
-		}
-
-		if (fxButton != null)
-		{
-			fxButton.SetButton(options.isFxSoundOn, OnFx);
-		}
-
-		if (pushButton != null)
-		{
-			pushButton.SetButton(options.isPushOn, OnPush);
-		}
-
-		if (tiltButton != null)
-		{
-			tiltButton.SetButton(options.tiltMode != GameOptions.TILT_MODE.JOYSTICK, OnTilt);
-		}
+		SetButtons(true);
 	}
 
 	/// <summary>
@@ -46,26 +26,23 @@ public class GameOptionSetting : MonoBehaviour
 	/// </summary>
 	public void DeInit()
 	{
+		SetButtons(false);
+	}
+
+	private void SetButtons(bool isListening)
+	{
 		GameOptions options = GameManager.instance.options;
+		SetButton(bgmButton, options.isBgmOn, isListening ? OnBgm : null);
+		SetButton(fxButton, options.isFxSoundOn, isListening ? OnFx : null);
+		SetButton(pushButton, options.isPushOn, isListening ? OnPush : null);
+		SetButton(tiltButton, options.tiltMode != GameOptions.TILT_MODE.JOYSTICK, isListening ? OnTilt : null);
+	}
 
-		if (bgmButton != null)
+	private static void SetButton(OnOffButtonObject button, bool isOn, System.Action<bool> listener)
+	{
+		if (button != null)
 		{
-			bgmButton.SetButton(options.isBgmOn);
-		}
-
-		if (fxButton != null)
-		{
-			fxButton.SetButton(options.isFxSoundOn);
-		}
-
-		if (pushButton != null)
-		{
-			pushButton.SetButton(options.isPushOn);
-		}
-
-		if (tiltButton != null)
-		{
-			tiltButton.SetButton(options.tiltMode != GameOptions.TILT_MODE.JOYSTICK);
+			button.SetButton(isOn, listener);
 		}
 	}
 

@@ -94,8 +94,6 @@ public class StageInfoPanel : CommonPopupPanel
 			return;
 		}
 
-		Global.instance.curStageRecordData = stageRecord;
-
 		ClosePopup();
 
 		Global.instance.EnterPlayGame();

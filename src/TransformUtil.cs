@@ -12,28 +12,7 @@ public static class TransformUtil
 	/// </summary>
 	public static T FindInChildren<T>(GameObject root) where T : class
 	{
-		if (root == null)
-		{
-			return null;
-		}
-
-		T found = root.GetComponent<T>();
-		if (found != null)
-		{
-			return found;
-		}
-
-		Transform tr = root.transform;
-		for (int i = 0; i < tr.childCount; i++)
-		{
-			found = FindInChildren<T>(tr.GetChild(i).gameObject);
-			if (found != null)
-			{
-				return found;
-			}
-		}
-
-		return null;
+		return root == null ? null : root.GetComponentInChildren<T>(true);
 	}
 
 	/// <summary>

@@ -1,15 +1,12 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 using TORVITRO;
 
 /// <summary>
-/// The map editor's parent for sea creatures: places them under itself and records them in both
-/// its own and the shared undo list, as EventFlagManager does for flags.
+/// The map editor's parent for sea creatures: places them under itself and records them in the
+/// shared undo list, which removes them again.
 /// </summary>
 public class VillianManager : MonoBehaviour {
-
-	private List<GameObject> lastObject = new List<GameObject>();
 
 	public GameObject CreateObject(GameObject prefObj, Vector3 position)
 	{
@@ -25,7 +22,6 @@ public class VillianManager : MonoBehaviour {
 
 	public void AddObjectToLast(GameObject obj)
 	{
-		lastObject.Add(obj);
 		AllObjectManager.AddObjectToLast(obj);
 	}
 
@@ -35,7 +31,5 @@ public class VillianManager : MonoBehaviour {
 		{
 			DestroyImmediate(this.transform.GetChild(i).gameObject);
 		}
-
-		lastObject.Clear();
 	}
 }
