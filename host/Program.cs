@@ -161,10 +161,7 @@ public static class Program
 				break;
 			case "pause":
 			case "resume":
-				foreach (MonoBehaviour script in Engine.AllSceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList())
-				{
-					Engine.Send(script, "OnApplicationPause", w[0] == "pause", true);
-				}
+				Engine.ApplicationPause(w[0] == "pause");
 				Console.WriteLine("[host] " + w[0]);
 				break;
 			case "show":
@@ -200,20 +197,20 @@ public static class Program
 	/// <summary>A finger on the object moves DX in 10 frames and lifts while still moving.</summary>
 	static void Drag(string name, float dx)
 	{
-		GameObject go = Engine.AllSceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy && g.GetComponent<IDragHandler>() != null);
-		if (go == null)
+		ScrollRect scroll = Active<ScrollRect>(name);
+		if (scroll == null)
 		{
 			Console.WriteLine("[host] nothing to drag named " + name);
 			return;
 		}
 		var e = new PointerEventData(EventSystem.current) { delta = new Vector2(dx / 10, 0) };
-		go.GetComponent<IBeginDragHandler>().OnBeginDrag(e);
+		scroll.OnBeginDrag(e);
 		for (int i = 0; i < 10; i++)
 		{
-			go.GetComponent<IDragHandler>().OnDrag(e);
+			scroll.OnDrag(e);
 			Engine.Frame();
 		}
-		go.GetComponent<IEndDragHandler>().OnEndDrag(e);
+		scroll.OnEndDrag(e);
 		Console.WriteLine("[host] drag " + name + " " + dx);
 	}
 
@@ -221,7 +218,7 @@ public static class Program
 	{
 		var sb = new StringBuilder();
 		sb.AppendLine("[show] scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", frame " + Time.frameCount);
-		foreach (GameObject go in Engine.AllSceneObjects.Where(g => g.activeInHierarchy))
+		foreach (GameObject go in Engine.ActiveObjects())
 		{
 			Text text = go.GetComponent<Text>();
 			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))

@@ -45,15 +45,6 @@ public class AdsTests
 		Assert.False(RewardPopup.gameObject.activeSelf);
 	}
 
-	/// <summary>OnApplicationPause(pause) to every active script, as the host's pause and resume send it.</summary>
-	static void SendPause(bool pause)
-	{
-		foreach (MonoBehaviour script in Engine.AllSceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList())
-		{
-			Engine.Send(script, "OnApplicationPause", pause, true);
-		}
-	}
-
 	[Fact]
 	public void AdFromTheBottomBarOnTitleAndStageMapGivesItsRewardOnOk()
 	{
@@ -212,8 +203,8 @@ public class AdsTests
 			InterstitialAd.shown.Clear();
 			for (int i = 0; i < 20; i++)
 			{
-				SendPause(true);
-				SendPause(false);
+				Engine.ApplicationPause(true);
+				Engine.ApplicationPause(false);
 			}
 			Assert.InRange(InterstitialAd.shown.Count, 8, 12);
 			Assert.All(InterstitialAd.shown, unit => Assert.Equal("YOUR_INTERSTITIAL_AD_UNIT_ID", unit));
@@ -221,7 +212,7 @@ public class AdsTests
 			// The resume after a rewarded ad is the ad's own: no interstitial.
 			Assert.True(GameRun.Press("BtnAd"));
 			InterstitialAd.shown.Clear();
-			SendPause(false);
+			Engine.ApplicationPause(false);
 			Assert.Empty(InterstitialAd.shown);
 			Assert.Empty(Engine.errors);
 		}
@@ -239,7 +230,7 @@ public class AdsTests
 			InterstitialAd.shown.Clear();
 			for (int i = 0; i < 20; i++)
 			{
-				SendPause(false);
+				Engine.ApplicationPause(false);
 			}
 			Assert.Empty(InterstitialAd.shown);
 		}

@@ -130,10 +130,10 @@ public static partial class Layout
 	/// <summary>
 	/// The full-screen white fade prefab: an Image that FadeInOut fades.
 	/// </summary>
-	static GameObject MakeFadePrefab(string name, Color color)
+	static GameObject MakeFadePrefab(string name)
 	{
 		GameObject go = Make(name, null, typeof(Image), typeof(FadeInOut));
-		go.GetComponent<Image>().color = color;
+		go.GetComponent<Image>().color = Color.white;
 		go.GetComponent<FadeInOut>().fadeImage = go.GetComponent<Image>();
 		return AsPrefab(go);
 	}

@@ -30,8 +30,7 @@ public static partial class Layout
 		LoadingSceneManager manager = managerObject.AddComponent<LoadingSceneManager>();
 		manager.loadingBar = loadingBar;
 		manager.loadingBarImage = barImage;
-		manager.prefFadeWhite = MakeFadePrefab("FadeWhite", Color.white);
-		manager.prefFade = MakeFadePrefab("Fade", Color.black);
+		manager.prefFadeWhite = MakeFadePrefab("FadeWhite");
 
 		Activate(basics);
 		hud.GetComponent<ButtonInfo>().prefShopIgloo = ShopIglooPrefab();

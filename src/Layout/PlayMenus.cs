@@ -60,12 +60,7 @@ public static partial class Layout
 		MakeButton("BtnRetry", panel, popup.OnBtnSelect_Retry);
 		MakeButton("BtnGoBack", panel, popup.OnBtnSelect_GoBack);
 
-		GameOptionSetting options = Make<GameOptionSetting>("OptionSetting", panel);
-		options.bgmButton = MakeToggle("BtnBgm", options.transform);
-		options.fxButton = MakeToggle("BtnFx", options.transform);
-		options.pushButton = MakeToggle("BtnPush", options.transform);
-		options.tiltButton = MakeToggle("BtnTilt", options.transform);
-		popup.optionSetting = options;
+		popup.optionSetting = MakeOptionSetting(panel);
 		return AsPrefab(popup.gameObject);
 	}
 

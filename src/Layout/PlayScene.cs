@@ -41,7 +41,6 @@ public static partial class Layout
 		fx.prefFxFirework = fxPrefabs.prefFxFirework;
 		fx.prefFxSplash = fxPrefabs.prefFxSplash;
 		fx.prefFxBigSplash = fxPrefabs.prefFxBigSplash;
-		fx.prefFxIceCrack = fxPrefabs.prefFxIceCrack;
 		fx.prefFxRevive = fxPrefabs.prefFxRevive;
 		fx.prefFxReviveGround = fxPrefabs.prefFxReviveGround;
 		fx.prefBonusZone = fxPrefabs.prefBonusZone;
@@ -117,7 +116,6 @@ public static partial class Layout
 		fxPrefabs.prefFxFirework = MakeEffectPrefab("FxFirework", typeof(ParticleSystem), typeof(MeshRenderer));
 		fxPrefabs.prefFxSplash = MakeEffectPrefab("FxSplash");
 		fxPrefabs.prefFxBigSplash = MakeEffectPrefab("FxBigSplash");
-		fxPrefabs.prefFxIceCrack = MakeEffectPrefab("FxIceCrack");
 		fxPrefabs.prefFxRevive = MakeEffectPrefab("FxRevive");
 		fxPrefabs.prefFxReviveGround = MakeEffectPrefab("FxReviveGround");
 		fxPrefabs.prefBonusZone = MakeBonusZonePrefab();

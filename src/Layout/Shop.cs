@@ -112,18 +112,17 @@ public static partial class Layout
 		button.store_item_id = id;
 		go.GetComponent<Button>().onClick.AddListener(button.Buy);
 
-		ShopItem item = go.AddComponent<ShopItem>();
-		item.goodsIconText = MakeText("Number", go.transform);
-		item.priceText = MakeText("Price", go.transform);
+		Text number = MakeText("Number", go.transform);
+		Text price = MakeText("Price", go.transform);
 		StoreButtonFish goods = button as StoreButtonFish;
 		if (goods != null)
 		{
-			goods._number = item.goodsIconText;
-			goods._storePrice = item.priceText;
+			goods._number = number;
+			goods._storePrice = price;
 		}
 		else
 		{
-			(button as StoreButtonNoAds)._storePrice = item.priceText;
+			(button as StoreButtonNoAds)._storePrice = price;
 		}
 		return button;
 	}

@@ -7,6 +7,8 @@ public static partial class Layout
 {
 	const int FIELD_WIDTH = 720;	// FieldMap.OnScrolled counts pages of this width.
 	const int INTRO_CUTS = 3;
+	static GameObject stageInfoPanelPrefab;
+	static GameObject lastStageEffectPrefab;
 
 	static partial void RegisterStageMap()
 	{
@@ -74,8 +76,13 @@ public static partial class Layout
 		manager.imgLock = Make("ImgLock", canvas.transform, typeof(Image));
 		manager.imgLock.SetActive(false);
 		manager.defaultStoryModeStageButton = fieldMap.prefStageButton;
-		manager.prefLastStageEffect = AsPrefab(Make("LastStageEffect", null, typeof(Image)));
-		manager.prefStageInfoPanel = MakeStageInfoPanel();
+		if (stageInfoPanelPrefab == null)
+		{
+			lastStageEffectPrefab = AsPrefab(Make("LastStageEffect", null, typeof(Image)));
+			stageInfoPanelPrefab = MakeStageInfoPanel();
+		}
+		manager.prefLastStageEffect = lastStageEffectPrefab;
+		manager.prefStageInfoPanel = stageInfoPanelPrefab;
 		manager.loading = Make<Loading>("Loading", canvas.transform);
 		manager.loading.gameObject.SetActive(false);
 		MakeSettingButtons(canvas.transform, false);

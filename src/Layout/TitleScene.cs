@@ -101,11 +101,7 @@ public static partial class Layout
 		bottom.adPlayNumber = MakeText("AdPlayNumber", bottom.adPlayNumberPanel.transform);
 		bottom.adRewardNum = MakeText("AdRewardNum", ad.transform);
 		bottom.adPlayNumberPanel.SetActive(false);
-		GameOptionSetting options = Make<GameOptionSetting>("OptionSetting", bottom.transform);
-		options.bgmButton = MakeToggle("BtnBgm", options.transform);
-		options.fxButton = MakeToggle("BtnFx", options.transform);
-		options.pushButton = MakeToggle("BtnPush", options.transform);
-		options.tiltButton = MakeToggle("BtnTilt", options.transform);
+		GameOptionSetting options = MakeOptionSetting(bottom.transform);
 		bottom.optionSetting = options;
 		bottom.justTitleBtns = new GameObject[] { options.gameObject };
 		info.bottom = bottom;
@@ -125,6 +121,16 @@ public static partial class Layout
 		MakeAdsRewardInfoPopup(root.transform, bottom, ad.transform);
 
 		return root;
+	}
+
+	static GameOptionSetting MakeOptionSetting(Transform parent)
+	{
+		GameOptionSetting options = Make<GameOptionSetting>("OptionSetting", parent);
+		options.bgmButton = MakeToggle("BtnBgm", options.transform);
+		options.fxButton = MakeToggle("BtnFx", options.transform);
+		options.pushButton = MakeToggle("BtnPush", options.transform);
+		options.tiltButton = MakeToggle("BtnTilt", options.transform);
+		return options;
 	}
 
 	static OnOffButtonObject MakeToggle(string name, Transform parent)

@@ -75,11 +75,6 @@ public static class ES2
 			return File.Exists(p.fullPath) || Directory.Exists(p.fullPath);
 		}
 
-		if (!File.Exists(p.fullPath))
-		{
-			return false;
-		}
-
 		JsonObject root = ReadObject(p.fullPath, false);
 		return root != null && root.ContainsKey(p.tag);
 	}
@@ -101,11 +96,6 @@ public static class ES2
 			{
 				File.Delete(p.fullPath);
 			}
-			return;
-		}
-
-		if (!File.Exists(p.fullPath))
-		{
 			return;
 		}
 

@@ -7,11 +7,9 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-public class GooglePlayResult
+public class GooglePlayResult : SA.Common.Models.Result
 {
-	public GooglePlayResult(bool succeeded, string message) { IsSucceeded = succeeded; Message = message; }
-	public bool IsSucceeded { get; private set; }
-	public string Message { get; private set; }
+	public GooglePlayResult(bool succeeded, string message) : base(succeeded, message) { }
 }
 
 public class GP_SnapshotMeta

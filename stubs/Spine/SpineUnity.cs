@@ -6,7 +6,6 @@
 // SkeletonAnimation advances its AnimationState in Update by Time.deltaTime * timeScale while it is enabled and
 // active; its skeleton and state are made in Awake (or on first use) and are not copied by Instantiate: a
 // clone makes its own. Only the members the game calls, and those a layout needs to set a skeleton up.
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Spine.Unity
@@ -31,61 +30,41 @@ namespace Spine.Unity
 	[RequireComponent(typeof(MeshRenderer))]
 	public class SkeletonAnimation : MonoBehaviour
 	{
-		sealed class Runtime
-		{
-			internal Skeleton skeleton;
-			internal AnimationState state;
-		}
-
-		// Kept beside the component, not in its fields, so Instantiate never copies a running state.
-		static readonly ConditionalWeakTable<SkeletonAnimation, Runtime> runtimes = new ConditionalWeakTable<SkeletonAnimation, Runtime>();
-
 		public SkeletonDataAsset skeletonDataAsset;
 		public string initialSkinName = "default";
 		public float timeScale = 1f;
 		/// <summary>Whether the starting animation (AnimationName) loops.</summary>
 		public bool loop;
 		[SerializeField] string _animationName;
+		// Not copied by Instantiate: a clone makes its own.
+		[System.NonSerialized] Skeleton _skeleton;
+		[System.NonSerialized] AnimationState _state;
 
-		Runtime Current
-		{
-			get
-			{
-				Runtime r;
-				if (!runtimes.TryGetValue(this, out r))
-				{
-					Initialize(false);
-					runtimes.TryGetValue(this, out r);
-				}
-				return r;
-			}
-		}
+		void Ensure() { if (_state == null) Initialize(false); }
 
-		public AnimationState state { get { return Current.state; } }
-		public AnimationState AnimationState { get { return Current.state; } }
-		public Skeleton skeleton { get { return Current.skeleton; } }
-		public Skeleton Skeleton { get { return Current.skeleton; } }
+		public AnimationState state { get { Ensure(); return _state; } }
+		public AnimationState AnimationState { get { return state; } }
+		public Skeleton skeleton { get { Ensure(); return _skeleton; } }
+		public Skeleton Skeleton { get { return skeleton; } }
 
 		/// <summary>The animation playing on track 0; setting it plays that animation (looping as `loop` says).</summary>
 		public string AnimationName
 		{
 			get
 			{
-				Runtime r;
-				if (!runtimes.TryGetValue(this, out r)) return _animationName;
-				TrackEntry e = r.state.Current(0);
+				if (_state == null) return _animationName;
+				TrackEntry e = _state.Current(0);
 				return e == null ? null : e.ToString();
 			}
 			set
 			{
 				_animationName = value;
-				Runtime r;
-				if (!runtimes.TryGetValue(this, out r)) return;
-				if (string.IsNullOrEmpty(value)) r.state.ClearTrack(0);
+				if (_state == null) return;
+				if (string.IsNullOrEmpty(value)) _state.ClearTrack(0);
 				else
 				{
-					TrackEntry e = r.state.Current(0);
-					if (e == null || e.ToString() != value) r.state.SetAnimation(0, value, loop);
+					TrackEntry e = _state.Current(0);
+					if (e == null || e.ToString() != value) _state.SetAnimation(0, value, loop);
 				}
 			}
 		}
@@ -93,17 +72,16 @@ namespace Spine.Unity
 		/// <summary>Makes the skeleton and state from the data asset (again when overwrite), with the initial skin and starting animation.</summary>
 		public void Initialize(bool overwrite)
 		{
-			Runtime r;
-			if (!overwrite && runtimes.TryGetValue(this, out r)) return;
+			if (!overwrite && _state != null) return;
 			SkeletonData data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : SkeletonData.Empty();
-			r = new Runtime { skeleton = new Skeleton(data), state = new AnimationState(data) };
+			var skeleton = new Skeleton(data); var state = new AnimationState(data);
 			if (!string.IsNullOrEmpty(initialSkinName) && initialSkinName != "default")
 			{
 				data.EnsureSkin(initialSkinName);
-				r.skeleton.SetSkin(initialSkinName);
+				skeleton.SetSkin(initialSkinName);
 			}
-			if (!string.IsNullOrEmpty(_animationName)) r.state.SetAnimation(0, _animationName, loop);
-			runtimes.AddOrUpdate(this, r);
+			if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);
+			_skeleton = skeleton; _state = state;
 		}
 
 		void Awake()
@@ -113,7 +91,7 @@ namespace Spine.Unity
 
 		void Update()
 		{
-			Current.state.Update(Time.deltaTime * timeScale);
+			state.Update(Time.deltaTime * timeScale);
 		}
 	}
 }

@@ -56,6 +56,8 @@ namespace UnityEngine
 		public static string PendingScene { get { return pendingScene; } }
 
 		internal static void Register(GameObject go) { objects.Add(go); }
+		/// <summary>The scene's active objects, walked lazily: nothing may be made or destroyed while walking them.</summary>
+		public static IEnumerable<GameObject> ActiveObjects() { return objects.Where(g => g.activeInHierarchy); }
 		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed && !IsAssetTree(g)); }
 		static bool IsAssetTree(GameObject g) { for (Transform t = g.transform; t != null; t = t.parentT) if (t.gameObject.isAsset) return true; return false; }
 		public static IEnumerable<GameObject> AllSceneObjects { get { return SceneObjects().ToList(); } }
@@ -98,9 +100,8 @@ namespace UnityEngine
 		static List<Behaviour> Behaviours()
 		{
 			var list = new List<Behaviour>();
-			foreach (GameObject go in objects.ToArray())
+			foreach (GameObject go in ActiveObjects())
 			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
 				foreach (Component c in go.components.ToArray()) if (c is Behaviour && !c.destroyed) list.Add((Behaviour)c);
 			}
 			return list;
@@ -209,9 +210,7 @@ namespace UnityEngine
 			{
 				Behaviour b = c as Behaviour;
 				if (b != null && b.enabledNotified) { b.enabledNotified = false; Send(b, "OnDisable", null, false); }
-				if (c is MonoBehaviour) { StopAllCoroutines((MonoBehaviour)c); CancelInvoke((MonoBehaviour)c, null); }
-				if (c.awoken && b != null) Send(b, "OnDestroy", null, false);
-				c.destroyed = true;
+				Teardown(c);
 				c.gameObject.components.Remove(c);
 				return;
 			}
@@ -221,14 +220,17 @@ namespace UnityEngine
 		static void DestroyTree(GameObject go)
 		{
 			foreach (Transform ch in go.transform.children.ToArray()) DestroyTree(ch.gameObject);
-			foreach (Component c in go.components.ToArray())
-			{
-				if (c is MonoBehaviour) { StopAllCoroutines((MonoBehaviour)c); CancelInvoke((MonoBehaviour)c, null); }
-				if (c.awoken && c is Behaviour) Send(c, "OnDestroy", null, false);
-				c.destroyed = true;
-			}
+			foreach (Component c in go.components.ToArray()) Teardown(c);
 			go.destroyed = true;
 			objects.Remove(go);
+		}
+
+		/// <summary>A destroyed component's end: its coroutines and invokes stop, OnDestroy if it woke, and it is marked.</summary>
+		static void Teardown(Component c)
+		{
+			if (c is MonoBehaviour) { StopAllCoroutines((MonoBehaviour)c); CancelInvoke((MonoBehaviour)c, null); }
+			if (c.awoken && c is Behaviour) Send(c, "OnDestroy", null, false);
+			c.destroyed = true;
 		}
 
 		// ---------- messages ----------
@@ -254,6 +256,12 @@ namespace UnityEngine
 			found = list.ToArray();
 			methodCache[key] = found;
 			return found;
+		}
+
+		/// <summary>OnApplicationPause(pause) to every active script, as a phone's leaving the app and coming back send it.</summary>
+		public static void ApplicationPause(bool pause)
+		{
+			foreach (MonoBehaviour script in ActiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList()) Send(script, "OnApplicationPause", pause, true);
 		}
 
 		/// <summary>Calls a message on one component; true when a method of that name was found.</summary>
@@ -359,7 +367,6 @@ namespace UnityEngine
 				else if (y is WaitForSeconds) { co.kind = Coroutine.Wait.Seconds; co.until = Time.time + ((WaitForSeconds)y).seconds; }
 				else if (y is WaitForSecondsRealtime) { co.kind = Coroutine.Wait.Realtime; co.until = Time.unscaledTime + ((WaitForSecondsRealtime)y).seconds; }
 				else if (y is Coroutine) co.kind = Coroutine.Wait.Routine;
-				else if (y is CustomYieldInstruction) co.kind = Coroutine.Wait.Custom;
 				else if (y is AsyncOperation) co.kind = Coroutine.Wait.Async;
 				else co.kind = Coroutine.Wait.Frame;
 				return;
@@ -381,7 +388,6 @@ namespace UnityEngine
 					case Coroutine.Wait.Seconds: ready = !endPhase && Time.time >= co.until; break;
 					case Coroutine.Wait.Realtime: ready = !endPhase && Time.unscaledTime >= co.until; break;
 					case Coroutine.Wait.Routine: ready = !endPhase && ((Coroutine)co.waiting).done; break;
-					case Coroutine.Wait.Custom: ready = !endPhase && !((CustomYieldInstruction)co.waiting).keepWaiting; break;
 					case Coroutine.Wait.Async: ready = !endPhase && ((AsyncOperation)co.waiting).isDone; break;
 					default: ready = !endPhase; break;
 				}
@@ -484,8 +490,8 @@ namespace UnityEngine
 		static bool Serialized(FieldInfo f)
 		{
 			// Engine stand-in components keep all their state; game scripts keep what Unity serializes.
-			if (f.DeclaringType.Assembly == typeof(Engine).Assembly) return true;
 			if (f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+			if (f.DeclaringType.Assembly == typeof(Engine).Assembly) return true;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		}
 
@@ -541,7 +547,6 @@ namespace UnityEngine
 				foreach (object e in l) n.Add(Remap(e, map));
 				return n;
 			}
-			if (type.IsValueType && type.IsPrimitive) return v;
 			if (!type.IsSerializable && type.Assembly != typeof(Engine).Assembly) return v;
 			object copy = RuntimeHelpers.GetUninitializedObject(type);
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
@@ -573,7 +578,7 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal enum Wait { None, Frame, EndOfFrame, Seconds, Realtime, Routine, Custom, Async }
+		internal enum Wait { None, Frame, EndOfFrame, Seconds, Realtime, Routine, Async }
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator root;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();

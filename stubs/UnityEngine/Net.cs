@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): WWW and WWWForm over System.Net.Http. A request is sent at once;
 // the first look at isDone waits for the reply (up to the client's 10 s timeout), so a coroutine that yields it
-// resumes on the next frame, however fast the host runs frames.
+// resumes in the same frame, however fast the host runs frames.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

@@ -56,9 +56,8 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var list = new List<Object>();
-			foreach (GameObject go in Engine.SceneObjects())
+			foreach (GameObject go in Engine.ActiveObjects())
 			{
-				if (!go.activeInHierarchy) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) list.Add(go);
 				foreach (Component c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			}
@@ -205,11 +204,11 @@ namespace UnityEngine
 				}
 				return null;
 			}
-			return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+			return Engine.ActiveObjects().FirstOrDefault(g => g.name == name);
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+		public static GameObject FindGameObjectWithTag(string tag) { return Engine.ActiveObjects().FirstOrDefault(g => g.tag == tag); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.ActiveObjects().Where(g => g.tag == tag).ToArray(); }
 	}
 
 	public class Component : Object

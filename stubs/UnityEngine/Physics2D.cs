@@ -111,7 +111,7 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
-			Collider2D[] all = Engine.AllSceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToArray();
+			Collider2D[] all = Engine.ActiveObjects().SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToArray();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Length; i++)
 			{
@@ -131,7 +131,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static Collider2D OverlapPoint(Vector2 p) { return Engine.AllSceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).FirstOrDefault(c => c.enabled && c.OverlapPoint(p)); }
+		public static Collider2D OverlapPoint(Vector2 p) { return Engine.ActiveObjects().SelectMany(g => g.GetComponents<Collider2D>()).FirstOrDefault(c => c.enabled && c.OverlapPoint(p)); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 dir) { return new RaycastHit2D(); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 dir, float distance) { return new RaycastHit2D(); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 dir, float distance, int mask) { return new RaycastHit2D(); }

@@ -176,7 +176,7 @@ namespace UnityEngine
 			if (type == typeof(TextAsset) || type == typeof(Object))
 			{
 				string file = TextFile(path);
-				if (file != null) return new TextAsset(File.ReadAllText(file), File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+				if (file != null) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) };
 				if (type == typeof(TextAsset)) return null;
 			}
 			if (type == typeof(Object)) return null;
@@ -228,12 +228,11 @@ namespace UnityEngine
 	// ---------- assets ----------
 	public class TextAsset : Object
 	{
-		readonly string _text; readonly byte[] _bytes;
-		public TextAsset() : this("", new byte[0]) { }
-		public TextAsset(string text) : this(text, System.Text.Encoding.UTF8.GetBytes(text)) { }
-		internal TextAsset(string text, byte[] bytes) { _text = text; _bytes = bytes; }
+		readonly string _text;
+		public TextAsset() : this("") { }
+		public TextAsset(string text) { _text = text; }
 		public string text { get { return _text; } }
-		public byte[] bytes { get { return _bytes; } }
+		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text); } }
 	}
 	public class Texture : Object { public int width { get; set; } = 4; public int height { get; set; } = 4; }
 	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
