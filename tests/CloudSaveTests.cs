@@ -17,10 +17,9 @@ public class CloudSaveTests
 	/// <summary>Clears stage 1 by joystick from the title, through the stage map.</summary>
 	static void ClearStageOne()
 	{
-		Util.ES2Save("config_data", "openning", true);
 		GameRun.PlaySelectedStage();
 		Assert.True(Engine.RunUntil(() => PlayManager.instance != null && PlayManager.instance.hero != null && PlayManager.instance.hero.IsLive(), 400));
-		Input.SetAxis("Vertical", 0.2265f);
+		Input.SetAxis("Vertical", GameRun.HopJoystick);
 		Assert.True(Engine.RunUntil(() => PlayManager.instance.hero.IsClear(), 600));
 		Input.SetAxis("Vertical", 0f);
 		Engine.RunFrames(2);

@@ -20,7 +20,6 @@ public class FloeTests
 	{
 		var run = new GameRun();
 		File.Copy(Path.Combine(System.AppContext.BaseDirectory, "Resources/MapData/stage/stage_" + stage + ".json"), Path.Combine(run.dataPath, "stage_1.json"));
-		Util.ES2Save("config_data", "openning", true);
 		run.StartUntil("Title");
 		Global.instance.characterType = character;
 		GameRun.PlaySelectedStage();
@@ -38,11 +37,6 @@ public class FloeTests
 	{
 		Hero.MoveTo(position);
 		Engine.RunFrames(70);
-	}
-
-	static void AssertNoErrors()
-	{
-		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 
 	[Fact]
@@ -69,7 +63,7 @@ public class FloeTests
 			Collider2D coll = oneWay.colls[1].enabled ? oneWay.colls[1] : oneWay.colls[2];
 			Assert.True(Engine.RunUntil(() => !coll.enabled, 400), "the one-way floe sinks at its trip's end");
 			Assert.True(Engine.RunUntil(() => coll.enabled, 100), "and rises at its start");
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -81,13 +75,12 @@ public class FloeTests
 		using (var run = PlayMap(6, character))
 		{
 			IcebergTrap trap = Object.FindObjectOfType<IcebergTrap>();
-			Hero.MoveTo(trap.transform.position);
-			Engine.RunFrames(70);
+			LandAt(trap.transform.position);
 
 			Assert.Equal(survives, Hero.IsLive());
 			Assert.Equal("Brake", trap.ani.state.ToString());
 			Assert.True(Engine.RunUntil(() => trap == null, 60), "the trap breaks and is gone");
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -110,7 +103,7 @@ public class FloeTests
 			Assert.True(ring == null, "the ring sank");
 			LandAt(at);
 			Assert.True(Hero.IsDie(), "a second landing there drowns");
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -118,7 +111,7 @@ public class FloeTests
 	static GameRun SlideFrom(DataType.HeroType character, float x, float y)
 	{
 		GameRun run = PlayMap(9, character);
-		Input.SetAxis("Vertical", 0.2265f);
+		Input.SetAxis("Vertical", GameRun.HopJoystick);
 		Assert.True(Engine.RunUntil(() => Hero.isOnGround && Hero.transform.position.y > y, 400), "the hero lands on the strip and runs up");
 		Hero.MoveTo(new Vector3(x, Hero.transform.position.y, 0f));
 		return run;
@@ -140,7 +133,7 @@ public class FloeTests
 			Engine.RunUntil(() => Object.FindObjectOfType<GameEndPanel>() != null, 200);
 			int wholeSecondsLeft = int.Parse(PlayManager.instance.timeText.text) - 1;
 			Assert.Equal(Define.bonusLineScore + wholeSecondsLeft * Define.remainTimeScore, DataManager.instance.userData.stageRecord.GetStageRecord(1).score);
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -149,13 +142,13 @@ public class FloeTests
 	{
 		using (var run = PlayMap(11))
 		{
-			Input.SetAxis("Vertical", 0.2265f);
+			Input.SetAxis("Vertical", GameRun.HopJoystick);
 			Assert.True(Engine.RunUntil(() => Hero.isOnGround, 300), "the hero runs on the strip");
 			Assert.True(Engine.RunUntil(() => !Hero.isOnGround, 200), "the strip's end throws it out");
 			Assert.True(Hero.forceJump);
 			Assert.True(Hero.transform.position.y > 13f);
 			Assert.True(Engine.RunUntil(() => Hero.IsClear(), 300), "it lands beyond and reaches the goal");
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -169,7 +162,7 @@ public class FloeTests
 			Engine.RunFrames(40);
 			Assert.Equal(falls, Hero.IsDie());
 			Assert.Equal(falls, Hero.ani.state.ToString() == "Die_Crevasse");
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -184,7 +177,7 @@ public class FloeTests
 			Assert.True(Engine.RunUntil(() => seal.state != Seal.STATE.SLEEP, 60), "the hero runs into the seal");
 			Engine.RunFrames(30);
 			Assert.Equal(-2.6f - Hero.slDistance * 7f / 15f * share, Hero.transform.position.x, 1);
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -200,7 +193,7 @@ public class FloeTests
 			Assert.Equal(StarFish.STATE.SINK, starFish.state);
 			LandAt(starFish.transform.position);
 			Assert.True(Hero.IsDie(), "sunk, it holds nothing");
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -222,7 +215,7 @@ public class FloeTests
 			Assert.True(Hero.IsLive());
 			Assert.True(Engine.RunUntil(() => octopus == null, 60), "it sinks");
 			Assert.Empty(PlayManager.instance.octopuses);
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -241,7 +234,7 @@ public class FloeTests
 
 			LandAt(Object.FindObjectOfType<Turtle>().transform.position);
 			Assert.True(Hero.IsLive());
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -258,7 +251,7 @@ public class FloeTests
 			Engine.RunFrames(30);
 			Assert.Equal(eaten, Hero.IsDie());
 			Assert.Equal(eaten, !Hero.ani.gameObject.activeSelf);
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -275,7 +268,7 @@ public class FloeTests
 			Assert.True(Engine.RunUntil(() => blowFish == null, 300), "it swims off into the shark's reach and is eaten");
 			Assert.Equal(Shark.STATE.JUMP, shark.state);
 			Assert.Empty(Hero.curVillian);
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -288,7 +281,7 @@ public class FloeTests
 			LandAt(seal.transform.position - new Vector3(0.3f, 0f, 0f));
 			Assert.True(Hero.IsDie());
 			Assert.True(Hero.transform.position.x < seal.transform.position.x - 1f, "thrown away from the seal");
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -302,7 +295,7 @@ public class FloeTests
 			Assert.True(Engine.RunUntil(() => Hero.IsLive(), 300), "revived");
 			Hero.MoveTo(new Vector3(0f, 1.25f, 0f));
 			Assert.True(Engine.RunUntil(() => PlayManager.instance.GetGameStatus() == PlayManager.STATE.GAME_OVER, 200), "the second drowning ends the game");
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 }

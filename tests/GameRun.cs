@@ -111,17 +111,34 @@ public sealed class GameRun : IDisposable
 		return button.Press();
 	}
 
+	/// <summary>Per hop (1.2 s of "Jump" at timeScale 1.087) a joystick y of 0.2265 covers the 2.5 between floes.</summary>
+	public const float HopJoystick = 0.2265f;
+
+	public static void AssertNoErrors()
+	{
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+	}
+
 	/// <summary>
-	/// From the title through the stage map (story mode, intro seen): the selected stage's button opens its
-	/// info popup, whose play button starts the stage.
+	/// From the title through the stage map (story mode, the intro marked seen): the selected stage's button
+	/// opens its info popup, whose play button starts the stage.
 	/// </summary>
 	public static void PlaySelectedStage()
 	{
+		Util.ES2Save("config_data", "openning", true);
 		Assert.True(Press("BtnStoryMode"));
 		Assert.True(Engine.RunUntil(() => Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20), "the map opens");
 		Engine.RunFrames(2);
 		Assert.True(Press(StageMapManager.selectedStageButton.name));
 		Assert.True(Press("PlayButton"));
+	}
+
+	/// <summary>PlaySelectedStage, then the frames until the scene named is built and started.</summary>
+	public static void EnterStage(string scene = "Play")
+	{
+		PlaySelectedStage();
+		Assert.True(Engine.RunUntil(() => Scene == scene, 10));
+		Engine.Frame();
 	}
 
 	/// <summary>Starts at the loading scene and runs until the scene named is built.</summary>

@@ -47,11 +47,6 @@ public class MapEditorTests
 
 	static string Info { get { return GameObject.Find("MapInfo").GetComponent<UnityEngine.UI.Text>().text; } }
 
-	static void NoErrors()
-	{
-		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
-	}
-
 	[Fact]
 	public void ACsvGridBecomesFloesAndFishByColumnRowAndCode()
 	{
@@ -69,7 +64,7 @@ public class MapEditorTests
 			Assert.Equal(new[] { true, false, false, false, false }, floes.Select(f => f.isGoal));
 			Assert.Equal(new[] { false, false, false, false, true }, floes.Select(f => f.isStart));
 			Assert.Equal("stage_1: floes 5, creatures 0, flags 2, length 1", Info);
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -107,7 +102,7 @@ public class MapEditorTests
 			// Before version 0.1.0 the header's scroll speed is not read.
 			editor.LoadHeaderData(LitJson.JsonMapper.ToObject(@"{""version"":""0.0.9"",""scrollSpeed"":3}"));
 			Assert.Equal(0f, editor.scrollSpeed);
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -143,7 +138,7 @@ public class MapEditorTests
 			Assert.Single(backups);
 			Assert.Matches(new Regex(@"^\d{8}_\d{9}_stage_1\.json$"), Path.GetFileName(backups[0]));
 			Assert.Equal(first, File.ReadAllText(backups[0]));
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -174,7 +169,7 @@ public class MapEditorTests
 			GameRun.Press("SaveButton");
 			LitJson.JsonData villians = LitJson.JsonMapper.ToObject(File.ReadAllText(path))["data"]["villian"];
 			Assert.Equal(new[] { "blowfish", "shark", "starfish", "turtle", "octopus" }, villians.Keys.Where(k => villians[k].Count > 0).ToArray());
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -212,7 +207,7 @@ public class MapEditorTests
 
 			GameRun.Press("ClearButton");
 			Assert.Equal(0, editor.footHoldManager.transform.childCount);
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -227,7 +222,6 @@ public class MapEditorTests
 
 			using (var next = new GameRun(run.dataPath))
 			{
-				Util.ES2Save("config_data", "openning", true);
 				next.StartUntil("Title");
 				GameRun.PlaySelectedStage();
 				Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play" && PlayManager.instance.hero != null && PlayManager.instance.hero.IsLive(), 500));
@@ -235,9 +229,9 @@ public class MapEditorTests
 				Assert.Equal(5, PlayManager.instance.mapManager.footHoldsParent.childCount);
 				Assert.Equal(2, PlayManager.instance.mapManager.eventFlagsParent.childCount);
 				Assert.Equal(-3f, PlayManager.instance.hero.transform.position.y, 2);
-				Input.SetAxis("Vertical", 0.2265f);
+				Input.SetAxis("Vertical", GameRun.HopJoystick);
 				Assert.True(Engine.RunUntil(() => PlayManager.instance.hero.IsClear(), 600), "the hero hops to the grid's goal");
-				NoErrors();
+				GameRun.AssertNoErrors();
 			}
 		}
 	}

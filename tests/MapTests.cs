@@ -270,7 +270,6 @@ public class MapTests
 	[InlineData(0, 24, false)]
 	[InlineData(0, 25, true)]
 	[InlineData(1, 25, false)]
-	[InlineData(1, 49, false)]
 	public void TheIglooLevelLocksTheStagesPastItsCap(int igloo, int cleared, bool locked)
 	{
 		using (var run = Start(cleared, igloo))

@@ -11,37 +11,6 @@ using Xunit;
 /// </summary>
 public class NoticeTests
 {
-	/// <summary>The game server stand-in on a free port, named by GAME_SERVER_PORT while it runs.</summary>
-	sealed class TestServer : IDisposable
-	{
-		public readonly GameServer server = GameServer.Start(GameServer.FreePort());
-
-		public TestServer()
-		{
-			Environment.SetEnvironmentVariable(GameServer.PORT_SETTING, server.port.ToString());
-		}
-
-		public void AddNotice(string file, byte[] content, string start = "", string end = "")
-		{
-			lock (server)
-			{
-				server.notices.Add(new GameServer.Notice { id = server.notices.Count + 1, fileName = file, startDate = start, endDate = end });
-				server.noticeFiles["EN/" + file] = content;
-			}
-		}
-
-		public string[] Requests()
-		{
-			lock (server) return server.requests.ToArray();
-		}
-
-		public void Dispose()
-		{
-			Environment.SetEnvironmentVariable(GameServer.PORT_SETTING, null);
-			server.Dispose();
-		}
-	}
-
 	static NoticePanel Panel()
 	{
 		return Engine.AllSceneObjects.Select(g => g.GetComponent<NoticePanel>()).FirstOrDefault(p => p != null && p.gameObject.activeInHierarchy);
@@ -156,7 +125,7 @@ public class NoticeTests
 		using (var run = new GameRun())
 		{
 			Assert.Null(StartTitle(run));
-			Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
+			GameRun.AssertNoErrors();
 		}
 	}
 

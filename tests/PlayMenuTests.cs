@@ -13,27 +13,13 @@ public class PlayMenuTests
 	{
 		var run = new GameRun();
 		Util.ES2Save("save_data", "cleared_stage_no", stage - 1);
-		Util.ES2Save("config_data", "openning", true);
 		run.StartUntil("Title");
 		return run;
-	}
-
-	/// <summary>From the title through the stage map, the open stage's play button.</summary>
-	static void EnterFromMap(string scene = "Play")
-	{
-		GameRun.PlaySelectedStage();
-		Assert.True(Engine.RunUntil(() => GameRun.Scene == scene, 10));
-		Engine.Frame();
 	}
 
 	static void RunUntilPlaying()
 	{
 		Assert.True(Engine.RunUntil(() => GameManager.instance.isPlaying && Time.timeScale == 1f, 400), "the count ends and play runs");
-	}
-
-	static void NoErrors()
-	{
-		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 
 	static PausePopup Pause()
@@ -49,7 +35,7 @@ public class PlayMenuTests
 	{
 		using (var run = StartAt(1))
 		{
-			EnterFromMap();
+			GameRun.EnterStage();
 			RunUntilPlaying();
 			float y = PlayManager.instance.hero.transform.position.y;
 
@@ -67,7 +53,7 @@ public class PlayMenuTests
 			Assert.Equal(0f, Time.timeScale);
 			RunUntilPlaying();
 			Assert.False(GameManager.instance.isGamePause);
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -76,7 +62,7 @@ public class PlayMenuTests
 	{
 		using (var run = StartAt(1))
 		{
-			EnterFromMap();
+			GameRun.EnterStage();
 			RunUntilPlaying();
 			Assert.True(PlayManager.instance.joyStick.activeSelf);
 
@@ -85,7 +71,7 @@ public class PlayMenuTests
 			Assert.True(GameRun.Press("BtnContinue"));
 			Assert.False(PlayManager.instance.joyStick.activeSelf);
 			Assert.Equal(GameOptions.TILT_MODE.DEGREE_45, new GameOptions().tiltMode);
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -96,7 +82,7 @@ public class PlayMenuTests
 	{
 		using (var run = StartAt(1))
 		{
-			EnterFromMap();
+			GameRun.EnterStage();
 			RunUntilPlaying();
 			PlayManager first = PlayManager.instance;
 
@@ -107,7 +93,7 @@ public class PlayMenuTests
 			Assert.NotSame(first, PlayManager.instance);
 			Assert.Equal(1f, Time.timeScale);
 			RunUntilPlaying();
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -116,7 +102,7 @@ public class PlayMenuTests
 	{
 		using (var run = StartAt(1))
 		{
-			EnterFromMap();
+			GameRun.EnterStage();
 			Pause();
 			Assert.True(GameRun.Press("BtnGoBack"));
 			Engine.Frame();
@@ -135,7 +121,7 @@ public class PlayMenuTests
 			Assert.True(GameRun.Press("BtnGoBack"));
 			Engine.Frame();
 			Assert.Equal("Title", GameRun.Scene);
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -146,7 +132,7 @@ public class PlayMenuTests
 	{
 		using (var run = StartAt(1))
 		{
-			EnterFromMap();
+			GameRun.EnterStage();
 			RunUntilPlaying();
 			GameObject tutorial = PopupUtil.LoadPopup(Resources.Load<GameObject>("UI/TutorialControl"));
 			Assert.Equal(0f, Time.timeScale);
@@ -159,7 +145,7 @@ public class PlayMenuTests
 			Engine.Frame();
 			Assert.True(tutorial == null);
 			RunUntilPlaying();
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -170,7 +156,7 @@ public class PlayMenuTests
 	{
 		using (var run = StartAt(1))
 		{
-			EnterFromMap();
+			GameRun.EnterStage();
 			RunUntilPlaying();
 			GameObject panel = PopupUtil.LoadPopup(Resources.Load<GameObject>(path));
 			Assert.Equal(0f, Time.timeScale);
@@ -179,7 +165,7 @@ public class PlayMenuTests
 			Engine.Frame();
 			Assert.Equal(staysAfter, panel != null);
 			RunUntilPlaying();
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -188,9 +174,9 @@ public class PlayMenuTests
 	{
 		using (var run = StartAt(1))
 		{
-			EnterFromMap();
+			GameRun.EnterStage();
 			RunUntilPlaying();
-			Input.SetAxis("Vertical", 0.2265f);
+			Input.SetAxis("Vertical", GameRun.HopJoystick);
 			Hero hero = PlayManager.instance.hero;
 			Assert.True(Engine.RunUntil(() => hero.IsClear(), 600), "the hero reaches the goal");
 			Input.SetAxis("Vertical", 0f);
@@ -210,7 +196,7 @@ public class PlayMenuTests
 			Engine.RunFrames(60);
 			Assert.Null(Object.FindObjectOfType<GameEndPanel>());
 			Assert.Equal(PlayManager.STATE.PLAY, PlayManager.instance.GetGameStatus());
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -219,7 +205,7 @@ public class PlayMenuTests
 	{
 		using (var run = StartAt(10))
 		{
-			EnterFromMap("SceneBonusGame");
+			GameRun.EnterStage("SceneBonusGame");
 			BonusGameManager bonus = BonusGameManager.instance;
 			Assert.Same(bonus, PlayManager.instance.bonusGameManager);
 			Assert.Equal(2.6f, bonus.speed);
@@ -240,7 +226,7 @@ public class PlayMenuTests
 			Engine.RunFrames(60);
 			Assert.Equal(hero.transform.position.y, rig.position.y, 2);
 			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<GameEndPanel>() != null, 200), "the fail panel opens");
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -255,7 +241,7 @@ public class PlayMenuTests
 			Assert.Equal("SceneBonusGame", GameRun.Scene);
 			Assert.Equal(STAGE_KIND.BONUS_STAGE, Global.instance.curStage.stage_kind);
 			RunUntilPlaying();
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -290,7 +276,7 @@ public class PlayMenuTests
 			Engine.Frame();
 			Assert.True(popup == null);
 			Assert.Equal(choice == "Refill", Object.FindObjectOfType<ShopPanel>() != null);
-			NoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 }

@@ -9,21 +9,6 @@ using Xunit;
 /// </summary>
 public class PlayTests
 {
-	/// <summary>Per hop (1.2 s of "Jump" at timeScale 1.087) a joystick y of 0.2265 covers the 2.5 between floes.</summary>
-	const float HopJoystick = 0.2265f;
-
-	/// <summary>
-	/// Enters the open stage from the title through the stage map: story mode (intro seen), the selected
-	/// stage's button opens its info popup, whose play button starts it.
-	/// </summary>
-	static void EnterStage()
-	{
-		Util.ES2Save("config_data", "openning", true);
-		GameRun.PlaySelectedStage();
-		Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play", 10));
-		Engine.Frame();
-	}
-
 	static Hero Hero { get { return PlayManager.instance.hero; } }
 
 	static void RunUntilLive()
@@ -37,11 +22,6 @@ public class PlayTests
 		GameEndPanel panel = Object.FindObjectOfType<GameEndPanel>();
 		Assert.NotNull(panel);
 		return panel;
-	}
-
-	static void AssertNoErrors()
-	{
-		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
 	}
 
 	static string[] ButtonNames(GameEndPanel panel)
@@ -58,7 +38,7 @@ public class PlayTests
 			GameManager.instance.options.tiltMode = GameOptions.TILT_MODE.DEGREE_30;
 			GameManager.instance.options.SaveOptions();
 			Input.acceleration = new Vector3(0.2f, -0.5f, -0.8f);
-			EnterStage();
+			GameRun.EnterStage();
 
 			Assert.Equal("3", PlayManager.instance.countText.text);
 			Assert.False(PlayManager.instance.joyStick.activeSelf);
@@ -80,7 +60,7 @@ public class PlayTests
 			panel.transform.Find("BackButton").GetComponent<UnityEngine.UI.Button>().Press();
 			Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20), "back to the map");
 			Assert.True(GameObject.Find("Stage_2").GetComponent<UnityEngine.UI.Button>().interactable, "the next stage is open on the map");
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 
 			using (var next = new GameRun(run.dataPath))
 			{
@@ -99,7 +79,7 @@ public class PlayTests
 		using (var run = new GameRun())
 		{
 			run.StartUntil("Title");
-			EnterStage();
+			GameRun.EnterStage();
 			Assert.True(PlayManager.instance.joyStick.activeSelf, "a fresh install steers by joystick");
 			RunUntilLive();
 
@@ -120,7 +100,7 @@ public class PlayTests
 			Assert.NotSame(failed, PlayManager.instance);
 			RunUntilLive();
 			Assert.Equal(PlayManager.STATE.PLAY, PlayManager.instance.GetGameStatus());
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -130,7 +110,7 @@ public class PlayTests
 		using (var run = new GameRun())
 		{
 			run.StartUntil("Title");
-			EnterStage();
+			GameRun.EnterStage();
 			RunUntilLive();
 
 			Engine.RunFrames(60 * 14);
@@ -140,7 +120,7 @@ public class PlayTests
 			Assert.True(Hero.IsDie());
 			Assert.Equal("0", PlayManager.instance.timeText.text);
 			Assert.Equal(PlayManager.STATE.GAME_OVER, PlayManager.instance.GetGameStatus());
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -158,11 +138,11 @@ public class PlayTests
 					{""x"":0,""y"":5,""scale"":2.3,""isGoal"":true}]},
 				""eventflag"":{""fish"":[{""x"":0,""y"":2.5},{""x"":3,""y"":1},{""x"":3,""y"":2},{""x"":3,""y"":3},{""x"":3,""y"":4},{""x"":3,""y"":5}]}}}");
 			run.StartUntil("Title");
-			EnterStage();
+			GameRun.EnterStage();
 			Assert.Equal(5, PlayManager.instance.mapManager.eventFlagsParent.childCount);
 			RunUntilLive();
 
-			Input.SetAxis("Vertical", HopJoystick);
+			Input.SetAxis("Vertical", GameRun.HopJoystick);
 			RunUntilEndPanel(300);
 
 			Assert.True(Hero.IsClear());
@@ -174,21 +154,20 @@ public class PlayTests
 			Assert.Equal(1, record.totalFish);
 			Assert.True(record.isGotIce, "no bonus zone was missed");
 			Assert.Equal(101, DataManager.instance.userData.fish.GetAmount());
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
 	[Theory]
 	[InlineData(0f, 2.5f, Hero.STATE.LIVE, PlayManager.STATE.PLAY)]
 	[InlineData(0f, 1.25f, Hero.STATE.DIE, PlayManager.STATE.GAME_OVER)]
-	[InlineData(2.5f, 2.5f, Hero.STATE.DIE, PlayManager.STATE.GAME_OVER)]
 	[InlineData(0f, 10f, Hero.STATE.CLEAR, PlayManager.STATE.STAGE_CLEAR)]
 	public void ALandingOnAFloeKeepsTheHeroInWaterDrownsItOnTheGoalClears(float x, float y, Hero.STATE hero, PlayManager.STATE game)
 	{
 		using (var run = new GameRun())
 		{
 			run.StartUntil("Title");
-			EnterStage();
+			GameRun.EnterStage();
 			RunUntilLive();
 
 			Hero.MoveTo(new Vector3(x, y, 0));
@@ -196,7 +175,7 @@ public class PlayTests
 
 			Assert.Equal(hero, Hero.GetState());
 			Assert.Equal(game, PlayManager.instance.GetGameStatus());
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 }

@@ -22,11 +22,6 @@ public class SettingsTests
 		return GameObject.Find(toggle).GetComponent<OnOffButtonObject>().isOn;
 	}
 
-	static void AssertNoErrors()
-	{
-		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors));
-	}
-
 	[Fact]
 	public void TogglesChangeTheOptionsTakeEffectAndAreReadBackOnTheNextStart()
 	{
@@ -48,7 +43,7 @@ public class SettingsTests
 			Assert.Equal(GameOptions.TILT_MODE.DEGREE_45, Options.tiltMode);
 			Assert.False(AudioManager.instance.GetAudioSourceBG().isPlaying);
 			Assert.True(IsOn("BtnTilt"));
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 
 			using (var next = new GameRun(run.dataPath))
 			{
@@ -67,23 +62,16 @@ public class SettingsTests
 		}
 	}
 
-	[Theory]
-	[InlineData(1, false)]
-	public void TheTiltToggleChoosesTiltOrJoystickInTheNextStage(int presses, bool joystick)
+	[Fact]
+	public void TheTiltToggleMakesTheNextStageSteerByTilt()
 	{
 		using (var run = new GameRun())
 		{
 			StartTitle(run);
-			for (int i = 0; i < presses; i++)
-			{
-				GameRun.Press("BtnTilt");
-			}
+			GameRun.Press("BtnTilt");
 
-			Util.ES2Save("config_data", "openning", true);
-			GameRun.PlaySelectedStage();
-			Assert.True(Engine.RunUntil(() => GameRun.Scene == "Play", 10));
-			Engine.Frame();
-			Assert.Equal(joystick, PlayManager.instance.joyStick.activeSelf);
+			GameRun.EnterStage();
+			Assert.False(PlayManager.instance.joyStick.activeSelf);
 		}
 	}
 
@@ -121,7 +109,7 @@ public class SettingsTests
 			Assert.Equal("한국어", Label("LanguageName"));
 			Assert.Same(TitleSceneManager.instance.sprTileKR, TitleSceneManager.instance.title.GetComponent<Image>().sprite);
 			Assert.Equal(1, Util.ES2Load<int>("../language_data", "curLanguage"));
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 
 			using (var next = new GameRun(run.dataPath))
 			{
@@ -157,7 +145,7 @@ public class SettingsTests
 			Assert.True(Engine.RunUntil(() => oldCanvas == null && GameRun.Scene == "StageMap", 20), "the map was loaded again");
 			Engine.RunFrames(2);
 			Assert.Equal("English", Label("LanguageName"));
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -191,7 +179,7 @@ public class SettingsTests
 			Assert.True(Engine.RunUntil(() => GameRun.Scene == "Title", 1200));
 			Assert.Equal("guest", DataManager.instance.userData.account_id);
 			Assert.Equal(100, DataManager.instance.userData.fish.GetAmount());
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 
@@ -223,7 +211,7 @@ public class SettingsTests
 			Engine.Frame();
 			Assert.Null(Object.FindObjectOfType<SignOutPanel>());
 			Assert.True(Util.ES2Exists("config_data", "options"));
-			AssertNoErrors();
+			GameRun.AssertNoErrors();
 		}
 	}
 

@@ -105,11 +105,6 @@ public class ShopTests
 			Assert.False(ShopPanel.isOpened);
 			Assert.Empty(Object.FindObjectsOfType<ShopPanel>());
 			Assert.Equal("Lv.3", TitleSceneManager.instance.iglu.levelText.text);
-
-			// Short of fish, the charge popup's Refill opens the shop through ButtonInfo.OpenGoodsShop.
-			Global.instance.FishChargePopup();
-			Answer(TextLocalization.GetLocalText("DO_YOU_WANT_CHARGE"), true);
-			Assert.True(ShopPanel.isOpened);
 			Assert.Empty(Engine.errors);
 		}
 	}

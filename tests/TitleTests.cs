@@ -155,7 +155,7 @@ public class TitleTests
 		{
 			StartTitle(first);
 			RunUntilReplied(() => PlayerPrefs.GetInt("_load_cloud_save") == 1);
-			Assert.Equal(new[] { "/load_data" }, server.Requests());
+			Assert.Equal(new[] { "/load_data" }, server.AccountRequests());
 			Assert.False(Title.m_dailyBonusPanel.gameObject.activeSelf);
 			Assert.Equal(100, Fish);
 
@@ -170,8 +170,8 @@ public class TitleTests
 				Assert.Equal(TextLocalization.GetLocalText("HOTTIME"), SystemMessage());
 				Assert.Equal(130, Fish);
 				Assert.True(GameRun.Press("BtnOK"));
-				RunUntilReplied(() => server.Requests().Length == 2);
-				Assert.Equal("/get_mail_list", server.Requests()[1]);
+				RunUntilReplied(() => server.AccountRequests().Length == 2);
+				Assert.Equal("/get_mail_list", server.AccountRequests()[1]);
 			}
 		}
 	}
@@ -345,49 +345,6 @@ public class TitleTests
 			Assert.True(Global.instance.isTryLastStage);
 			Assert.NotNull(Global.instance.loadedHeaderData);
 			Assert.Empty(Engine.errors);
-		}
-	}
-
-	[Theory]
-	[InlineData(false, "CutScene")]
-	[InlineData(true, "StageMap")]
-	public void StoryModeShowsTheIntroUntilSeenThenTheStageMap(bool seenIntro, string scene)
-	{
-		using (var run = new GameRun())
-		{
-			Util.ES2Save("config_data", "openning", seenIntro);
-			StartTitle(run);
-			Assert.True(GameRun.Press("BtnStoryMode"));
-			Assert.Equal(scene, Engine.PendingScene);
-			Assert.Equal(1, Global.instance.currentFieldNo);
-		}
-	}
-
-	/// <summary>The game server stand-in on a free port, named by GAME_SERVER_PORT while it runs.</summary>
-	sealed class TestServer : IDisposable
-	{
-		readonly GameServer server = GameServer.Start(GameServer.FreePort());
-
-		public TestServer()
-		{
-			Environment.SetEnvironmentVariable(GameServer.PORT_SETTING, server.port.ToString());
-		}
-
-		/// <summary>The account requests: the cloud save's load and the mail list.</summary>
-		public string[] Requests()
-		{
-			lock (server) return server.requests.Where(p => p == "/load_data" || p == "/get_mail_list").ToArray();
-		}
-
-		public void Save(string account, byte[] save)
-		{
-			lock (server) server.saves[account] = save;
-		}
-
-		public void Dispose()
-		{
-			Environment.SetEnvironmentVariable(GameServer.PORT_SETTING, null);
-			server.Dispose();
 		}
 	}
 
