@@ -101,8 +101,8 @@ public class BottomButton : UIButton
             return;
         }
 
-        // Handlers are added on every play without removal, so later rewards fire once for each
-        // past subscription.
+        // AdsManager drops both handlers once the ad reports its reward or failure, so each play
+        // adds them anew.
         AdsManager.instance.onPlayAdRewarded += OnPlayAdRewarded;
         AdsManager.instance.onPlayAdFailed += OnPlayAdFailed;
         AdsManager.instance.PlayAd();

@@ -39,8 +39,8 @@ public class MobvistaAdsPlayer : MonoBehaviour {
 
 	private void Awake()
 	{
-		// Handlers are attached once per component. A second MobvistaAdsPlayer would attach a
-		// second set and every callback would fire twice.
+		// Handlers are attached once per component and detached in OnDestroy, so the component
+		// made after a scene change does not leave a second set behind.
 		_instance = this;
         InitMVSDK();
 	}
@@ -54,6 +54,15 @@ public class MobvistaAdsPlayer : MonoBehaviour {
         MobvistaManager.onRewardedVideoLoadedEvent += onVideoLoadSuccess;
         MobvistaManager.onRewardedVideoShownEvent += onAdShow;
         MobvistaManager.onRewardedVideoShownFailedEvent += onShowFail;
+    }
+
+    void OnDestroy()
+    {
+        MobvistaManager.onRewardedVideoClosedEvent -= onAdClose;
+        MobvistaManager.onRewardedVideoFailedEvent -= onVideoLoadFail;
+        MobvistaManager.onRewardedVideoLoadedEvent -= onVideoLoadSuccess;
+        MobvistaManager.onRewardedVideoShownEvent -= onAdShow;
+        MobvistaManager.onRewardedVideoShownFailedEvent -= onShowFail;
     }
 
     /* 视频加载成功的广播 */
@@ -96,11 +105,15 @@ public class MobvistaAdsPlayer : MonoBehaviour {
     void onAdClose(MobvistaManager.MVRewardData rewardInfo)
     {
         // The reward is granted only when the SDK passes reward data. A close with null data gives
-        // nothing.
+        // nothing and is reported as a skipped ad, as UnityAdsPlayer reports one.
         if (rewardInfo != null)
         {
             Debug.Log("RewardWallOnVideoAdClosed" + ":" + rewardInfo.rewardName);
             OnAdRewarded();
+        }
+        else
+        {
+            AdsManager.instance.OnAdFailed("Play Ads Skipped!");
         }
         // Every close starts the next preload, so a video is usually ready for the next PlayAd.
         LoadAd();

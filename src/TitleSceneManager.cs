@@ -516,7 +516,7 @@ public class TitleSceneManager : CommonSceneManager
     public void OnApplicationPause(bool pause)
     {
         // Half of the resumes show an interstitial unless protected; the protect flag is cleared
-        // on every pause and resume, so it covers only one transition.
+        // on the resume, so it covers the one leave and return that follows it.
         if (!AdsManager.instance.isProtectAd && !pause)
         {
             if (UnityEngine.Random.Range(0, 100) < 50)
@@ -525,7 +525,10 @@ public class TitleSceneManager : CommonSceneManager
             }
         }
             
-        AdsManager.instance.isProtectAd = false;
+        if (!pause)
+        {
+            AdsManager.instance.isProtectAd = false;
+        }
     }	
     
     

@@ -78,6 +78,10 @@ public class AdsTests
 			Assert.Equal(fish + 10, Fish);
 			Assert.Equal(2, Ads.adPlayNumber);
 			Assert.Equal(DataType.Item.ICE, Ads.curAdRewardData.itemType);
+
+			// The fallback network's player, made again on the map, counts its ad once.
+			MobvistaAdsPlayer.instance.PlayAd();
+			Assert.Equal(3, Ads.adPlayNumber);
 		}
 	}
 
@@ -209,9 +213,10 @@ public class AdsTests
 			Assert.InRange(InterstitialAd.shown.Count, 8, 12);
 			Assert.All(InterstitialAd.shown, unit => Assert.Equal("YOUR_INTERSTITIAL_AD_UNIT_ID", unit));
 
-			// The resume after a rewarded ad is the ad's own: no interstitial.
+			// The leave and return for a rewarded ad are the ad's own: no interstitial.
 			Assert.True(GameRun.Press("BtnAd"));
 			InterstitialAd.shown.Clear();
+			Engine.ApplicationPause(true);
 			Engine.ApplicationPause(false);
 			Assert.Empty(InterstitialAd.shown);
 			Assert.Empty(Engine.errors);
