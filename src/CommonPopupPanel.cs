@@ -51,7 +51,7 @@ public class CommonPopupPanel : Popup {
 
 		if (anim == null)
 		{
-			Destroy(gameObject);
+			CloseComplete();
 		}
 		else
 		{

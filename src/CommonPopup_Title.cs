@@ -14,11 +14,10 @@ public class CommonPopup_Title : CommonPopup
     }
     public GameObject Create(string title)
     {
-        // Sets the font and title on this instance before delegating to the base Create, which
-        // loads the prefab.
-        m_titleText.font = TextLocalization.GetFont();
-        m_titleText.text = title;
+        // The base Create loads the prefab; the font and title are set on the popup it returns.
+        GameObject popup = Create();
+        PopupUtil.SetPopupTitle(popup, title);
        
-        return Create();
+        return popup;
     }
 }

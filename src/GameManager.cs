@@ -103,6 +103,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
+            isGamePause = false;
             Time.timeScale = 1.0f;
             PopupUtil.panelCount = 0;
         }
@@ -175,7 +176,7 @@ public class GameManager : MonoBehaviour
         {
             if (lockScreen != null)
             {
-                for( int i = 0; i < lockScreen.Count; ++ i )
+                for( int i = lockScreen.Count - 1; i >= 0; -- i )
                 {
                     if( lockScreen[ i ].key == _key )
                     {
@@ -218,7 +219,7 @@ public class GameManager : MonoBehaviour
         {
             if (lockScreen != null)
             {
-                for( int i = 0; i < lockScreen.Count; ++ i )
+                for( int i = lockScreen.Count - 1; i >= 0; -- i )
                 {
                     if( lockScreen[ i ].key == _key )
                     {
@@ -581,7 +582,7 @@ public class GameManager : MonoBehaviour
 
     private void GoAppStore( CommonPopup popup )
     {
-        QuitAppAndGoUrl("android_market_url");
+        QuitAppAndGoUrl("market://details?id=com.synorio.airpenguin");
     }
 
     public void NeedUpdatePopup()

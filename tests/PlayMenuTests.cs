@@ -53,6 +53,13 @@ public class PlayMenuTests
 			Assert.Equal(0f, Time.timeScale);
 			RunUntilPlaying();
 			Assert.False(GameManager.instance.isGamePause);
+
+			// Unpaused at once, without the count, the play pauses again on the next request.
+			GameManager.instance.pauseAni(true);
+			GameManager.instance.pauseAni(false, false);
+			Assert.Equal(1f, Time.timeScale);
+			GameManager.instance.pauseAni(true);
+			Assert.Equal(0f, Time.timeScale);
 			GameRun.AssertNoErrors();
 		}
 	}

@@ -132,12 +132,15 @@ public class SettingsTests
 			Assert.True(Engine.RunUntil(() => GameRun.Scene == "StageMap" && StageMapManager.selectedStageButton != null, 20));
 
 			GameObject oldCanvas = GameObject.Find("Canvas");
+			int panels = PopupUtil.panelCount;
 			OpenLanguages();
 			Assert.True(GameRun.Press("BtnLanguageClose"));
 			Engine.RunFrames(2);
 			Assert.True(oldCanvas != null, "no reload without a change");
 			Assert.Equal(TextLocalization.LANGUAGE_CODE.JP, TextLocalization.GetCurLanguage());
 			Assert.Null(Object.FindObjectOfType<LanguageSettingPanel>());
+			Assert.Contains(Engine.AllSceneObjects, g => g.GetComponent<LanguageSettingPanel>() != null);
+			Assert.Equal(panels, PopupUtil.panelCount);
 
 			OpenLanguages();
 			Assert.True(GameRun.Press("Language_EN"));
@@ -229,6 +232,13 @@ public class SettingsTests
 			Assert.Equal("market://details?id=com.synorio.airpenguin", Application.openedUrls.Last());
 			Assert.Equal(1, PlayerPrefs.GetInt(GUIRecommendCtrl._savedParamName, 0));
 			Assert.Null(Object.FindObjectOfType<GUIRecommendCtrl>());
+
+			// The update-needed popup's OK opens the same page.
+			int urls = Application.openedUrls.Count;
+			GameManager.instance.NeedUpdatePopup();
+			Assert.True(Engine.AllSceneObjects.Last(g => g.name == "Button1" && g.activeInHierarchy).GetComponent<Button>().Press());
+			Assert.Equal(urls + 1, Application.openedUrls.Count);
+			Assert.Equal("market://details?id=com.synorio.airpenguin", Application.openedUrls.Last());
 		}
 	}
 
