@@ -118,7 +118,7 @@ public class AudioManager : MonoBehaviour {
             yield return null;
 
             // Stops once value passes the target in the direction of travel, so it never
-            // overshoots for more than one frame.
+            // overshoots for more than one frame; the target is then set.
             float remainDist = to - value;
             if (dist < 0f && remainDist >= 0f)
             {
@@ -130,6 +130,7 @@ public class AudioManager : MonoBehaviour {
             }
 
         }
+        audioSourceBG.volume = to;
     }
 
     public static AudioManager instance

@@ -111,7 +111,9 @@ public class NativeAdsScene : MonoBehaviour {
             WWW www = new WWW(url);
             yield return www;
             www.LoadImageIntoTexture(texture);
+            www.Dispose();
             if (texture) {
+				if (IconImage != null) Destroy(IconImage.texture);
 				IconImage = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 			}
 		}
@@ -125,7 +127,9 @@ public class NativeAdsScene : MonoBehaviour {
             WWW www = new WWW(url);
             yield return www;
             www.LoadImageIntoTexture(texture);
+            www.Dispose();
             if (texture) {
+				if (CoverImage != null) Destroy(CoverImage.texture);
 				CoverImage = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 			}
 		}
@@ -255,6 +259,6 @@ public class NativeAdsScene : MonoBehaviour {
 
         RemoveAndroidCoverView();
 
-        SceneManager.LoadScene("MobvistaDemoScene");
+        SceneManager.LoadScene(sceneName);
     }
 }

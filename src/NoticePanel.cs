@@ -66,7 +66,9 @@ public class NoticePanel : CommonPopupPanel {
 
         if (www.isDone == true)
         {
+            Destroy(texture);
             texture = www.texture;
+            www.Dispose();
 
             if(handler != null)
             {

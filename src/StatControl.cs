@@ -23,8 +23,7 @@ public class StatControl : MonoBehaviour
         typeName = valueType.ToString();
         string showValueFormat = isFloatValue ? "0.00" : "0";
 
-        // Subscribes on every Start with no unsubscribe, so a destroyed control stays in the event
-        // list.
+        // Subscribes on every Start; OnDestroy takes the control out of the event list.
         PreferenceManager.SetDefault += SetDefault;
         
         // 저장된 데이터가 있으면 가져오고 없으면 기본값으로 사용한다.
@@ -44,6 +43,11 @@ public class StatControl : MonoBehaviour
         // Listener is added after value is set, so the setup does not trigger a save, but
         // InitValue already saved once.
         GetComponent<Slider>().onValueChanged.AddListener(OnValueChanged);
+    }
+
+    void OnDestroy()
+    {
+        PreferenceManager.SetDefault -= SetDefault;
     }
 
     public void SetDefault()
