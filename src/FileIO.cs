@@ -33,8 +33,8 @@ public class FileIO
     private static string GetDirectoryPath(string fullpath)
     {
         string[] fileName = fullpath.Split(new char[] { '/' });
-        string rPath = string.Empty;
-        if (fileName.Length > 0) rPath = fullpath.Substring(0, fullpath.Length - (fileName[fileName.Length - 1].Length + 1));
+        string rPath = ".";
+        if (fileName.Length > 1) rPath = fullpath.Substring(0, fullpath.Length - (fileName[fileName.Length - 1].Length + 1));
         return rPath;
     }
     
@@ -45,9 +45,11 @@ public class FileIO
         CheckDirectory(GetDirectoryPath(fullpath));
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(fullpath);
-        bf.Serialize(file, objData);
-        file.Close();
+        using (FileStream file = File.Create(fullpath))
+        {
+            bf.Serialize(file, objData);
+            file.Close();
+        }
     }
 
     public static void SaveBinary<T>(T objData, string path, string filename)
@@ -55,9 +57,11 @@ public class FileIO
         CheckDirectory(path);
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(PathCombine(path, filename));
-        bf.Serialize(file, objData);
-        file.Close();
+        using (FileStream file = File.Create(PathCombine(path, filename)))
+        {
+            bf.Serialize(file, objData);
+            file.Close();
+        }
     }
 
 
@@ -67,12 +71,13 @@ public class FileIO
         if (File.Exists(path))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(path, FileMode.Open);
+            using (FileStream file = File.Open(path, FileMode.Open))
+            {
+                T rData = (T)(bf.Deserialize(file));
+                file.Close();
 
-            T rData = (T)(bf.Deserialize(file));
-            file.Close();
-
-            return rData;
+                return rData;
+            }
         }
         else
         {
@@ -87,12 +92,13 @@ public class FileIO
         if (File.Exists(fullpath))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(fullpath, FileMode.Open);
+            using (FileStream file = File.Open(fullpath, FileMode.Open))
+            {
+                T rData = (T)(bf.Deserialize(file));
+                file.Close();
 
-            T rData = (T)(bf.Deserialize(file));
-            file.Close();
-
-            return rData;
+                return rData;
+            }
         }
         else
         {
@@ -106,9 +112,11 @@ public class FileIO
     {
         string path = Application.persistentDataPath;
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = new FileStream(path + "/" + fileName, FileMode.Create);
-        bf.Serialize(file, objData);
-        file.Close();
+        using (FileStream file = new FileStream(path + "/" + fileName, FileMode.Create))
+        {
+            bf.Serialize(file, objData);
+            file.Close();
+        }
     }
 
     public static T loadBinary<T>(string fileName)
@@ -124,9 +132,12 @@ public class FileIO
         {
             return default(T);
         }
-        T rData = (T)(bf.Deserialize(file));
-        file.Close();
-        return rData;
+        using (file)
+        {
+            T rData = (T)(bf.Deserialize(file));
+            file.Close();
+            return rData;
+        }
     }
 
     public static bool SaveFileStream(string data, string filePath, string fileName)
@@ -141,9 +152,11 @@ public class FileIO
             FileStream fs = new FileStream(fullPath, FileMode.Create, FileAccess.ReadWrite);
             if (fs != null)
             {
-                StreamWriter wr = new StreamWriter(fs, System.Text.Encoding.UTF8);
-                wr.WriteLine(data);
-                wr.Close();
+                using (StreamWriter wr = new StreamWriter(fs, System.Text.Encoding.UTF8))
+                {
+                    wr.WriteLine(data);
+                    wr.Close();
+                }
 
                 return true;
             }
@@ -207,7 +220,8 @@ public class FileIO
         if (_format != null && (_filename.IndexOf(_format) < 0))
             _filename = _filename + _format;
 
-        _path = Application.persistentDataPath;
+        _path = (_path != null && _path.Length > 0) ? PathCombine(Application.persistentDataPath, _path) : Application.persistentDataPath;
+        CheckDirectory(_path);
 
         string targetPath = null;
 
@@ -216,8 +230,6 @@ public class FileIO
         else
             targetPath = _filename;
 
-        FileIO.SaveFileStream(_text, targetPath);
-
-        return true;
+        return FileIO.SaveFileStream(_text, targetPath);
     }
 }

@@ -23,11 +23,7 @@ public class JsonIO
     public static bool SaveJsonString(string _path, string _filename, string _jsonString)
     {
         // Save File
-        FileIO.SaveTextFile(_path, _filename, _jsonString, ".json");
-
-        // Always reports success; a failure inside FileIO.SaveTextFile is not reflected in this
-        // return value.
-        return true;
+        return FileIO.SaveTextFile(_path, _filename, _jsonString, ".json");
     }
 
     /// <summary>
@@ -40,7 +36,7 @@ public class JsonIO
         writer.PrettyPrint = true;
         writer.WriteObjectStart();
         writer.WritePropertyName(propertyName);
-        writer.WriteArrayStart();
+        writer.WriteObjectStart();
 
         for (int i=0; i<values.Length; i++)
         {
@@ -48,7 +44,7 @@ public class JsonIO
             writer.Write((int)values[i]);
         }
 
-        writer.WriteArrayEnd();
+        writer.WriteObjectEnd();
         writer.WriteObjectEnd();
         return writer.TextWriter.ToString();
     }

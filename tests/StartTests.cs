@@ -71,4 +71,15 @@ public class StartTests
 			Assert.Equal(1, Util.ES2Load("../language_data", "curLanguage", 0));
 		}
 	}
+
+	[Fact]
+	public void KeyedCountsSavedAsATextFileInASubfolderAreReadBack()
+	{
+		using (var run = new GameRun())
+		{
+			string json = JsonIO.MakeIntArrayToJson(new object[] { "a", "b" }, new object[] { 3, 4 }, "counts");
+			Assert.True(FileIO.SaveTextFile("records", "counts", json, ".json"));
+			Assert.Equal(new[] { 3, 4 }, JsonIO.MakeJsonToIntArray(FileIO.LoadTextFile("records", "counts"), "counts"));
+		}
+	}
 }
