@@ -217,6 +217,11 @@ public class Global
 
     public bool LoadStageData( StageData _stageData ) {
 
+        // No stage, no map to load.
+        if (_stageData == null) {
+            return false;
+        }
+
         //현재 스테이지 찾아보기 
         if (lastLoadedData == _stageData) 
         {

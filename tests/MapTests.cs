@@ -142,6 +142,8 @@ public class MapTests
 			GameRun.Press("CloseButton");
 			Engine.Frame();
 			Assert.Null(Object.FindObjectOfType<StageInfoPanel>());
+			Assert.False(Global.instance.LoadStageData(null));
+			Assert.Equal(10f, Global.instance.currentStageHeader.mapLength);
 			NoErrors();
 		}
 	}
