@@ -145,9 +145,10 @@ public class IglooSkinData {
             for (int i = 0; i < skin_data_list.Count; ++i)
             {
                 int itemID = JsonIO.getIntValue(skin_data_list[i], "itemID");
-                // Indexing throws KeyNotFoundException if the save names an item id missing from
-                // the current catalogue.
-                IglooSkin s = skin_data[itemID];
+                // An item id missing from the current catalogue is skipped.
+                IglooSkin s;
+                if (!skin_data.TryGetValue(itemID, out s))
+                    continue;
                 s.purchased = JsonIO.getBoolValue(skin_data_list[i], "purchased");
                 s.used = JsonIO.getBoolValue(skin_data_list[i], "used");
             }

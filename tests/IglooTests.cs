@@ -115,6 +115,9 @@ public class IglooTests
 
 			using (var next = new GameRun(run.dataPath))
 			{
+				// A skin the catalogue no longer lists, saved ahead of the bought one, is passed over.
+				string saved = Util.ES2Load<string>("save_data", "skin_item", null);
+				Util.ES2Save("save_data", "skin_item", saved.Insert(saved.IndexOf('[') + 1, "{\"itemID\":99,\"purchased\":true,\"used\":true},"));
 				next.StartUntil("Title");
 				Engine.Frame();
 				Assert.True(Skin(2).purchased && Skin(2).used);
