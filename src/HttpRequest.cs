@@ -82,17 +82,23 @@ public class HttpRequest : MonoBehaviour
         else if (this.m_method == HttpMethods.UNDEFINED)
         {
         }
-        // The body is written for every method, not only POST.
-        Stream requestStream = request.GetRequestStream();
-        requestStream.Write(bytes, 0, bytes.Length);
-        requestStream.Close();
+        // Only a POST carries a body; a GET cannot open a request stream.
+        if (this.m_method == HttpMethods.POST)
+        {
+            Stream requestStream = request.GetRequestStream();
+            requestStream.Write(bytes, 0, bytes.Length);
+            requestStream.Close();
+        }
         // 20000 ms is 20 seconds. It is set after the body has been written, so it governs the
         // wait in GetResponse.
         request.Timeout = 20000;
-        HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-        Stream responseStream = response.GetResponseStream();
-        StreamReader reader = new StreamReader(responseStream, Encoding.UTF8);
-        string text = reader.ReadToEnd();
+        string text;
+        using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+        using (Stream responseStream = response.GetResponseStream())
+        using (StreamReader reader = new StreamReader(responseStream, Encoding.UTF8))
+        {
+            text = reader.ReadToEnd();
+        }
         HttpResponse param = new HttpResponse {
             text = text
         };

@@ -54,9 +54,8 @@ public class NetworkManager
 
     static void SendPacket()
     {
-        // Only packetList is null-checked on creation; calling StartPacket before any HttpPush
-        // leaves it null and this Count throws.
-        if (packetList.Count > 0)
+        // With nothing pushed, or after ClearPacket, packetList is null and the queue counts as empty.
+        if (packetList != null && packetList.Count > 0)
         {
             //Dequeue는 Queue에서 오브젝트를 제거하고 반환합니다.
             object param1 = param1List.Dequeue();
@@ -126,12 +125,9 @@ public class NetworkManager
         resultHandlerList.Enqueue(resultAction);
     }
 
-    /// <summary>
-    /// Unlike the no-parameter overload this does not create the queues, so a parameterised push
-    /// must follow at least one earlier push or CreatePacket.
-    /// </summary>
     public static void HttpPush(System.Action<object, Action<object, string>, bool> item, object param1, System.Action<object, string> resultAction)
     {
+        if (packetList == null) CreatePacket();
         packetList.Enqueue(item);
         param1List.Enqueue(param1);
         param2List.Enqueue("null");
@@ -141,6 +137,7 @@ public class NetworkManager
 
     public static void HttpPush(System.Action<object, object, Action<object, string>, bool> item, object param1, object param2, System.Action<object, string> resultAction)
     {
+        if (packetList == null) CreatePacket();
         packetList.Enqueue(item);
         param1List.Enqueue(param1);
         param2List.Enqueue(param2);

@@ -65,9 +65,8 @@ public class PostData
 			writer.Write(gift_id);	
 			
 			writer.WritePropertyName("date");
-			// Written with the current culture's default format, which the parse step must read
-			// back.
-			writer.Write(date.ToString());	
+			// Written in the round-trip format, which keeps the UTC marker for the parse step.
+			writer.Write(date.ToString("o"));	
 		}
 		writer.WriteObjectEnd();
 	}

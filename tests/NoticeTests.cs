@@ -140,6 +140,52 @@ public class NoticeTests
 			Http_Auth.Request("guest", (data, err) => result = data, true);
 			Assert.True(Engine.RunUntil(() => result != null, 60));
 			lock (server.server) Assert.Equal(server.server.tokens["guest"], Http_Auth.GetToken());
+
+			// The request queue runs a queued login, then its all-complete handler; an empty queue completes at once.
+			int completed = 0;
+			NetworkManager.HttpPush((id, done, wait) => Http_Auth.Request((string)id, done, wait), "guest", null);
+			NetworkManager.StartPacket(() => completed++);
+			Assert.True(Engine.RunUntil(() => completed == 1, 60));
+			NetworkManager.StartPacket(() => completed++);
+			Assert.Equal(2, completed);
+		}
+	}
+
+	[Fact]
+	public void AGetRequestReadsANoticeFile()
+	{
+		using (var server = new TestServer())
+		using (var run = new GameRun())
+		{
+			server.AddNotice("n1.txt", Text("Spring sale"));
+			string text = null;
+			new HttpRequest(new Uri("http://127.0.0.1:" + server.server.port + "/notice/EN/n1.txt"), HttpMethods.GET, (r, res) => text = res.text).send();
+			Assert.Equal("Spring sale", text);
+		}
+	}
+
+	[Fact]
+	public void AGiftsDateKeepsItsValueThroughASaveAndARead()
+	{
+		string zone = Environment.GetEnvironmentVariable("TZ");
+		using (var run = new GameRun())
+		{
+			Environment.SetEnvironmentVariable("TZ", "Etc/GMT-9");
+			TimeZoneInfo.ClearCachedData();
+			try
+			{
+				PostData gift = new PostData(LitJson.JsonMapper.ToObject("{\"gift_id\":1,\"date\":\"2026-03-01T10:00:00Z\"}"));
+				LitJson.JsonWriter writer = new LitJson.JsonWriter();
+				gift.ToJson(writer);
+				PostData read = new PostData(LitJson.JsonMapper.ToObject(writer.ToString()));
+				Assert.Equal(new DateTime(2026, 3, 1, 10, 0, 0), read.date);
+				Assert.Equal(gift.endTime, read.endTime);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("TZ", zone);
+				TimeZoneInfo.ClearCachedData();
+			}
 		}
 	}
 }
