@@ -88,8 +88,8 @@ public class StageRecord
 	public void RemoveData()
 	{
 		dataDic.Clear();
-		// This stores 0, which is below the constructor's start value of 1.
-		openStageKey	= 0;
+		// Back to the constructor's start value: stage 1 is open.
+		openStageKey	= 1;
 
 		Save();
 	}
