@@ -204,10 +204,10 @@ public class IceBergMove : IceBerg
         // of a type outside the switch above would leave it null here.
         curColl.enabled = true;
 
-        // The current world position is compared against local-space markers, so the starting
-        // progress is only meaningful when the parent sits at the origin.
+        // The markers and the platform's local position are both in the parent's space, so the
+        // starting progress holds wherever the parent sits.
         float distAll = Vector3.Distance(pointPreDest1, pointPreDest2);
-        float distCur = Vector3.Distance(pointPreDest1, this.gameObject.transform.position);
+        float distCur = Vector3.Distance(pointPreDest1, this.gameObject.transform.localPosition);
 
         // Start and destination at the same point would divide by zero, so the platform simply
         // stays still.
@@ -371,11 +371,11 @@ public class IceBergMove : IceBerg
         float timeNormal = this.currentLerpTime / movedTimeApply;
         if (moveDir == MoveDirection.GO)
         {
-            transform.position = Vector3.Lerp(pointPreDest1, pointPreDest2, timeNormal);
+            transform.localPosition = Vector3.Lerp(pointPreDest1, pointPreDest2, timeNormal);
         }
         else
         {
-            transform.position = Vector3.Lerp(pointPreDest2, pointPreDest1, timeNormal);
+            transform.localPosition = Vector3.Lerp(pointPreDest2, pointPreDest1, timeNormal);
         }
     }
 	
@@ -496,7 +496,7 @@ public class IceBergMove : IceBerg
         {
             // Sinking ends back at the start marker so the next trip begins hidden under water at
             // the origin.
-            transform.position = pointPreDest1;
+            transform.localPosition = pointPreDest1;
         }
         else if (endedTrack == "Rise_GL" || endedTrack == "Rise_GB" || endedTrack == "Rise_GF")
         {

@@ -63,6 +63,19 @@ public class FloeTests
 			Collider2D coll = oneWay.colls[1].enabled ? oneWay.colls[1] : oneWay.colls[2];
 			Assert.True(Engine.RunUntil(() => !coll.enabled, 400), "the one-way floe sinks at its trip's end");
 			Assert.True(Engine.RunUntil(() => coll.enabled, 100), "and rises at its start");
+
+			// Under a parent away from the origin, a floe starts and rises where its markers are in that parent.
+			Transform moved = new GameObject("Moved").transform;
+			moved.position = new Vector3(10f, 0f, 0f);
+			PlayManager.instance.mapManager.mapLoader.LoadFootHoldData(LitJson.JsonMapper.ToObject(
+				"{\"icebergMoveShuttleH\":[{\"y\":20,\"scale\":2.3,\"actionType\":1,\"dest_X\":2,\"movedTime\":2}],"
+				+ "\"icebergMoveOneWayH\":[{\"y\":22.5,\"scale\":2.3,\"actionType\":2,\"dest_X\":2,\"movedTime\":2}]}"), moved, false);
+			Engine.Frame();
+			IceBergMove[] floes = moved.GetComponentsInChildren<IceBergMove>();
+			Assert.InRange(floes[0].transform.position.x, 10f, 10.5f);
+			coll = floes[1].colls[2];
+			Assert.True(Engine.RunUntil(() => !coll.enabled, 400) && Engine.RunUntil(() => coll.enabled, 100), "the one-way floe sinks and rises");
+			Assert.InRange(floes[1].transform.position.x, 10f, 10.5f);
 			GameRun.AssertNoErrors();
 		}
 	}
