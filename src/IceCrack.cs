@@ -19,8 +19,9 @@ public class IceCrack : MonoBehaviour
 
         iceLocalScale = _icebug.transform.localScale;
 
-        // Stores the offset between the crack and the bone at attach time, reapplied each frame.
-        iceLocalPos = transform.localPosition - new Vector3(traceBone.x, traceBone.y, transform.position.z);
+        // Stores the offset between the crack and the bone, scaled as in Update, at attach time,
+        // reapplied each frame.
+        iceLocalPos = transform.localPosition - new Vector3(traceBone.x * iceLocalScale.x, traceBone.y * iceLocalScale.y, transform.position.z);
     }
 
     public void RemoveCrack()

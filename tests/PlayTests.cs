@@ -175,6 +175,7 @@ public class PlayTests
 
 			Assert.Equal(hero, Hero.GetState());
 			Assert.Equal(game, PlayManager.instance.GetGameStatus());
+			Assert.All(Object.FindObjectsOfType<IceCrack>(), crack => Assert.Equal(Hero.transform.position, crack.transform.position));
 			GameRun.AssertNoErrors();
 		}
 	}
