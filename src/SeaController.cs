@@ -6,6 +6,7 @@ public class SeaController : MonoBehaviour {
 
 	public Vector2 scrollOffset = Vector2.zero;
 	public Vector2 uvOffset = Vector2.zero;
+	private bool isZoomOut = false;
 	#region Unity functions
 	private void Start() {
 	
@@ -40,16 +41,21 @@ public class SeaController : MonoBehaviour {
 	public void SetCameraZoomOutMode( bool _zoomOut ) {
 		if (_zoomOut) {
 			
-			// The parent is scaled by 1.5 on each call, so repeated zoom-out calls compound;
-			// switching back does not undo it.
-			transform.parent.localScale = new Vector3( transform.parent.localScale.x * 1.5f, transform.parent.localScale.y * 1.5f, 1.0f );
+			// The parent is scaled by 1.5 on entering zoom-out mode, and back on leaving it.
+			if (!isZoomOut) {
+				transform.parent.localScale = new Vector3( transform.parent.localScale.x * 1.5f, transform.parent.localScale.y * 1.5f, 1.0f );
+			}
 			wave._ZoomX = 1.5f;
 			wave._ZoomY = 3f;
 			uvOffset = new Vector2(0.035f, 0.035f);
 		} else {
+			if (isZoomOut) {
+				transform.parent.localScale = new Vector3( transform.parent.localScale.x / 1.5f, transform.parent.localScale.y / 1.5f, 1.0f );
+			}
 			wave._ZoomX = 1.0f;
 			wave._ZoomY = 2f;
 			uvOffset = new Vector2(0.0525f, 0.055f);
 		}
+		isZoomOut = _zoomOut;
 	}
 }

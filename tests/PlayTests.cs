@@ -179,4 +179,21 @@ public class PlayTests
 			GameRun.AssertNoErrors();
 		}
 	}
+
+	[Fact]
+	public void TheSeaZoomedOutOnOffAndOnAgainIsScaledOnce()
+	{
+		using (var run = new GameRun())
+		{
+			run.StartUntil("Title");
+			GameRun.EnterStage();
+			SeaController sea = Object.FindObjectOfType<SeaController>();
+			sea.SetCameraZoomOutMode(true);
+			sea.SetCameraZoomOutMode(false);
+			Assert.Equal(Vector3.one, sea.transform.parent.localScale);
+			sea.SetCameraZoomOutMode(true);
+			Assert.Equal(new Vector3(1.5f, 1.5f, 1f), sea.transform.parent.localScale);
+			GameRun.AssertNoErrors();
+		}
+	}
 }
