@@ -70,8 +70,9 @@ public class IceBergStar : IceBerg
     {
         InitSize(_size, _isStar);
 
-        this.transform.position = new Vector3(0, 1, 0);
-        this.transform.rotation = Quaternion.Euler(0, 0, 0);
+        // Placed one unit from its parent's origin at the angle given, turned by that angle.
+        this.transform.localPosition = Quaternion.Euler(0, 0, _angle) * new Vector3(0, 1, 0);
+        this.transform.localRotation = Quaternion.Euler(0, 0, _angle);
     }
 
     public override bool OnTrampleFootHold()
@@ -87,9 +88,9 @@ public class IceBergStar : IceBerg
 
     public void TurnOver(int appearPercent = 50)
     {
-        // Range(0, 100) yields 0..99, so "<=" gives appearPercent+1 percent odds; 50 means 51 in
-        // 100, and 100 always shows the star.
-        bool isTrue = Random.Range(0, 100) <= appearPercent;
+        // Range(0, 100) yields 0..99, so "<" gives appearPercent percent odds; 0 never shows the
+        // star, and 100 always does.
+        bool isTrue = Random.Range(0, 100) < appearPercent;
 
         string animationName = string.Empty;
         if (isStar)
