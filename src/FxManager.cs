@@ -23,9 +23,8 @@ public class FxManager : MonoBehaviour
         {
             if(_instance == null)
             {
-                // Before Awake has run, this returns an instance created with new, whose prefab
-                // fields are unset.
-                _instance = new FxManager();
+                // Before Awake has run, this finds the scene's FxManager, with its prefab fields.
+                _instance = FindObjectOfType<FxManager>();
             }
 
             return _instance;

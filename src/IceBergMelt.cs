@@ -39,8 +39,8 @@ public class IceBergMelt : IceBerg
     {
         base.SetData(data);
 
-        // A missing meltTime reads as 0, so the shrink finishes at once.
-        this.meltTime = JsonIO.getFloatValue(data, "meltTime", 0);
+        // A missing meltTime keeps the default of 4 seconds.
+        this.meltTime = JsonIO.getFloatValue(data, "meltTime", this.meltTime);
     }
 
     public override void ToJsonData(JsonWriter writer)

@@ -22,6 +22,14 @@ public class IceWall : EventFlag
         tcSink = ani.skeleton.FindTransformConstraint("sink");
 
         ani.state.Event += HandleEvent;
+        // One Complete handler for the object's life ends each crash animation.
+        ani.state.Complete += (trackEntry) =>
+        {
+            if (trackEntry.ToString().Equals("Crash"))
+            {
+                isAnimationPlaying = false;
+            }
+        };
     }
 
     public override void SetData(JsonData data)
@@ -85,16 +93,6 @@ public class IceWall : EventFlag
                 ani.state.AddAnimation(0, "Idle", true, 0f);
 
                 isAnimationPlaying = true;
-
-                // A new Complete handler is added on each crash that starts the animation, so
-                // handlers accumulate.
-                ani.state.Complete += (trackEntry) =>
-                {
-                    if (trackEntry.ToString().Equals("Crash"))
-                    {
-                        isAnimationPlaying = false;
-                    }
-                };
             }
         }
     }

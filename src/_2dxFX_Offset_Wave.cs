@@ -394,6 +394,10 @@ public class _2dxFX_Offset_Wave : MonoBehaviour
 			
 			ActiveChange = true;
 			
+			if(tempMaterial != null)
+			{
+				DestroyImmediate(tempMaterial);
+			}
 			tempMaterial = new Material(Shader.Find(shader));
 			tempMaterial.hideFlags = HideFlags.None;
 			
