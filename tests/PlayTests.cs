@@ -175,6 +175,24 @@ public class PlayTests
 
 			Assert.Equal(hero, Hero.GetState());
 			Assert.Equal(game, PlayManager.instance.GetGameStatus());
+			Assert.All(Object.FindObjectsOfType<IceCrack>(), crack => Assert.Equal(Hero.transform.position, crack.transform.position));
+			GameRun.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void TheSeaZoomedOutOnOffAndOnAgainIsScaledOnce()
+	{
+		using (var run = new GameRun())
+		{
+			run.StartUntil("Title");
+			GameRun.EnterStage();
+			SeaController sea = Object.FindObjectOfType<SeaController>();
+			sea.SetCameraZoomOutMode(true);
+			sea.SetCameraZoomOutMode(false);
+			Assert.Equal(Vector3.one, sea.transform.parent.localScale);
+			sea.SetCameraZoomOutMode(true);
+			Assert.Equal(new Vector3(1.5f, 1.5f, 1f), sea.transform.parent.localScale);
 			GameRun.AssertNoErrors();
 		}
 	}
