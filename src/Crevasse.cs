@@ -7,8 +7,8 @@ using LitJson;
 public class Crevasse : SlidingAreaObject
 {
 	/// <summary>
-	/// Records that the hero entered while airborne. Once set, only stay events cause damage, so
-	/// landing inside the hole still counts.
+	/// Records that the hero entered while airborne. Once set, the first grounded stay causes the
+	/// damage and clears it, so landing inside the hole still counts, once.
 	/// </summary>
 	private bool isPlayerFlying;
 
@@ -54,8 +54,9 @@ public class Crevasse : SlidingAreaObject
 			}
 
 			// A grounded entry causes damage once, on enter. A hero who flew in takes damage on
-			// the first grounded stay.
+			// the first grounded stay, which clears the flag for the stays and entries after it.
 			if (isPlayerFlying && isStay) {
+				isPlayerFlying = false;
 				Damage();
 			} else if (!isPlayerFlying && !isStay) {
 				Damage();

@@ -1162,9 +1162,9 @@ public class Hero : MonoBehaviour
             case "FOOTHOLD":
                 if (curFootHold.Contains(_collision.gameObject) == false)
                 {
-                    // This reads a Seal component from a FOOTHOLD-tagged collider. A foothold
-                    // without Seal would raise a null reference here.
-                    if (_collision.GetComponent<Seal>().state != Seal.STATE.DIVE)
+                    // A foothold left out of the list (cleared on revive) is added again; only a
+                    // diving seal is kept out.
+                    if (_collision.GetComponent<Seal>() == null || _collision.GetComponent<Seal>().state != Seal.STATE.DIVE)
                     {
                         curFootHold.Add(_collision.gameObject);
                     }

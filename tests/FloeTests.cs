@@ -182,6 +182,30 @@ public class FloeTests
 	}
 
 	[Fact]
+	public void ABarrierTakesTheFallOfAHeroThatHopsIntoACrevasse()
+	{
+		using (var run = PlayMap(9))
+		{
+			Hero.SetBarrier(1);
+			LandAt(Find<Crevasse>("Crevasse_Center").transform.position);
+			Assert.True(Hero.IsLive());
+			GameRun.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void AFootholdClearedFromTheHerosListIsTakenAgainWhileTheHeroStaysOnIt()
+	{
+		using (var run = PlayMap(9))
+		{
+			Hero.ClearCurrentObject();
+			Engine.Frame();
+			Assert.Single(Hero.curFootHold);
+			GameRun.AssertNoErrors();
+		}
+	}
+
+	[Fact]
 	public void TheStarfishRisesAndSinksWithEachJumpAndHoldsTheHeroOnlyWhenUp()
 	{
 		using (var run = PlayMap(7))
