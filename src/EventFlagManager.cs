@@ -46,12 +46,10 @@ public class EventFlagManager : MonoBehaviour {
 		{
 			GameObject go = lastObject[lastObject.Count - 1];
 			lastObject.RemoveAt(lastObject.Count - 1);
+			// The same flag leaves the shared list, wherever it stands there.
+			AllObjectManager.lastObject.Remove(go);
 			DestroyImmediate(go);
 		}
-
-		// Also pops the shared list, which removes the right object only if the last shared entry
-		// was this flag.
-		AllObjectManager.RemoveLastObject();
 	}
 
 	public void ClearMap()

@@ -54,12 +54,11 @@ public class FootHoldManager : MonoBehaviour {
 			GameObject lastAddObj = lastObject[lastObject.Count - 1];
 			
 			lastObject.RemoveAt(lastObject.Count - 1);
+			// The same object leaves the shared list, wherever it stands there.
+			TORVITRO.AllObjectManager.lastObject.Remove(lastAddObj);
 
 			DestroyImmediate(lastAddObj);
 		}
-		// Called even when the local list is empty, so the shared list pops on its own and can
-		// fall out of step with this one.
-		TORVITRO.AllObjectManager.RemoveLastObject();
 	}
 
 	public void ClearMap()

@@ -565,7 +565,7 @@ public class MapEditManager : MonoBehaviour {
 						// multiplied by 1.7, so non-center columns scale too, e.g. 1.7 becomes
 						// 2.89.
 						if (0 == position.x) {
-							position.x = lineX [2];
+							position.x = lineX [1];
 						}
 						pref = mapLoader.prefVillianList [1];
 						obj = villianManager.CreateObject (pref, position);

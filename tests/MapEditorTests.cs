@@ -64,6 +64,14 @@ public class MapEditorTests
 			Assert.Equal(new[] { true, false, false, false, false }, floes.Select(f => f.isGoal));
 			Assert.Equal(new[] { false, false, false, false, true }, floes.Select(f => f.isStart));
 			Assert.Equal("stage_1: floes 5, creatures 0, flags 2, length 1", Info);
+
+			// A swordfish ("sw") in the center column stands in the 1.7 column, then its x is scaled by
+			// 1.7; the layout has no swordfish, so the blowfish takes its slot here.
+			editor.mapLoader.prefVillianList = (GameObject[])editor.mapLoader.prefVillianList.Clone();
+			editor.mapLoader.prefVillianList[1] = editor.mapLoader.prefVillianList[0];
+			File.WriteAllText(Path.Combine(run.dataPath, "stage_1.csv"), ",,sw,,\r\n");
+			GameRun.Press("LoadCSVButton");
+			Assert.Equal(new[] { "BlowFish 2.89 -3 1" }, Objects(editor.villianManager));
 			GameRun.AssertNoErrors();
 		}
 	}
@@ -207,6 +215,19 @@ public class MapEditorTests
 
 			GameRun.Press("ClearButton");
 			Assert.Equal(0, editor.footHoldManager.transform.childCount);
+
+			// A manager's own undo takes its own object out of the shared list, not the newest there;
+			// the shared ClearMap empties the managers with its list.
+			fish = editor.eventFlagManager.CreateObject(editor.mapLoader.prefEventFlagList[0], Vector3.zero);
+			editor.eventFlagManager.AddObjectToLast(fish);
+			a = editor.footHoldManager.CreateObject(floePrefab, Vector3.zero);
+			editor.footHoldManager.AddObjectToLast(a);
+			editor.eventFlagManager.RemoveLastObject();
+			Assert.True(fish == null);
+			Assert.Same(a, Assert.Single(TORVITRO.AllObjectManager.lastObject));
+			all.ClearMap();
+			Assert.True(a == null);
+			Assert.Empty(TORVITRO.AllObjectManager.lastObject);
 			GameRun.AssertNoErrors();
 		}
 	}

@@ -101,12 +101,11 @@ namespace TORVITRO
 
 	public void ClearMap()
 	{
-		// Iterates backward because destroying children shifts the indexes.
-		for (int i = this.transform.childCount - 1; i >= 0; i--)
-		{
-			GameObject obj = this.transform.GetChild(i).gameObject;
-			DestroyImmediate(obj.gameObject);
-		}
+		// The placed objects sit under the sibling managers, which empty themselves and their own
+		// undo lists, as the shared list is emptied here.
+		footHoldManager.ClearMap();
+		villianManager.ClearMap();
+		eventFlagManager.ClearMap();
 
 		lastObject.Clear();
 	}
@@ -152,6 +151,7 @@ public class AllObjectManagerBase:MonoBehaviour
     public void SetDrawGrid(bool _isDrawGrid)
     {
         m_DrawGrid = _isDrawGrid;
+        DrawGrid = _isDrawGrid;
     }
 
     public bool GetDrawGrid()
