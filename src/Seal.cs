@@ -230,16 +230,18 @@ public class Seal : SlidingAreaObject
 				Flip();
 			}
 			ani.state.AddAnimation(0, "Run", true, 0f);
-			// This handler is added on every hit and never removed, so flips after repeated
-			// crushes add up.
-			ani.state.Complete += delegate(Spine.TrackEntry trackEntry) {
+			// Each hit's handler turns back its own flip when a Crush ends, and removes itself.
+			Spine.AnimationState.TrackEntryDelegate crushEnd = null;
+			crushEnd = delegate(Spine.TrackEntry trackEntry) {
 				if ((trackEntry.ToString() == "Crush")
 				    && (state != STATE.DIVE)) {
+					ani.state.Complete -= crushEnd;
 					if (disRun2.normalized.x > 0f) {
 						Flip();
 					}
 				}
 			};
+			ani.state.Complete += crushEnd;
 
 			break;
 		default:

@@ -182,6 +182,29 @@ public class FloeTests
 	}
 
 	[Fact]
+	public void ARunningSealHitTwiceTurnsBackAfterEachCrush()
+	{
+		using (var run = SlideFrom(DataType.HeroType.PAPA_PENGUIN, -2.6f, 10f))
+		{
+			Seal seal = Find<Seal>("Seal_Sleep");
+			Assert.True(Engine.RunUntil(() => seal.state != Seal.STATE.SLEEP, 60), "the hero wakes the seal");
+			bool facing = seal.ani.skeleton.FlipX;
+			// The hero is held below the seal until its Start or Crush ends.
+			System.Func<bool> heldUntilRun = () => { Hero.MoveTo(seal.transform.position - new Vector3(0f, 2f, 0f)); return seal.ani.state.ToString() == "Run"; };
+			Assert.True(Engine.RunUntil(heldUntilRun, 60));
+			for (int i = 0; i < 2; i++)
+			{
+				Hero.MoveTo(seal.transform.position - new Vector3(0.3f, 0f, 0f));
+				Assert.True(Engine.RunUntil(() => seal.ani.state.ToString() == "Crush", 5), "the hero runs into it");
+				Assert.NotEqual(facing, seal.ani.skeleton.FlipX);
+				Assert.True(Engine.RunUntil(heldUntilRun, 60));
+				Assert.Equal(facing, seal.ani.skeleton.FlipX);
+			}
+			GameRun.AssertNoErrors();
+		}
+	}
+
+	[Fact]
 	public void ABarrierTakesTheFallOfAHeroThatHopsIntoACrevasse()
 	{
 		using (var run = PlayMap(9))
