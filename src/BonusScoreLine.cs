@@ -214,9 +214,14 @@ public class BonusScoreLine : SlidingAreaObject {
 		int type = JsonIO.getIntValue (data, "type", 0);
 		float x = JsonIO.getFloatValue (data, "x", 0.0f);
 		float y = JsonIO.getFloatValue (data, "y", 0.0f);
+		// The zone's height and offset come back as ToJsonData wrote them; a missing one keeps the prefab's.
+		float area_height = JsonIO.getFloatValue (data, "area_height", sizeController.localScale.y);
+		float area_y = JsonIO.getFloatValue (data, "area_y", sizeController.localPosition.y);
 
 		this.type = (TYPE)type;
 		transform.localPosition = new Vector3 (x, y, 0.0f);
+		sizeController.localScale = new Vector3 (sizeController.localScale.x, area_height, sizeController.localScale.z);
+		sizeController.localPosition = new Vector3 (sizeController.localPosition.x, area_y, sizeController.localPosition.z);
 
         // Each loaded zone adds to the bonus count that LoadFootHoldData reset before.
         if (PlayManager.instanceEnabled)

@@ -413,9 +413,10 @@ public class Hero : MonoBehaviour
         }
 
         // Touching the slide area while on its exit zone launches the hero instead of starting a
-        // run.
+        // run: it is on the ground for that moment, which ExitSlideArea asks.
         if (isOnSlideExitArea)
         {
+            isOnGround = true;
             ExitSlideArea();
             return;
         }

@@ -125,14 +125,14 @@ public class TiltController : MonoBehaviour
 					}
 				}
 			} else {
-				// Plays the slide sound when the steering direction flips. Both tests compare
-				// against 0.04, not 0.
+				// Plays the slide sound when the steering direction flips, past a 0.04 dead zone
+				// on either side of 0.
 				if( prevDirection <= 0 &&  dir.x > 0.04)
 				{
 					AudioManager.instance.Play("SOUND_EF_SLIDE");
 					prevDirection = 1;
 				}
-				else if(prevDirection >= 0 &&  dir.x < 0.04)
+				else if(prevDirection >= 0 &&  dir.x < -0.04)
 				{
 					AudioManager.instance.Play("SOUND_EF_SLIDE");
 					prevDirection = -1;
