@@ -143,6 +143,7 @@ public class SettingsTests
 			Assert.Equal(panels, PopupUtil.panelCount);
 
 			OpenLanguages();
+			Assert.Single(Engine.AllSceneObjects, g => g.GetComponent<LanguageSettingPanel>() != null);
 			Assert.True(GameRun.Press("Language_EN"));
 			Assert.True(GameRun.Press("BtnLanguageClose"));
 			Assert.True(Engine.RunUntil(() => oldCanvas == null && GameRun.Scene == "StageMap", 20), "the map was loaded again");

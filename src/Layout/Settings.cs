@@ -23,7 +23,13 @@ public static partial class Layout
 	/// </summary>
 	static void MakeSettingButtons(Transform canvas, bool isTitle)
 	{
-		Button language = MakeButton("BtnLanguage", canvas, () => PopupUtil.LoadPopup(languagePanelPrefab));
+		// The language panel is kept once closed (isDontDestroy) and opened again, as its OpenPopup expects.
+		LanguageSettingPanel kept = null;
+		Button language = MakeButton("BtnLanguage", canvas, () =>
+		{
+			if (kept) kept.OpenPopup();
+			else kept = PopupUtil.LoadPopup(languagePanelPrefab).GetComponent<LanguageSettingPanel>();
+		});
 		MakeText("LanguageName", language.transform).gameObject.AddComponent<TextLocalization>().strKey = "LANGUAGE_NAME";
 		if (isTitle)
 		{
